@@ -1,0 +1,40 @@
+using System.Xml.Serialization;
+
+namespace MelteRel.ApplicationBase.Module.DataObjects.DeviceConversionData
+{
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="", IsNullable=false)]
+    public class SupportedConversions {
+        
+        private SupportedConversionsDeviceType[] sourceDeviceTypesField;
+        
+        private SupportedConversionsApplicationType[] applicationTypesField;
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlArrayItemAttribute("DeviceType", IsNullable=false)]
+        public SupportedConversionsDeviceType[] SourceDeviceTypes {
+            get {
+                return this.sourceDeviceTypesField;
+            }
+            set {
+                this.sourceDeviceTypesField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlArrayItemAttribute("ApplicationType", IsNullable=false)]
+        public SupportedConversionsApplicationType[] ApplicationTypes {
+            get {
+                return this.applicationTypesField;
+            }
+            set {
+                this.applicationTypesField = value;
+            }
+        }
+    }
+}
