@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using ExcelConfiguratorModel;
+using SheetPositions = ExcelConfiguratorModel.SheetPositions;
 using ExcelConfiguratorReader;
 using Syncfusion.XlsIO;
 
