@@ -3,8 +3,8 @@ using Microsoft.Practices.CompositeUI.SmartParts;
 using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.Infrastructure.Interface;
 using MelteRel.Infrastructure.Interface.Services;
-using JaldeMex.Cet.Cet1.Core;
-using JaldeMex.Cet.LookAndFeel;
+using ZallanexElectric.Cet.Cet1.Core;
+using ZallanexElectric.Cet.LookAndFeel;
 
 namespace MelteRel.ApplicationBase.Interface
 {

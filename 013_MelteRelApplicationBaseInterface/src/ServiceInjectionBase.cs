@@ -1,6 +1,6 @@
 using Microsoft.Practices.CompositeUI;
 using MelteRel.Infrastructure.Interface.Services;
-using JaldeMex.Cet.LookAndFeel;
+using ZallanexElectric.Cet.LookAndFeel;
 
 namespace MelteRel.ApplicationBase.Interface
 {

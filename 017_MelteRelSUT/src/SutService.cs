@@ -1,7 +1,7 @@
 using System;
 using MelteRel.Modbus.Views;
-using JaldeMex.SutBrick;
-using JaldeMex.SutContracts;
+using ZallanexElectric.SutBrick;
+using ZallanexElectric.SutContracts;
 
 namespace MelteRel.SUT
 {
@@ -172,8 +172,8 @@ namespace MelteRel.SUT
             SutConnect = new SutConnect();
             // The handler is subscribed before the current value is read. A change that arrives
             // between the two steps is still applied, and the read then stores the latest state.
-            JaldeMex.SutBrick.ImprovementProgramWatcher.SutUploadAllowedChanged += HandlerSutUploadAllowedChanged;
-            IsUploadAllowed = JaldeMex.SutBrick.ImprovementProgramWatcher.IsSutUploadAllowed;
+            ZallanexElectric.SutBrick.ImprovementProgramWatcher.SutUploadAllowedChanged += HandlerSutUploadAllowedChanged;
+            IsUploadAllowed = ZallanexElectric.SutBrick.ImprovementProgramWatcher.IsSutUploadAllowed;
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-using JaldeMex.Cet.FrameDtm;
+using ZallanexElectric.Cet.FrameDtm;
 
 namespace MelteRel.ApplicationBase.Interface.PropertyManagement
 {

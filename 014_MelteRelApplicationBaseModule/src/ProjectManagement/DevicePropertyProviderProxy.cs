@@ -3,7 +3,7 @@ namespace MelteRel.ApplicationBase.Module.ProjectManagement
     using MelteRel.ApplicationBase.Interface.PropertyManagement;
     using MelteRel.ApplicationBase.Interface.Services;
 
-    using SchneiderElectric.Cet.FrameDtm;
+    using ZallanexElectric.Cet.FrameDtm;
 
     using Microsoft.Practices.CompositeUI;
     using System.Collections.Generic;

@@ -12,7 +12,7 @@ namespace MelteRel.ApplicationBase.Module.Services
     using MelteRel.ApplicationBase.Interface.PropertyManagement;
     using MelteRel.ApplicationBase.Interface.Services;
 
-    using SchneiderElectric.Cet.FrameDtm;
+    using ZallanexElectric.Cet.FrameDtm;
 
     /// <summary>
     /// Summary description for PropertyService.

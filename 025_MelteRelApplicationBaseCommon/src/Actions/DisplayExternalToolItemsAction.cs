@@ -16,7 +16,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
     using MelteRel.Infrastructure.Interface.Services;
     using MelteRel.ApplicationBase.Common.Views;
     using MelteRel.ApplicationBase.Interface.Services;
-    using JaldeMex.Cet.Shell;
+    using ZallanexElectric.Cet.Shell;
 
     /// <summary>
     /// Builds the external tools toolbar from ToolHostSettings.xml in the user's local application

@@ -8,7 +8,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
     using MelteRel.ApplicationBase.Interface;
     using System.Windows.Forms;
     using MelteRel.Infrastructure.Interface;
-    using JaldeMex.Cet.Shell;
+    using ZallanexElectric.Cet.Shell;
     using MelteRel.ApplicationBase.Interface.Actions;
     using MelteRel.ApplicationBase.Interface.Services;
     using MelteRel.Infrastructure.Interface.Commands;

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using SchneiderElectric.Cet.LookAndFeel;
+using ZallanexElectric.Cet.LookAndFeel;
 using MelteRel.ApplicationBase.Common.Properties;
 using MelteRel.ApplicationBase.Interface.Helpers;
 

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using SchneiderElectric.Cet.LookAndFeel;
+using ZallanexElectric.Cet.LookAndFeel;
 using MelteRel.ApplicationBase.Common.Constants;
 using MelteRel.ApplicationBase.Common.Properties;
 

@@ -9,7 +9,7 @@ using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.Infrastructure.Interface;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.SmartParts;
-using SchneiderElectric.Cet.LookAndFeel;
+using ZallanexElectric.Cet.LookAndFeel;
 using System.IO;
 using System.Drawing;
 using Microsoft.Practices.CompositeUI.Services;
@@ -147,7 +147,7 @@ namespace MelteRel.ApplicationBase.Common.Views
         /// neither may be null when the view is set.
         /// </summary>
         IProjectService projectService;
-        SchneiderElectric.Cet.LookAndFeel.ILookAndFeel lookAndFeelService;
+        ZallanexElectric.Cet.LookAndFeel.ILookAndFeel lookAndFeelService;
 
         #region ServiceDependency
         [ServiceDependency]
@@ -157,7 +157,7 @@ namespace MelteRel.ApplicationBase.Common.Views
         }
 
         [ServiceDependency]
-        public SchneiderElectric.Cet.LookAndFeel.ILookAndFeel LookAndFeel
+        public ZallanexElectric.Cet.LookAndFeel.ILookAndFeel LookAndFeel
         {
             set { this.lookAndFeelService = value; }
         }
