@@ -9,7 +9,6 @@ namespace MelteRel.ApplicationBase.Common
     using Infrastructure.Interface;
     using Infrastructure.Interface.Services;
     using Microsoft.Practices.CompositeUI;
-    using Microsoft.Practices.CompositeUI.Events;
     using Microsoft.Practices.ObjectBuilder;
     using Infrastructure.Libraries.UI.WorkSpaces;
     using Microsoft.Practices.CompositeUI.SmartParts;

@@ -223,7 +223,7 @@ namespace MelteRel.Application.Views
 			}
 		}
 
-		[EventSubscription("DeviceFunctionFinished", ThreadOption.Caller)]
+		[EventSubscription("DeviceFunctionFinished", ThreadOption.Publisher)]
 		public void DTMFunctionFinished(object sender, DeviceFunctionEventArgs eventArgs)
 		{
 			if (eventArgs != null)
@@ -629,7 +629,7 @@ namespace MelteRel.Application.Views
 		/// </summary>
 		/// <param name="sender">Indicates the sender of the event </param>
 		/// <param name="e">Indicates the arguments of the event</param>
-		[EventSubscription("SoMoveLite:\\LastConnectedDevice", ThreadOption.Caller)]
+		[EventSubscription("SoMoveLite:\\LastConnectedDevice", ThreadOption.Publisher)]
 		public void OnLastConnectedDeviceChanged(object sender, EventArgs e)
 		{
 			base.View.UpdateLastConnectedDeviceInfo();
