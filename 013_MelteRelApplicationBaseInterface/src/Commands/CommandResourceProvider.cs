@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Resources;
-using ZallanexElectric.Cet.FrameworkInterface.UIElements;
 using MelteRel.Infrastructure.Interface.UIElements;
 
 namespace MelteRel.ApplicationBase.Interface.Commands

@@ -1,5 +1,4 @@
 using OEMFDTContainer.Runtime;
-using MelteRel.ApplicationBase.Interface.Communication;
 using System;
 
 namespace MelteRel.ApplicationBase.Interface.ProjectManagement
