@@ -1,0 +1,144 @@
+// This program's own infrastructure layer: the action catalog.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using MelteRel.Infrastructure.Interface;
+using MelteRel.Infrastructure.Interface.Services;
+using Microsoft.Practices.CompositeUI;
+
+namespace MelteRel.Infrastructure.Libraries.Services
+{
+    /// <summary>
+    /// Finds the [ActionProvider] classes of the loaded assemblies (looking again at newly loaded
+    /// ones when an id is unknown). An action is built once per work item, kept in its Items under
+    /// its id (so its services are injected), and run through its Execute(object, object).
+    /// </summary>
+    public class ActionCatalogService : IActionCatalogService
+    {
+        readonly object sync = new object();
+        readonly Dictionary<string, Type> actionTypes = new Dictionary<string, Type>();
+        readonly HashSet<Assembly> scanned = new HashSet<Assembly>();
+        readonly List<IActionCondition> conditions = new List<IActionCondition>();
+        readonly Dictionary<string, List<object>> built = new Dictionary<string, List<object>>();
+        readonly Dictionary<string, int> running = new Dictionary<string, int>();
+
+        /// <summary>The work item holding the service: used when a caller gives none.</summary>
+        [ServiceDependency]
+        public WorkItem WorkItem { get; set; }
+
+        public void Execute(string actionId, WorkItem workItem)
+        {
+            Execute(actionId, workItem, null, null);
+        }
+
+        public void Execute(string actionId, WorkItem workItem, object caller, object args)
+        {
+            WorkItem context = workItem ?? WorkItem;
+            IActionCondition[] asked;
+            lock (sync) asked = conditions.ToArray();
+            foreach (IActionCondition condition in asked)
+            {
+                if (!condition.CanExecute(actionId, context, caller, args)) return;
+            }
+
+            object action = GetAction(actionId, context);
+            if (action == null)
+            {
+                Trace.TraceWarning("No action provides '{0}'.", actionId);
+                return;
+            }
+
+            MethodInfo execute = action.GetType().GetMethod("Execute", new[] { typeof(object), typeof(object) });
+            lock (sync) running[actionId] = Count(actionId) + 1;
+            try
+            {
+                execute.Invoke(action, new[] { caller, args });
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+            finally
+            {
+                lock (sync) running[actionId] = Count(actionId) - 1;
+            }
+        }
+
+        /// <summary>True while the catalog runs the action, or while a built instance says IsExecuting.</summary>
+        public bool IsActionRunning(string actionId)
+        {
+            List<object> instances;
+            lock (sync)
+            {
+                if (Count(actionId) > 0) return true;
+                if (!built.TryGetValue(actionId, out instances)) return false;
+                instances = new List<object>(instances);
+            }
+            foreach (object action in instances)
+            {
+                PropertyInfo executing = action.GetType().GetProperty("IsExecuting", typeof(bool));
+                if (executing != null && (bool)executing.GetValue(action, null)) return true;
+            }
+            return false;
+        }
+
+        public void RegisterGeneralCondition(IActionCondition condition)
+        {
+            lock (sync) conditions.Add(condition);
+        }
+
+        int Count(string actionId)
+        {
+            int n;
+            return running.TryGetValue(actionId, out n) ? n : 0;
+        }
+
+        object GetAction(string actionId, WorkItem context)
+        {
+            object action = context.Items.Get(actionId);
+            if (action != null) return action;
+            Type type = FindType(actionId);
+            if (type == null) return null;
+            action = context.Items.AddNew(type, actionId);
+            PropertyInfo id = type.GetProperty("ActionId", typeof(string));
+            if (id != null && id.CanWrite) id.SetValue(action, actionId, null);
+            lock (sync)
+            {
+                if (!built.ContainsKey(actionId)) built[actionId] = new List<object>();
+                built[actionId].Add(action);
+            }
+            return action;
+        }
+
+        Type FindType(string actionId)
+        {
+            lock (sync)
+            {
+                Type type;
+                if (actionTypes.TryGetValue(actionId, out type)) return type;
+                string self = typeof(ActionProviderAttribute).Assembly.GetName().Name;
+                foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    if (!scanned.Add(assembly) || assembly.IsDynamic) continue;
+                    if (assembly != typeof(ActionProviderAttribute).Assembly
+                        && Array.FindIndex(assembly.GetReferencedAssemblies(), n => n.Name == self) < 0) continue;
+                    Type[] types;
+                    try { types = assembly.GetTypes(); }
+                    catch (ReflectionTypeLoadException e) { types = e.Types; }
+                    foreach (Type t in types)
+                    {
+                        if (t == null) continue;
+                        foreach (ActionProviderAttribute provider in t.GetCustomAttributes(typeof(ActionProviderAttribute), false))
+                        {
+                            if (!actionTypes.ContainsKey(provider.ActionId)) actionTypes[provider.ActionId] = t;
+                        }
+                    }
+                }
+                actionTypes.TryGetValue(actionId, out type);
+                return type;
+            }
+        }
+    }
+}
