@@ -1,6 +1,7 @@
 // Stand-in for the Composite UI Application Block, written from this repository's callers:
 // the application bases. Run(): root work item, required services, AddServices, the shell
-// (built through the root work item), AfterShellCreated, the modules of the catalog, Start().
+// (built through the root work item), AfterShellCreated, the modules of the catalog, Start(),
+// and when Start returns (the shell closed) the root work item is terminated.
 using System.Windows.Forms;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.Services;
@@ -23,6 +24,7 @@ namespace Microsoft.Practices.CompositeUI
             RootWorkItem.Services.Get<IModuleLoaderService>(true).Load(RootWorkItem, enumerator.EnumerateModules());
             RootWorkItem.Run();
             Start();
+            RootWorkItem.Terminate();
         }
 
         /// <summary>Module enumerator (the catalog file), module loader and UI adapter catalog.</summary>

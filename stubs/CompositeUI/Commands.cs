@@ -69,8 +69,8 @@ namespace Microsoft.Practices.CompositeUI.Commands
 
         static void SetProperty(object target, string name, bool value)
         {
-            PropertyInfo p = target.GetType().GetProperty(name, typeof(bool));
-            if (p != null && p.CanWrite) p.SetValue(target, value, null);
+            foreach (PropertyInfo p in target.GetType().GetProperties())
+                if (p.Name == name && p.PropertyType == typeof(bool) && p.CanWrite) { p.SetValue(target, value, null); return; }
         }
 
         public sealed class Invoker

@@ -28,14 +28,14 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
 
         public int SubscriptionCount { get { lock (subscriptions) return subscriptions.Count; } }
 
-        /// <summary>Remembers the UI thread (a Windows Forms synchronization context) for ThreadOption.UserInterface.</summary>
+        /// <summary>Makes the calling thread (the one that runs the shell) the UI thread that
+        /// ThreadOption.UserInterface subscribers are called on. Without it they run on the publisher's thread.</summary>
         public static void CaptureUserInterfaceContext()
         {
-            if (uiContext == null && SynchronizationContext.Current is WindowsFormsSynchronizationContext)
-            {
-                uiContext = SynchronizationContext.Current;
-                uiThreadId = Thread.CurrentThread.ManagedThreadId;
-            }
+            if (!(SynchronizationContext.Current is WindowsFormsSynchronizationContext))
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            uiContext = SynchronizationContext.Current;
+            uiThreadId = Thread.CurrentThread.ManagedThreadId;
         }
 
         public void Fire(object sender, EventArgs e, WorkItem workItem, PublicationScope scope)
@@ -98,7 +98,6 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
 
         internal Action AddSubscription(object target, MethodInfo method, WorkItem workItem, ThreadOption thread)
         {
-            CaptureUserInterfaceContext();
             Subscription s = new Subscription { Target = target, Method = method, WorkItem = workItem, Thread = thread };
             lock (subscriptions) subscriptions.Add(s);
             return () => { lock (subscriptions) subscriptions.Remove(s); };

@@ -122,12 +122,13 @@ namespace Microsoft.Practices.CompositeUI
             foreach (Action a in unwire) a();
             unwire.Clear();
             unwireByObject.Clear();
-            foreach (object o in created)
+            object[] built = created.ToArray();
+            created.Clear();
+            foreach (object o in built)
             {
                 IDisposable d = o as IDisposable;
                 if (d != null && !(o is WorkItem)) d.Dispose();
             }
-            created.Clear();
             itemStore.Clear();
             if (parent != null)
             {
@@ -274,6 +275,7 @@ namespace Microsoft.Practices.CompositeUI
                 unwireByObject.Remove(obj);
             }
             builtUp.Remove(obj);
+            created.Remove(obj);
             WorkItem owner;
             if (owners.TryGetValue(obj, out owner) && owner == this) owners.Remove(obj);
             WorkItem child = obj as WorkItem;
