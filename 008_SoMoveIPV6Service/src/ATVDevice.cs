@@ -136,7 +136,7 @@ namespace SoMoveIPV6Service
 			{
 				ModbusRequestReadIP request = new ModbusRequestReadIP((byte)MODBUS_UNIT_ID, (byte)0);
 
-				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.SUCCESS)
+				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.E_OK)
 				{
 					m_Status = EStatus.DISCONNECTED;
 					return -1;
@@ -164,7 +164,7 @@ namespace SoMoveIPV6Service
 			{
 				ModbusRequestReadOptIP request = new ModbusRequestReadOptIP((byte)MODBUS_UNIT_ID, (byte)0);
 
-				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.SUCCESS)
+				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.E_OK)
 				{
 					m_Status = EStatus.DISCONNECTED;
 					return -1;
@@ -216,7 +216,7 @@ namespace SoMoveIPV6Service
 				}
 
 				ModbusRequestWriteNWords request = new ModbusRequestWriteNWords((byte)MODBUS_UNIT_ID, MODBUS_REGNO_DEVICE_NAME, (ushort)(DEVICE_NAME_MAX_LENGTH / 2), Wbuf);
-				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.SUCCESS)
+				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.E_OK)
 				{
 					m_Status = EStatus.DISCONNECTED;
 					return -1;
@@ -254,7 +254,7 @@ namespace SoMoveIPV6Service
 			lock (objectLock)
 			{
 				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte) MODBUS_UNIT_ID, (ushort) MODBUS_REGNO_STATUS, (ushort) MODBUS_REGNO_STATUS_SIZE);
-				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.SUCCESS)
+				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK)
 				{
 					// A firmware update in progress takes priority over the fault bit.
 					if (m_FWST != "NO")
@@ -289,7 +289,7 @@ namespace SoMoveIPV6Service
 			lock (objectLock)
 			{
 				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_FW_VERSION, (ushort)MODBUS_REGNO_FW_VERSION_SIZE);
-				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.SUCCESS)
+				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK)
 				{
 					ushort v        = request.Values[0];
 					// One nibble per field, high to low: 0x1234 gives "1.2IE34".
@@ -313,7 +313,7 @@ namespace SoMoveIPV6Service
 				string serial_number = string.Empty;
 				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_OPT_SN, (ushort)MODBUS_REGNO_OPT_SN_SIZE);
 				// A serial number of zero, or a failed read, counts as no option board.
-				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.SUCCESS && request.Values[0] != 0x00)
+				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK && request.Values[0] != 0x00)
 				{
 					isOptionBoardPresent = true;
 				}
@@ -333,7 +333,7 @@ namespace SoMoveIPV6Service
 				System.Text.StringBuilder sb = new System.Text.StringBuilder();
 				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_DEVICE_NAME, (ushort)MODBUS_REGNO_DEVICE_NAME_SIZE);
 				// Read device name from the embeded Ethernet card.
-				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.SUCCESS)
+				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK)
 				{
 					// Convert the 16-bit words
 					for (int i = 0; i < MODBUS_REGNO_DEVICE_NAME_SIZE; ++i)
@@ -372,7 +372,7 @@ namespace SoMoveIPV6Service
 				string comRef = string.Empty;
 				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_COMM_REF, (ushort)MODBUS_REGNO_COMM_REF_SIZE);
 
-				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.SUCCESS)
+				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK)
 				{
 					// All 36 bytes are kept, zeros included. The model number is the second
 					// zero-separated field, so the text before the first zero is skipped.
@@ -405,7 +405,7 @@ namespace SoMoveIPV6Service
 				// A successful write is the only check; the drive's restart is not waited for.
 				ModbusRequestWriteNWords request = new ModbusRequestWriteNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_P_NETWORK_OPT_RSTR, (ushort)MODBUS_REGNO_P_NETWORK_OPT_RSTR_SIZE, new ushort[] { 0x5250 });
 
-				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.SUCCESS)
+				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.E_OK)
 				{
 					m_Status = EStatus.DISCONNECTED;
 					return -1;
@@ -434,7 +434,7 @@ namespace SoMoveIPV6Service
 			{
 				ModbusRequestWriteNWords request = new ModbusRequestWriteNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_CMD_MEMO_EEPROM, (ushort)MODBUS_REGNO_CMD_MEMO_EEPROM_SIZE, new ushort[] { 0x0002});
 
-				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.SUCCESS)
+				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.E_OK)
 				{
 					m_Status = EStatus.DISCONNECTED;
 					return -1;
@@ -469,7 +469,7 @@ namespace SoMoveIPV6Service
 			lock (objectLock)
 			{
 				ModbusRequestWriteIP request = new ModbusRequestWriteIP((byte)MODBUS_UNIT_ID, (byte)sIPMode, sIP, sMask, sGateway);
-				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.SUCCESS)
+				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.E_OK)
 				{
 					m_Status = EStatus.DISCONNECTED;
 					return -1;
@@ -490,7 +490,7 @@ namespace SoMoveIPV6Service
 			lock (objectLock)
 			{
 				ModbusRequestWriteOptIP request = new ModbusRequestWriteOptIP((byte)MODBUS_UNIT_ID, (byte)sIPMode, sIP, sMask, sGateway);
-				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.SUCCESS)
+				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.E_OK)
 				{
 					m_Status = EStatus.DISCONNECTED;
 					return -1;
@@ -518,7 +518,7 @@ namespace SoMoveIPV6Service
 				string hmi = string.Empty; ;
 				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_HMIS, (ushort)MODBUS_REGNO_HMIS_SIZE);
 
-				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.SUCCESS)
+				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK)
 				{
 						 if (request.Values[0] ==0 ) m_HMIS = "TUN";
 					else if (request.Values[0] ==1 ) m_HMIS = "DCB";
@@ -567,7 +567,7 @@ namespace SoMoveIPV6Service
 				string FWST = string.Empty; ;
 				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_FWST, (ushort)MODBUS_REGNO_FWST_SIZE);
 
-				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.SUCCESS)
+				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK)
 				{
 						 if (request.Values[0] ==0 ) m_FWST = "CHECK";
 					else if (request.Values[0] ==1 ) m_FWST = "POWER";
@@ -605,7 +605,7 @@ namespace SoMoveIPV6Service
 				string FWDB = string.Empty; ;
 				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_FWDB, (ushort)MODBUS_REGNO_FWDB_SIZE);
 
-				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.SUCCESS)
+				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK)
 				{
 						 if (request.Values[0] ==0)  m_FWDB = "NO";
 					else if (request.Values[0] ==1)  m_FWDB = "LOCK";
@@ -645,7 +645,7 @@ namespace SoMoveIPV6Service
 				string type = string.Empty;
 				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_PRODUCT_TYPE, (ushort)MODBUS_REGNO_PRODUCT_TYPE_SIZE);
 
-				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.SUCCESS)
+				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK)
 				{
 						 if (request.Values[0] == 0)   m_Productype = "UNK";
 					else if (request.Values[0] == 1)   m_Productype = "N3";
@@ -686,7 +686,7 @@ namespace SoMoveIPV6Service
 			{
 				ModbusRequestLocalize request = new ModbusRequestLocalize((byte)MODBUS_UNIT_ID);
 
-				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.SUCCESS)
+				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.E_OK)
 				{
 					m_Status = EStatus.DISCONNECTED;
 					return -1;

@@ -2,7 +2,7 @@ namespace SoMoveIPV6Service
 {
     using System.ServiceModel;
     using System;
-    using SoMoveIPV6Service.DiscoveryService;
+    using DiscoveryService;
     using System.Collections.Generic;
     using System.Linq;
     using System.Net;

@@ -82,7 +82,7 @@ namespace IPV6HelperHost
         private void InitializeComponent()
         {
             components = new Container();
-            this.ServiceName = "Service1";
+            this.ServiceName = "IPV6HelperHost";
         }
 
         #endregion

@@ -39,9 +39,12 @@ namespace ModbusDevice
         public int Port { get; }
 
         /// <summary>Starts listening on 127.0.0.1:port (0 = any free port, see Port).</summary>
-        public ModbusTcpDevice(int port = 0)
+        public ModbusTcpDevice(int port = 0) : this(IPAddress.Loopback, port) { }
+
+        /// <summary>Starts listening on address:port (an address in 127.0.0.0/8).</summary>
+        public ModbusTcpDevice(IPAddress address, int port)
         {
-            listener = new TcpListener(IPAddress.Loopback, port);
+            listener = new TcpListener(address, port);
             listener.Start();
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
             new Thread(AcceptLoop) { IsBackground = true }.Start();
