@@ -26,7 +26,7 @@ namespace ZallanexElectric.Cet.Shell
             AllowDrop = true;
 
             MainMenuStrip = new MenuStrip { Name = "MainMenuStrip", Dock = DockStyle.None };
-            MainToolStrip = new ToolStrip { Name = "MainToolStrip", Dock = DockStyle.None };
+            MainToolStrip = new ToolStrip { Name = "MainToolStrip", Dock = DockStyle.None, Stretch = true };
             MainStatusStrip = new StatusStrip { Name = "MainStatusStrip", Dock = DockStyle.None };
 
             ToolStripMenuItem file = AddMenu("FileToolStripMenuItem", CetShellRes.File);
@@ -47,10 +47,33 @@ namespace ZallanexElectric.Cet.Shell
                 .DropDownItems.Add(new ToolStripMenuItem(CetShellRes.About) { Name = "AboutToolStripMenuItem" });
 
             container.ContentPanel.Controls.Add(new DeckWorkspace { Name = UIExtensionConstants.ShellWorkspace, Dock = DockStyle.Fill });
-            container.TopToolStripPanel.Controls.Add(MainToolStrip);
             container.TopToolStripPanel.Controls.Add(MainMenuStrip);
+            container.TopToolStripPanel.Controls.Add(MainToolStrip);
             container.BottomToolStripPanel.Controls.Add(MainStatusStrip);
+            FitToRows(container.TopToolStripPanel);
+            FitToRows(container.BottomToolStripPanel);
             Controls.Add(container);
+        }
+
+        /// <summary>Sizes a tool strip panel to the strips it shows (Mono's panel only sizes to its first row).</summary>
+        private static void FitToRows(ToolStripPanel panel)
+        {
+            panel.AutoSize = false;
+            panel.Layout += (s, e) =>
+            {
+                int height = 0;
+                foreach (Control strip in panel.Controls)
+                {
+                    if (strip.Visible)
+                    {
+                        height = Math.Max(height, strip.Bottom);
+                    }
+                }
+                if (panel.Height != height)
+                {
+                    panel.Height = height;
+                }
+            };
         }
 
         [EventPublication(EventConstants.ShellFormLoaded, PublicationScope.Global)]
