@@ -223,13 +223,13 @@ namespace MelteRel.Modbus.Services
             {
                 switch (result.ResultState)
                 {
-                    case ScanResult.resultStateEnum.scanCancelled:
+                    case ScanResult.resultStateEnum.cancel:
                         scanInfo = null;
                         break;
-                    case ScanResult.resultStateEnum.scanFailed:
+                    case ScanResult.resultStateEnum.fail:
                         scanInfo = null;
                         break;
-                    case ScanResult.resultStateEnum.scanFinished:
+                    case ScanResult.resultStateEnum.success:
                         // Only a non-empty result replaces the stored list, so callers get null
                         // after a cancelled, failed or empty scan.
                         if (result.ScanIdentificationInfos != null && result.ScanIdentificationInfos.Length > 0)

@@ -335,12 +335,12 @@ namespace MelteRel.Modbus.Views
             // others answer No.
             switch (buttons)
             {
-                case MessageButtonsEnum.mbCancel:
-                case MessageButtonsEnum.mbYesNoCancel:
-                    return ResultMessageEnum.mrCancel;
+                case MessageButtonsEnum.MBOKCancel:
+                case MessageButtonsEnum.MBYesNoCancel:
+                    return ResultMessageEnum.RMCancel;
 
                 default:
-                    return ResultMessageEnum.mrNo;
+                    return ResultMessageEnum.RMNo;
             }
         }
 
@@ -958,7 +958,7 @@ namespace MelteRel.Modbus.Views
                 {
                     // Settings are persisted only while the DTM is in the created-but-not-shown
                     // state. In any other state this method does nothing.
-                    if (ProjectService.DefaultConnectionPoint.DTMListItem.DTMState == OEMFDTContainer.Runtime.DTMStateEnum.createdButNotShown)
+                    if (ProjectService.DefaultConnectionPoint.DTMListItem.DTMState == OEMFDTContainer.Runtime.DTMStateEnum.DTMStateCreatedButNotShown)
                     {
                         ConnSettingsPersistanceService.PersistDefaultConnectionSettings();
                         ConnSettingsPersistanceService.PersistProtocolSepcificSettings();

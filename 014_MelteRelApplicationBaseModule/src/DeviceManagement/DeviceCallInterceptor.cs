@@ -1,5 +1,4 @@
 using MelteRel.ApplicationBase.Interface.DeviceManagement;
-using OEMFDTContainer.Runtime.OSInformation;
 using OEMFDTContainer.Runtime.Callbacks;
 using OEMFDTContainer.Runtime;
 using Jigfdt.Fdt100;

@@ -95,7 +95,7 @@ namespace MelteRel.ApplicationBase.Module.DeviceManagement
         OFDTContainer.Callbacks.DTMDialog.ResultMessageEnum IEnvironmentGui.ShowDialog(string dtmID, string text, string caption, OFDTContainer.Callbacks.DTMDialog.MessageButtonsEnum buttons, OFDTContainer.Callbacks.DTMDialog.MessageTypeEnum icon, OFDTContainer.Callbacks.DTMDialog.DefaultMessageButtonsEnum defaultButton, string helpFile, string helpContext)
         {
             MessageBox.Show(text, caption);
-            return DTMDialog.ResultMessageEnum.RESULT_OK;
+            return DTMDialog.ResultMessageEnum.RMOK;
 
         }
 

@@ -11,7 +11,6 @@ using Microsoft.Practices.CompositeUI.SmartParts;
 using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.Callbacks;
 using OEMFDTContainer.Runtime.Callbacks.DTMDialog;
-using OEMFDTContainer.Runtime.OSInformation;
 
 using MelteRel.Infrastructure.Interface.Services;
 using MelteRel.ApplicationBase.Interface;

@@ -48,13 +48,13 @@ namespace MelteRel.ApplicationBase.Module.ProjectManagement
 			foreach(IDTMListItem dtmListItem in frameProject.DTMs)
 			{
 				DTMType type = dtmListItem.DTMDeviceTypeInfo.DTMType;
-				if (type == DTMType.DTMFIELDBUS)
+				if (type == DTMType.Device)
 				{
 					ILogicalDevice device = new GenericLogicalDevice(dtmListItem);
 					devices.Add(device);
 				}
 				//creates connection points from dtm name
-				else if((type == DTMType.DTMGATEWAY ) && ( Type.GetTypeFromProgID(dtmListItem.DTMDeviceTypeInfo.DTMProgID) != null))
+				else if((type == DTMType.Communication) && ( Type.GetTypeFromProgID(dtmListItem.DTMDeviceTypeInfo.DTMProgID) != null))
 				{
 					IConnectionPoint connectionPoint = new GenericConnectionPoint(dtmListItem);
 					connectionPoints.Add(connectionPoint);

@@ -101,7 +101,7 @@ namespace MelteRel.ApplicationBase.Module.ProjectManagement
             ILogicalDevice arg = null;
             // The type check comes before the null check on projectInternal, so a wrong type
             // throws even on a closed project.
-            if (deviceTypeInfo.DTMType != DTMType.ltLogicalDevice)
+            if (deviceTypeInfo.DTMType != DTMType.Device)
             {
                 throw new Exception(Resources.DT_Exception_NotLogicalDeviceType);
             }
@@ -144,7 +144,7 @@ namespace MelteRel.ApplicationBase.Module.ProjectManagement
         {
             IConnectionPoint arg = null;
 
-            if (deviceTypeInfo.DTMType != DTMType.ltConnection)
+            if (deviceTypeInfo.DTMType != DTMType.Communication)
             {
                 throw new Exception(Resources.DT_Exception_NotConnectionPoint);
             }

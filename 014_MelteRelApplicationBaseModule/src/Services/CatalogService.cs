@@ -1,5 +1,6 @@
 using System;
 using OEMFDTContainer.Runtime;
+using DTMCatalogData = OEMFDTContainer.Runtime.DTMCatalogData;
 using OEMFDTContainer.Runtime.ActiveX;
 using OEMFDTContainer.Runtime.Callbacks;
 using Microsoft.Practices.CompositeUI;
@@ -165,7 +166,7 @@ namespace MelteRel.ApplicationBase.Module.Services
 
                 // Emptiness is judged by Gateway device types only. A catalog holding other device
                 // types but no gateway still reports empty.
-                DTMCatalogData.DeviceTypeInfo[] deviceTypes = this.GetDeviceTypes(DTMType.Gateway);
+                DTMCatalogData.DeviceTypeInfo[] deviceTypes = this.GetDeviceTypes(DTMType.Communication);
                 if (null == deviceTypes || deviceTypes.Length == 0)
                 {
                     return true;

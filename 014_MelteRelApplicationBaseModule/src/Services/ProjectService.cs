@@ -15,7 +15,6 @@ using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.Callbacks;
 using OEMFDTContainer.Runtime.DTMCatalogData;
 using OEMFDTContainer.Runtime.Exceptions;
-using OEMFDTContainer.Runtime.Utilities;
 
 using ZallanexElectric.Cet.Cet1.Core;
 using ZallanexElectric.Cet.LookAndFeel;
@@ -1013,7 +1012,7 @@ namespace MelteRel.ApplicationBase.Module.Services
         }
         void OnDTMUploadFinished(object sender, string dtmID, bool success)
         {
-            DeviceEventArgs evt = new DeviceEventArgs(dtmID, success, DTMStateEnum.Uploaded);
+            DeviceEventArgs evt = new DeviceEventArgs(dtmID, success, DTMStateEnum.DTMStateUploaded);
             events.InvokeDeviceUploadFinished(evt);
         }
 

@@ -14,7 +14,7 @@ namespace MelteRel.ApplicationBase.Module.Views
     /// Form hosting a DTM user interface, either an ActiveX control or a .NET control. It is shown
     /// as a modal dialog over the shell or as a modeless window.
     /// </summary>
-    public class ActiveXHostWindow : Form, IEnvironmentWindowEx
+    public class ActiveXHostWindow : Form, IEnvironmentWindowEx, IEnvironmentDialog
     {
         private System.ComponentModel.Container components = null;
         private string m_dtmID;

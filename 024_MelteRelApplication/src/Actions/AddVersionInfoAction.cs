@@ -263,7 +263,7 @@ namespace MelteRel.Application.Actions
         {
             // Copies the catalog result into a new list so the caller can enumerate it
             // independently of the catalog.
-            return new List<DeviceTypeInfo>(CatalogService.GetDeviceTypes(DTMType.DEVICE));
+            return new List<DeviceTypeInfo>(CatalogService.GetDeviceTypes(DTMType.Device));
 
         }
 
@@ -282,7 +282,7 @@ namespace MelteRel.Application.Actions
                 var typeInfo = CatalogService.QueryForDeviceTypeSupportingProtocol(busProtocol);
                 foreach (var deviceTypeInfo in typeInfo)
                 {
-                    if (deviceTypeInfo.DTMType == DTMType.COMMUNICATION)
+                    if (deviceTypeInfo.DTMType == DTMType.Communication)
                         communicationModules.Add(deviceTypeInfo);
                 }
             }

@@ -196,7 +196,7 @@ namespace MelteRel.Application.Actions
                 {
                     foreach (IDTMListItem compareItem in compareProject.DTMs)
                     {
-                        if (compareItem.DTMDeviceTypeInfo.DTMType != OEMFDTContainer.Runtime.DTMType.COMMUNICATION)
+                        if (compareItem.DTMDeviceTypeInfo.DTMType != OEMFDTContainer.Runtime.DTMType.Communication)
                         {
                            // Any non-communication DTM whose type name differs from the active
                            // node's type shows a mismatch message. If several match, only the last

@@ -19,7 +19,6 @@ using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.Exceptions;
 using OEMFDTContainer.Runtime.Xml;
 using MelteRel.ApplicationBase.Common.DataObjects;
-using OEMFDTContainer.Runtime.GlobalFramework;
 using MelteRel.ApplicationBase.Common.Views.ControlHostViews;
 using MelteRel.ApplicationBase.Common.Helpers;
 using CetShell.Core.CommonInterface.Enums;

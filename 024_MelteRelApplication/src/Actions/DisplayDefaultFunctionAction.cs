@@ -10,7 +10,6 @@ using OEMFDTContainer.Runtime.Xml;
 using MelteRel.HMI.EasyPlugIn.Core;
 using OEMFDTContainer.Runtime.Exceptions;
 using MelteRel.ApplicationBase.Common.DataObjects;
-using OEMFDTContainer.Runtime.GlobalFramework;
 
 namespace MelteRel.Application.Actions
 {

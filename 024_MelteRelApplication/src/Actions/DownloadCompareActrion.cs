@@ -19,7 +19,6 @@ using Microsoft.Practices.CompositeUI.EventBroker;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using OEMFDTContainer.Runtime.GlobalFramework;
 using OEMFDTContainer.Runtime.Exceptions;
 using MelteRel.ApplicationBase.Common.Controls;
 using MelteRel.HMI.EasyPlugIn.Core;
@@ -109,7 +108,7 @@ namespace MelteRel.Application.Actions
                 // A connection left online is disconnected before the temporary device is removed.
                 using (OEMFDTContainer.Runtime.IDTMProxy connectionPointDTM = ((IDeviceBase)ProjectService.DefaultConnectionPoint).DTMListItem.OpenDTM())
                 {
-                    if (connectionPointDTM.DTMState == DTMStateEnum.Online)
+                    if (connectionPointDTM.DTMState == DTMStateEnum.DTMStateOnline)
                     {
                         ProjectService.DefaultConnectionPoint.DisConnect(true);
                     }

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using OEMFDTContainer.Runtime;
+using DTMCatalogData = OEMFDTContainer.Runtime.DTMCatalogData;
 using MelteRel.ApplicationBase.Common;
 using MelteRel.ApplicationBase.Common.Actions;
 using MelteRel.ApplicationBase.Interface.Actions;

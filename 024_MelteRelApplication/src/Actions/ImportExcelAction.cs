@@ -17,6 +17,7 @@ using MelteRel.ApplicationBase.Interface.Actions;
 using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.Infrastructure.Interface;
 using OEMFDTContainer.Runtime;
+using DTMCatalogData = OEMFDTContainer.Runtime.DTMCatalogData;
 
 namespace MelteRel.Application.Actions {
     [ActionProvider(true, "SoMoveLite:\\ImportExcelAction")]
@@ -137,7 +138,7 @@ namespace MelteRel.Application.Actions {
                     var workDirectory = FileHelper.CheckAndGetProjectTempPath();
 
 
-                    DTMCatalogData.DeviceTypeInfo[] typeInfos = CatalogService.GetDeviceTypes(DTMType.DiscreteDevice);
+                    DTMCatalogData.DeviceTypeInfo[] typeInfos = CatalogService.GetDeviceTypes(DTMType.Device);
                     DTMCatalogData.DeviceTypeInfo deviceInfo = null;
 
                     foreach (var item in typeInfos)

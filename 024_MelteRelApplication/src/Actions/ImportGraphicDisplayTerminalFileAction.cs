@@ -23,7 +23,6 @@ using MelteRel.Infrastructure.Interface;
 using MelteRel.Application.Managers;
 using FrameworkComponents.ProjectManagement;
 using OEMFDTContainer.Runtime.DTMCatalogData;
-using OEMFDTContainer.Runtime.CatalogData;
 using System.ComponentModel;
 
 namespace MelteRel.Application.Actions
@@ -124,7 +123,7 @@ namespace MelteRel.Application.Actions
                     Resources.Title_Import_GDT);
                 return false;
             }
-            DeviceTypeInfo[] deviceTypeInfos = this.CatalogService.GetDeviceTypes(DTMType.Logical);
+            DeviceTypeInfo[] deviceTypeInfos = this.CatalogService.GetDeviceTypes(DTMType.Device);
             string deviceName;
             // The same hardware type must also be usable as an FDT device here, or no project can
             // hold it.

@@ -23,7 +23,6 @@ using MelteRel.Infrastructure.Interface;
 using MelteRel.Application.Managers;
 using FrameworkComponents.ProjectManagement;
 using OEMFDTContainer.Runtime.DTMCatalogData;
-using OEMFDTContainer.Runtime.CatalogData;
 using System.ComponentModel;
 
 namespace MelteRel.Application.Actions
@@ -121,7 +120,7 @@ namespace MelteRel.Application.Actions
                     Resources.Title_Import_GDT);
                 return false;
             }
-            DeviceTypeInfo[] deviceTypeInfos = this.CatalogService.GetDeviceTypes(DTMType.Logical);
+            DeviceTypeInfo[] deviceTypeInfos = this.CatalogService.GetDeviceTypes(DTMType.Device);
             string deviceName;
             // The hardware type must also be usable as an FDT device, or no project can hold it.
             if (!this.PS3DBService.SupportsFdtSoMove(hardwareCatalogType))

@@ -24,7 +24,6 @@ using MelteRel.Infrastructure.Interface;
 using MelteRel.Application.Managers;
 using FrameworkComponents.ProjectManagement;
 using OEMFDTContainer.Runtime.DTMCatalogData;
-using OEMFDTContainer.Runtime.CatalogData;
 using System.ComponentModel;
 
 namespace MelteRel.Application.Actions
@@ -108,7 +107,7 @@ namespace MelteRel.Application.Actions
                 return false;
             }
 
-            DeviceTypeInfo[] deviceTypeInfos = this.CatalogService.GetDeviceTypes(DTMType.Logical);
+            DeviceTypeInfo[] deviceTypeInfos = this.CatalogService.GetDeviceTypes(DTMType.Device);
             string deviceName;
             // Narrows a '|' list to one ProgID; on false the user has already seen a message or
             // dismissed the choice.

@@ -8,6 +8,7 @@ using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.Commands;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using OEMFDTContainer.Runtime;
+using DTMCatalogData = OEMFDTContainer.Runtime.DTMCatalogData;
 using MelteRel.ApplicationBase.Common;
 using MelteRel.ApplicationBase.Common.Actions;
 using MelteRel.ApplicationBase.Interface;
@@ -74,7 +75,7 @@ namespace MelteRel.Application.Actions
                 return false;
             }
             
-            DTMCatalogData.DeviceTypeInfo[] deviceTypeInfos = CatalogService.GetDeviceTypes(DTMType.ENUM_DTM_DEVICE);
+            DTMCatalogData.DeviceTypeInfo[] deviceTypeInfos = CatalogService.GetDeviceTypes(DTMType.Device);
             string newAnybrdDevice;
 
             // A name such as "DTM1|DTM2" is narrowed to one supported device here; false means

@@ -17,6 +17,7 @@ using System.Text.RegularExpressions;
 using OEMFDTContainer.Runtime.Exceptions;
 using System.Text;
 using OEMFDTContainer.Runtime;
+using DTMCatalogData = OEMFDTContainer.Runtime.DTMCatalogData;
 using System.Xml;
 using MelteRel.ApplicationBase.Common;
 using MelteRel.Application.Properties;

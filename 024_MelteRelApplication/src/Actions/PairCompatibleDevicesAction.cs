@@ -9,6 +9,7 @@ using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.SmartParts;
 
 using OEMFDTContainer.Runtime;
+using DTMCatalogData = OEMFDTContainer.Runtime.DTMCatalogData;
 using MelteRel.ApplicationBase.Common.Actions;
 using MelteRel.ApplicationBase.Interface;
 using MelteRel.ApplicationBase.Interface.Actions;
@@ -170,7 +171,7 @@ namespace MelteRel.Application.Actions
           {
             foreach (MatchingDeviceResult matchDevice in resultScanInfo)
             {
-              if (matchDevice.ResultRating == ResultRatingEnum.Exactmatch)
+              if (matchDevice.ResultRating == ResultRatingEnum.ExactMatch)
               {
                 catalogInfo = matchDevice.IdentificationFromCatalog;
                 break;

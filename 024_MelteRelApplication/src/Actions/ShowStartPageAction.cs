@@ -10,6 +10,7 @@ using MelteRel.Infrastructure.Interface;
 using MelteRel.ApplicationBase.Interface.Actions;
 using MelteRel.ApplicationBase.Interface.Services;
 using OEMFDTContainer.Runtime;
+using DTMCatalogData = OEMFDTContainer.Runtime.DTMCatalogData;
 using ZallanexElectric.Cet.LookAndFeel;
 using MelteRel.ApplicationBase.Common.Helpers;
 using MelteRel.ApplicationBase.Common;

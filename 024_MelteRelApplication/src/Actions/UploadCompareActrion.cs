@@ -116,7 +116,7 @@ namespace MelteRel.Application.Actions
                 using (IDTMProxy _proxy1 = (ProjectService.DefaultConnectionPoint as IDeviceBase).DTMListItem.OpenDTM())
                 {
                     // Disconnects only when the connection point is actually online.
-                    if (_proxy1.DTMState == DTMStateEnum.ONLINE_TRUE)
+                    if (_proxy1.DTMState == DTMStateEnum.DTMStateOnline)
                     {
                         ProjectService.DefaultConnectionPoint.DisConnect(true);
                     }

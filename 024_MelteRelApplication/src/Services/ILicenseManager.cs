@@ -1,5 +1,3 @@
-using MelteRel.Jigfdt.fdt100;
-
 namespace MelteRel.Application.Services
 {
 	/// <summary>

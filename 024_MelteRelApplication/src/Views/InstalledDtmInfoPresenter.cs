@@ -72,7 +72,7 @@ namespace MelteRel.Application.Views
                     DeviceTypeInfo device = devices[i];
                     // The name comparison makes this a linear scan per device, so the cost grows
                     // with the square of the device count.
-                    if (device.DTMType == DTMType.DeviceDTM
+                    if (device.DTMType == DTMType.Device
                         && Ps3DbService.SupportsFdtSoMove(device)
                         && resultSet.Exists(d => device.Name == d.Name) == false)
                     {

@@ -10,6 +10,7 @@ using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.SmartParts;
 using Microsoft.Practices.ObjectBuilder;
 using OEMFDTContainer.Runtime;
+using DTMCatalogData = OEMFDTContainer.Runtime.DTMCatalogData;
 using MelteRel.ApplicationBase.Common.Controls;
 using MelteRel.ApplicationBase.Interface;
 using MelteRel.ApplicationBase.Win32;

@@ -721,7 +721,7 @@ namespace MelteRel.Application.Views
 				// matches the last one wins.
 				foreach (MatchingDeviceResult oResultItem in searchResultList)
 				{
-					if (oResultItem.ResultRating == ResultRatingEnum.Perfect)
+					if (oResultItem.ResultRating == ResultRatingEnum.ExactMatch)
 					{
 						deviceInfoFromCatalog = oResultItem.IdentificationFromCatalog;
 						foundDevice = true;

@@ -238,7 +238,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
         {
             //Geting the DTMInfoList of all the installed device
             if (CatalogService.GetDeviceTypes
-                (DTMType.DEVICE_TYPE_XMLDTM).Length == 0)
+                (DTMType.Device).Length == 0)
             {
                 // Without any XML DTM device types there is nothing to select, so the wizard is
                 // never shown.

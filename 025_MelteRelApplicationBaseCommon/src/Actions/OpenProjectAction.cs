@@ -8,7 +8,6 @@ namespace MelteRel.ApplicationBase.Common.Actions
     using MelteRel.ApplicationBase.Interface.Actions;
     using Infrastructure.Interface;
     using System.Diagnostics;
-    using OEMFDTContainer.Runtime.Service;
     using ApplicationBase.Common.Properties;
     using MelteRel.ApplicationBase.Interface.Services;
     using MelteRel.Infrastructure.Services;

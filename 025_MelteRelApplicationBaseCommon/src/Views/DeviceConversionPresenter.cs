@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using OEMFDTContainer.Runtime;
+using DTMCatalogData = OEMFDTContainer.Runtime.DTMCatalogData;
 using MelteRel.ApplicationBase.Common.DataObjects;
 using MelteRel.ApplicationBase.Common.Services;
 using MelteRel.ApplicationBase.Infrastructure;
@@ -52,13 +53,13 @@ namespace MelteRel.ApplicationBase.Common.Views
             {
                 foreach (IDTMListItem device in project.DTMs)
                 {
-                    if (device == null || device.DTMDeviceTypeInfo.DTMType == DTMType.DTMTypeCommunication)
+                    if (device == null || device.DTMDeviceTypeInfo.DTMType == DTMType.Communication)
                     {
                         continue;
                     }
                     string progId = device.DTMDeviceTypeInfo.DTMProgID;
                     bool soMoveSupported = View.Ps3DbService.SupportsFdtSoMove(progId);
-                    if (device.DTMDeviceTypeInfo.DTMType == DTMType.DTMTypeDevice)
+                    if (device.DTMDeviceTypeInfo.DTMType == DTMType.Device)
                     {
                         deviceConversionInfo.DeviceID = device.DTMID;
                         deviceConversionInfo.DeviceProgID = device.DTMDeviceTypeInfo.DTMProgID;

@@ -227,7 +227,7 @@ namespace MelteRel.ApplicationBase.Common.Views
                 row["Year"] = device.DeviceTypeInformation.Date;
                 // The connected-state bitmap is shown for every device, whatever its current
                 // state.
-                row["Image"] = device.DeviceTypeInformation.DeviceBitmaps.GetBitmap(DTMDeviceState.DevConnected);
+                row["Image"] = device.DeviceTypeInformation.DeviceBitmaps.GetBitmap(DTMDeviceState.DTMDeviceStatePlugged);
                 row["Comments"] = device.Comments;
                 row["Firmware"] = device.DeviceTypeInformation.Version;
                 dt.Rows.Add(row);

@@ -6,6 +6,7 @@ using Microsoft.Practices.CompositeUI.Commands;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.Callbacks;
+using DTMDialog = OEMFDTContainer.Runtime.Callbacks.DTMDialog;
 using OEMFDTContainer.Runtime.DTMCatalogData;
 using MelteRel.ApplicationBase.Common.Constants;
 using MelteRel.ApplicationBase.Common.Helpers;
@@ -261,7 +262,7 @@ namespace MelteRel.ApplicationBase.Common.Views
         public DTMDialog.ResultMessageEnum ShowDialog(string dtmID, string text, string caption, DTMDialog.MessageButtonsEnum buttons, DTMDialog.MessageTypeEnum icon, DTMDialog.DefaultMessageButtonsEnum defaultButton, string helpFile, string helpContext)
         {
             MessageService.Show(text, caption, MessageBoxButtons.OK);
-            return DTMDialog.ResultMessageEnum.kResultMessageEnumOk;
+            return DTMDialog.ResultMessageEnum.RMOK;
         }
 
         /// <summary>
