@@ -10,6 +10,7 @@ using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.SmartParts;
 using Microsoft.Practices.CompositeUI.UIElements;
 using Microsoft.Win32;
+using ZallanexElectric.Cet.Cet1.Core;
 using ZallanexElectric.Cet.Exceptions;
 using ZallanexElectric.Cet.LookAndFeel;
 using ZallanexElectric.Cet.Registration;
@@ -26,6 +27,7 @@ namespace ZallanexElectric.Cet.Shell
             EnableDynamicCultureChange = true;
             Services.Add<ILookAndFeel>(new LookAndFeelService());
             Services.Add<IRegistration>(new RegistrationService());
+            Services.Add<IfdtContainerService>(new FdtContainerService());
         }
 
         /// <summary>
