@@ -22,9 +22,6 @@ using Microsoft.Practices.CompositeUI.SmartParts;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.Collections;
 
-using RuntimeEnterpriseMgr;
-using RuntimeZallanexMgr;
-using ZallanexInterop;
 
 
 using OEMFDTContainer.Runtime;

@@ -26,7 +26,7 @@ namespace MelteRel.Modbus.src.Devices
             {
                 if (m_MdbClient == null)
                 {
-                    m_MdbClient = new ModbusHelper.ModbusClient(IP, 502);
+                    m_MdbClient = new global::ModbusHelper.ModbusClient(IP, 502);
                 }
                 if (m_MdbClient.Open() < 0)
                 {
@@ -55,10 +55,10 @@ namespace MelteRel.Modbus.src.Devices
             lock (m_MdbClient)
             {
                 
-                      ModbusHelper.ModbusTeSysRequestLocalize request = new ModbusHelper.ModbusTeSysRequestLocalize((byte)0xFF);
-                      if (m_MdbClient.SendRequest(request) != ModbusHelper.ModbusRequest.EResult.OK)
+                      global::ModbusHelper.ModbusTeSysRequestLocalize request = new global::ModbusHelper.ModbusTeSysRequestLocalize((byte)0xFF);
+                      if (m_MdbClient.SendRequest(request) != global::ModbusHelper.ModbusRequest.EResult.E_OK)
                       {
-                          m_Status = EStatus.COMMERROR;
+                          m_Status = EStatus.DISCONNECTED;
                           resVal = -1;
                       }
                       else

@@ -13,6 +13,7 @@ namespace MelteRel.Modbus.Views
         MBTCP,
         Canopen,
         RemoteGateway,
-        Ethernet
+        Ethernet,
+        None
     }
 }

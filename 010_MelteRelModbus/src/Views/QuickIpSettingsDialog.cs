@@ -209,15 +209,15 @@ namespace MelteRel.Modbus.Views
                         var status = ipv6helperService.GetDeviceStatus(ipv4AddressQuickSettings1.DtmInfo.Address);
                         switch (status)
                         {
-                            case EStatus.Device_In_Network:
-                            case EStatus.Device_In_Network_Active:
-                            case EStatus.Device_In_Network_Idle:
+                            case EStatus.READY:
+                            case EStatus.UPDATE:
+                            case EStatus.FAULTY:
                                 // The three in-network states share one icon. The default cursor
                                 // is restored once the device answers as in network.
                                 ipv4AddressQuickSettings1.img_Status.Source = new BitmapImage(new Uri(@"pack://application:,,,/Somove.Modbus;component/resources/In-network.png", UriKind.RelativeOrAbsolute));
                                 Cursor = Cursors.Default;
                                 break;
-                            case EStatus.Device_Not_In_Network:
+                            case EStatus.DISCONNECTED:
                                 ipv4AddressQuickSettings1.img_Status.Source = new BitmapImage(new Uri(@"pack://application:,,,/Somove.Modbus;component/resources/Not-in-network.png", UriKind.RelativeOrAbsolute));
                                 break;
                             default:
@@ -254,7 +254,7 @@ namespace MelteRel.Modbus.Views
                         case "btn_SetToDevice":
                             // Static is the default. BOOTP or DHCP is chosen only when the combo
                             // value's text equals that enum name.
-                            EIPMode ipMode = EIPMode.Static;
+                            EIPMode ipMode = EIPMode.FIXED;
                             string sValue = ipv4AddressQuickSettings1.cmb_IpMode.SelectedValue.ToString();
                             if( sValue == EIPMode.BOOTP.ToString())
                             {

@@ -10,8 +10,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using CommonWPFControls;
-using DataObjects;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.Collections;
 using Microsoft.Practices.CompositeUI.SmartParts;
@@ -31,8 +29,6 @@ using MelteRel.Modbus;
 using MelteRel.Modbus.Ipv6HelperService;
 using MelteRel.Modbus.Properties;
 using MelteRel.Modbus.src.Devices;
-using MelteRel.Modbus.src.Services.IPV6ScanService_COM;
-using MelteRel.Modbus.src.Services.IPV6ScanService_COM.Interface;
 using MelteRel.Modbus.src.Views.IPV6;
 using Forms = System.Windows.Forms;
 
@@ -336,7 +332,7 @@ namespace MelteRel.Modbus.Views
                             // address UNKNOWN. One bad device never stops the rest of the list.
                             if (this.ipv6helperService.State != CommunicationState.Opened)
                             {
-                                ipv6DeviceStatuses.Add(IPV6DeviceStatus.SetStatus(loopBackAddress, SoMoveIPV6Service.EStatus.UNKNOWN));
+                                ipv6DeviceStatuses.Add(IPV6DeviceStatus.SetStatus(loopBackAddress, SoMoveIPV6Service.EStatus.DISCONNECTED));
                             }
                             else
                             {
@@ -346,7 +342,7 @@ namespace MelteRel.Modbus.Views
                         }
                         catch (Exception)
                         {
-                            ipv6DeviceStatuses.Add(IPV6DeviceStatus.SetStatus(loopBackAddress, SoMoveIPV6Service.EStatus.UNKNOWN));
+                            ipv6DeviceStatuses.Add(IPV6DeviceStatus.SetStatus(loopBackAddress, SoMoveIPV6Service.EStatus.DISCONNECTED));
                         }
                     }
                     //Return List of device status
@@ -388,7 +384,7 @@ namespace MelteRel.Modbus.Views
                             thumbnail.Dispatcher.Invoke(new Action(() =>
                             {
                                 thumbnail.SetDeviceAvailabilityState(deviceStatus.Status ==
-                                                               SoMoveIPV6Service.EStatus.AVAILABLE);
+                                                               SoMoveIPV6Service.EStatus.READY);
                             }), null);
                         }
                     }
