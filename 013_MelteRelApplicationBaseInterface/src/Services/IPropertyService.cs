@@ -1,8 +1,6 @@
 namespace MelteRel.ApplicationBase.Interface.Services
 {
     #region Using Directives
-    using MelteRel.Infrastructure.Interface.CommandProcessor;
-    using MelteRel.Infrastructure.Interface.EventBroker;
     using MelteRel.ApplicationBase.Interface.PropertyManagement;
 
     #endregion
