@@ -56,12 +56,15 @@ namespace OEMFDTContainer.Runtime.Xml
         internal static DTMItemListXml Build(IEnumerable<KeyValuePair<string, DTMParameter>> items)
         {
             var doc = new XmlDocument();
-            var fdt = doc.AppendChild(doc.CreateElement("FDT", Ns));
+            var fdt = (XmlElement)doc.AppendChild(doc.CreateElement("FDT", Ns));
+            fdt.SetAttribute("xmlns:fdt", FdtNs);
             var list = fdt.AppendChild(doc.CreateElement("DtmItemList", Ns));
             foreach (var pair in items)
             {
                 var item = (XmlElement)list.AppendChild(doc.CreateElement("DtmItem", Ns));
-                item.SetAttribute("id", FdtNs, pair.Key);
+                var id = doc.CreateAttribute("fdt", "id", FdtNs);
+                id.Value = pair.Key;
+                item.Attributes.Append(id);
                 if (pair.Value == null)
                 {
                     var err = (XmlElement)item.AppendChild(doc.CreateElement("itemError", Ns));
