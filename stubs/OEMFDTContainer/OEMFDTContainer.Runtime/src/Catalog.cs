@@ -210,7 +210,7 @@ namespace OEMFDTContainer.Runtime
             for (int i = 0; i < deviceTypes.Count; i++)
             {
                 var d = deviceTypes[i];
-                table.Rows.Add(i, d.Id, d.Name, d.DTMType.ToString(), d.DTM.ProgID, d.Vendor, d.Version, d.Classification);
+                table.Rows.Add(i, d.Id, d.Name, d.DTMType.ToString(), d.DTM.ProgID, d.Vendor.Name, d.Version, d.Classification.ClassificationID);
             }
             return table.Select(filterExpression ?? string.Empty, sort ?? string.Empty).Select(r => deviceTypes[(int)r["Index"]]).ToArray();
         }
@@ -242,12 +242,12 @@ namespace OEMFDTContainer.Runtime
 
         public DeviceVendorInfo[] DeviceVendorQuery(string filterExpression, string sort)
         {
-            return Filter(filterExpression, sort).Select(d => d.Vendor).Distinct().Select(v => new DeviceVendorInfo(v)).ToArray();
+            return Filter(filterExpression, sort).GroupBy(d => d.Vendor.Name).Select(g => g.First().Vendor).ToArray();
         }
 
         public DeviceClassificationInfo[] DeviceClassificationQuery(string filterExpression, string sort)
         {
-            return Filter(filterExpression, sort).Select(d => d.Classification).Distinct().Select(v => new DeviceClassificationInfo(v)).ToArray();
+            return Filter(filterExpression, sort).GroupBy(d => d.Classification.ClassificationID).Select(g => g.First().Classification).ToArray();
         }
 
         public ProtocolInfo[] ProtocolQuery(string filterExpression, string sort)

@@ -32,7 +32,7 @@ namespace OEMFDTContainer.Runtime.DTMCatalogData
 
     public class DTMVendorInfo { internal DTMVendorInfo(string name) { Name = name; } public string Name { get; private set; } }
     public class DeviceVendorInfo { internal DeviceVendorInfo(string name) { Name = name; } public string Name { get; private set; } }
-    public class DeviceClassificationInfo { internal DeviceClassificationInfo(string name) { Name = name; } public string Name { get; private set; } }
+    public class DeviceClassificationInfo { internal DeviceClassificationInfo(string classificationID) { ClassificationID = classificationID; } public string ClassificationID { get; private set; } }
     public class DTMTypeInfo { internal DTMTypeInfo(DTMType type) { Type = type; } public DTMType Type { get; private set; } }
 
     /// <summary>Device images by state; the stand-in draws a plain icon with the device's initials.</summary>
@@ -63,10 +63,10 @@ namespace OEMFDTContainer.Runtime.DTMCatalogData
             Id = e.GetAttribute("id");
             Name = e.GetAttribute("name");
             DTMType = (DTMType)Enum.Parse(typeof(DTMType), e.GetAttribute("type"));
-            Vendor = e.GetAttribute("vendor");
+            Vendor = new DeviceVendorInfo(e.GetAttribute("vendor"));
             Version = e.GetAttribute("version");
-            Classification = e.GetAttribute("classification");
-            DTM = new DTMInfo(e.GetAttribute("progId"), e.GetAttribute("dtmName") != string.Empty ? e.GetAttribute("dtmName") : Name, Version, e.GetAttribute("dtmVendor") != string.Empty ? e.GetAttribute("dtmVendor") : Vendor);
+            Classification = new DeviceClassificationInfo(e.GetAttribute("classification"));
+            DTM = new DTMInfo(e.GetAttribute("progId"), e.GetAttribute("dtmName") != string.Empty ? e.GetAttribute("dtmName") : Name, Version, e.GetAttribute("dtmVendor") != string.Empty ? e.GetAttribute("dtmVendor") : Vendor.Name);
             SupportedProtocols = Protocols(e, "Supports");
             RequiredProtocols = Protocols(e, "Requires");
             Identification = e.SelectNodes("Ident").Cast<XmlElement>().Select(i => new SimpleIdentAttribute(i.GetAttribute("name"), i.GetAttribute("value"))).ToArray();
@@ -89,9 +89,9 @@ namespace OEMFDTContainer.Runtime.DTMCatalogData
         public string Id { get; private set; }
         public string Name { get; private set; }
         public DTMType DTMType { get; private set; }
-        public string Vendor { get; private set; }
+        public DeviceVendorInfo Vendor { get; private set; }
         public string Version { get; private set; }
-        public string Classification { get; private set; }
+        public DeviceClassificationInfo Classification { get; private set; }
         public DTMInfo DTM { get; private set; }
         public string DTMProgID { get { return DTM.ProgID; } }
         public ProtocolInfo[] SupportedProtocols { get; private set; }

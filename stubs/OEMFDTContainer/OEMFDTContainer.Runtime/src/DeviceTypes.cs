@@ -19,7 +19,7 @@ namespace OEMFDTContainer.Runtime
         internal DeviceTypeInfo CatalogEntry { get; private set; }
         public string DeviceTypeID { get { return CatalogEntry.Id; } }
         public string Name { get { return CatalogEntry.Name; } }
-        public string Vendor { get { return CatalogEntry.Vendor; } }
+        public string Vendor { get { return CatalogEntry.Vendor.Name; } }
         public string Version { get { return CatalogEntry.Version; } }
         public string DTMProgID { get { return CatalogEntry.DTM.ProgID; } }
         public DTMType DTMType { get { return CatalogEntry.DTMType; } }
