@@ -160,7 +160,7 @@ namespace MelteRel.StorageManager
                             {
                                 if (
                                     projectRecord.Attachments[i].AttachmentType ==
-                                    AttachmentType.FileAttachment &&
+                                    AttachmentType.Embedded &&
                                     projectRecord.Attachments[i].ID == relationshipId)
                                 {
                                     string fullPath = Path.GetFullPath(projectTempPath + relTarget);
@@ -282,7 +282,7 @@ namespace MelteRel.StorageManager
             // attachments that still exist on disk are embedded.
             foreach (AttachmentInfo attachment in projectRecord.Attachments)
             {
-                if (attachment.AttachmentType == AttachmentType.FileAttachment)
+                if (attachment.AttachmentType == AttachmentType.Embedded)
                 {
                     if (File.Exists(attachment.Path))
                     {
@@ -296,7 +296,7 @@ namespace MelteRel.StorageManager
                         packageCollection.Add(package);
                     }
                 }
-                else if (attachment.AttachmentType == AttachmentType.StringAttachment)
+                else if (attachment.AttachmentType == AttachmentType.Link)
                 {
                     // string attachment relation ID and the Path will contain the String.
                     PackageHelper package = new PackageHelper();

@@ -4,7 +4,6 @@ using Microsoft.Practices.CompositeUI.SmartParts;
 
 using MelteRel.Infrastructure.Interface;
 using MelteRel.ApplicationBase.Module.Views;
-using MelteRel.ApplicationBase.Module.WorkItems;
 
 using OEMFDTContainer.Runtime.Callbacks;
 using System.Windows.Forms;

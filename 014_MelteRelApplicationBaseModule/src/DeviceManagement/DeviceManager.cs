@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 
 using MelteRel.ApplicationBase.Interface.DeviceManagement;
-using ZallanexInterface.Interop;
 
 using OFDTContainer = OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.Callbacks;
 using DTMDialog = OEMFDTContainer.Runtime.Callbacks.DTMDialog;
 using System.Windows.Forms;
 using MelteRel.Infrastructure.Interface;
-using MelteRel.ApplicationBase.Module.WorkItems;
 using MelteRel.ApplicationBase.Module.Views;
 
 namespace MelteRel.ApplicationBase.Module.DeviceManagement

@@ -7,7 +7,6 @@ using Microsoft.Practices.CompositeUI.SmartParts;
 using Microsoft.Practices.CompositeUI.UIElements;
 // application base module 
 using MelteRel.ApplicationBase.Module.Views;
-using MelteRel.ApplicationBase.Module.WorkItems;
 using MelteRel.ApplicationBase.Module.Services;
 using MelteRel.Infrastructure.Interface;
 using System.Drawing.Drawing2D;

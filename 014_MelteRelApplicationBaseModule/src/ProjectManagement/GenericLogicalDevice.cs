@@ -23,7 +23,7 @@ namespace MelteRel.ApplicationBase.Module.ProjectManagement
         /// Every DTM wrapped by this class is reported as a Schneider device without checking the
         /// DTM.
         /// </summary>
-        public override bool IsSchneiderDevice()
+        public override bool IsZallanexDevice()
         {
             return true;
         }

@@ -24,7 +24,6 @@ using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.ApplicationBase.Interface.ProjectManagement;
 using MelteRel.ApplicationBase.Interface.DeviceManagement;
 using MelteRel.ApplicationBase.Interface.PropertyManagement;
-using MelteRel.ApplicationBase.Interface.Framework;
 using MelteRel.ApplicationBase.Module.Helpers;
 using MelteRel.ApplicationBase.Module.ProjectManagement;
 using MelteRel.ApplicationBase.Interface.Exceptions;

@@ -37,4 +37,36 @@ namespace MelteRel.ApplicationBase.Module.DataObjects.DeviceConversionData
             }
         }
     }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    public class SupportedConversionsDeviceType {
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string id { get; set; }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    public class SupportedConversionsApplicationType {
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("LocalizedInfo")]
+        public SupportedConversionsApplicationTypeLocalizedInfo[] LocalizedInfo { get; set; }
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string id { get; set; }
+    }
+
+    /// <remarks/>
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    public class SupportedConversionsApplicationTypeLocalizedInfo {
+        /// <remarks/>
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public int id { get; set; }
+
+        /// <remarks/>
+        [System.Xml.Serialization.XmlTextAttribute()]
+        public string Value { get; set; }
+    }
 }
