@@ -8,9 +8,7 @@ namespace MelteRel.ApplicationBase.Common
     using ApplicationBase.Common.Layouts;
     using ApplicationBase.Interface;
     using ApplicationBase.Interface.Services;
-    using ApplicationBase.Interface.SecurityManagement;
     using ApplicationBase.Module.FDT;
-    using CetShell.ToolSetting;
     using Infrastructure.Interface;
     using Infrastructure.Interface.Services;
     using Microsoft.Practices.CompositeUI;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 namespace MelteRel.ApplicationBase.Common
 {
     using ApplicationBase.Interface.Services;
-    using ApplicationBase.Interface.WorkSpaces;
     using ApplicationBase.Common.Layouts;
     using ApplicationBase.Common.Properties;
     using Infrastructure.Interface;

@@ -972,7 +972,7 @@ namespace MelteRel.ApplicationBase.Common
                     break;
                 case 3:
                     // Excel
-                    fileFormatType = FileFormatType.Excel;
+                    fileFormatType = FileFormatType.ExcelFile;
                     break;
             }
             return fileFormatType;
@@ -990,7 +990,7 @@ namespace MelteRel.ApplicationBase.Common
             {
                 case 1:
                     // Excel
-                    return FileFormatType.Excel;
+                    return FileFormatType.ExcelFile;
                 case 2:
                     // Excel97-2003 
                     return FileFormatType.Excel97;

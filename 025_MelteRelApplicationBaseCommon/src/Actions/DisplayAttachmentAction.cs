@@ -15,6 +15,7 @@ using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.Infrastructure.Interface;
 using Microsoft.Practices.CompositeUI.WinForms;
 using Microsoft.Practices.CompositeUI;
+using Microsoft.Practices.CompositeUI.UIElements;
 
 namespace MelteRel.ApplicationBase.Common.Actions
 {
@@ -92,7 +93,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
 
                         // Only file attachments get a tooltip path; other attachment types show an
                         // empty tooltip.
-                        string attachmentFilePath = nextAttachment.AttachmentType == AttachmentType.File ? nextAttachment.Path : "";
+                        string attachmentFilePath = nextAttachment.AttachmentType == AttachmentType.Embedded ? nextAttachment.Path : "";
                         ToolStripMenuItem linkItem = new ToolStripMenuItem(Utility.GetTruncatedText(nextAttachment.Name, 50), images.Images[imageIndex], OnLinkClick);
                         // The click handler reads the path from Tag, so Tag must hold the full
                         // path, not the truncated display name.

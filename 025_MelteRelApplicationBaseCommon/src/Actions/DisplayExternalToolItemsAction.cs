@@ -12,6 +12,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
     using Microsoft.Practices.CompositeUI.UIElements;
 
     using MelteRel.ApplicationBase.Interface;
+    using MelteRel.ApplicationBase.Interface.Actions;
     using MelteRel.Infrastructure.Interface;
     using MelteRel.Infrastructure.Interface.Services;
     using MelteRel.ApplicationBase.Common.Views;

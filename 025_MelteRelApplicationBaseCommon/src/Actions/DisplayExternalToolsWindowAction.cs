@@ -3,6 +3,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
     using System;
 
     using MelteRel.ApplicationBase.Interface;
+    using MelteRel.ApplicationBase.Interface.Actions;
     using MelteRel.Infrastructure.Interface;
     using MelteRel.ApplicationBase.Common.Views;
     using Microsoft.Practices.CompositeUI.SmartParts;

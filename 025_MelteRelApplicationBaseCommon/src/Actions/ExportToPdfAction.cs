@@ -5,9 +5,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using Microsoft.Practices.CompositeUI;
-using Syncfusion.Pdf;
-using Syncfusion.Pdf.Grid;
-using Syncfusion.Pdf.Graphics;
 
 using MelteRel.ApplicationBase.Common.Helpers;
 using MelteRel.ApplicationBase.Common.Properties;
@@ -55,7 +52,6 @@ namespace MelteRel.ApplicationBase.Common.Actions
         // to hold Next Section (Table) Y position for drawing table
         float nextSectionYPos = 20;
         XmlDocument xmlDoc;
-        PdfDocument document;
         int modifiedColIndex = -1;
         int modifiedCvColIndex = -1;
         int compareValueColIndex = -1;

@@ -10,7 +10,6 @@ namespace MelteRel.ApplicationBase.Common.Actions
     using System.Diagnostics;
     using ApplicationBase.Common.Properties;
     using MelteRel.ApplicationBase.Interface.Services;
-    using MelteRel.Infrastructure.Services;
     using OEMFDTContainer.Runtime.Exceptions;
     using FormatException = System.FormatException;
     using Exceptions = MelteRel.ApplicationBase.Interface.Exceptions;
@@ -251,7 +250,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
 
                 if (args is ActionEventArgs<string>)
                 {
-                    (args as ActionEventArgs<string>).ActionState = ActionState.Succeeded;
+                    (args as ActionEventArgs<string>).ActionState = ActionState.Success;
                 }
             }
             else

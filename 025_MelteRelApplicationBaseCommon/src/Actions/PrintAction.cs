@@ -7,7 +7,6 @@ using MelteRel.ApplicationBase.Interface;
 using MelteRel.ApplicationBase.Interface.Actions;
 using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.Infrastructure.Interface;
-using Syncfusion.HtmlConverter;
 using Syncfusion.Windows.Forms.HTMLUI;
 using System.IO;
 

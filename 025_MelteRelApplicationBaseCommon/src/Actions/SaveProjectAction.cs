@@ -11,7 +11,6 @@ namespace MelteRel.ApplicationBase.Common.Actions
     using Microsoft.Practices.CompositeUI.EventBroker;
     using MelteRel.ApplicationBase.Interface.Actions;
     using MelteRel.ApplicationBase.Interface.Services;
-    using MelteRel.Infrastructure.Interface.Commands;
     using MelteRel.ApplicationBase.Common.Services;
 
     /// <summary>

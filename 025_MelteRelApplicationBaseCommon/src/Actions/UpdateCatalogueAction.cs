@@ -2,10 +2,11 @@ namespace MelteRel.ApplicationBase.Common.Actions
 {
     using System;
     using System.Windows.Forms;
+    using Microsoft.Practices.CompositeUI;
 
     using MelteRel.ApplicationBase.Interface;
+    using MelteRel.ApplicationBase.Interface.Actions;
     using MelteRel.Infrastructure.Interface;
-    using MelteRel.Infrastructure.Interface.Logging;
     using MelteRel.ApplicationBase.Common.Views;
     using MelteRel.ApplicationBase.Interface.Services;
 

@@ -4,6 +4,7 @@ using MelteRel.ApplicationBase.Interface;
 using MelteRel.ApplicationBase.Interface.Commands;
 using MelteRel.Infrastructure.Interface.Services;
 using Microsoft.Practices.CompositeUI;
+using Microsoft.Practices.CompositeUI.UIElements;
 using Microsoft.Practices.CompositeUI.SmartParts;
 using Microsoft.Practices.CompositeUI.Commands;
 using MelteRel.Infrastructure.Interface.UIElements;

@@ -1,4 +1,5 @@
 using Microsoft.Practices.CompositeUI;
+using Microsoft.Practices.CompositeUI.UIElements;
 using Microsoft.Practices.CompositeUI.Commands;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using MelteRel.ApplicationBase.Interface;

@@ -3,7 +3,6 @@ using System.IO;
 using System.ComponentModel;
 using System.Windows.Forms;
 using MelteRel.ApplicationBase.Common.Properties;
-using MelteRel.ApplicationBase.Common.src.Helpers;
 using GongSolutions.Shell;
 
 namespace MelteRel.ApplicationBase.Common.Controls

@@ -8,6 +8,8 @@ using System.Diagnostics.CodeAnalysis;
 
 using Microsoft.Win32;
 using System.Windows.Forms;
+using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 
 using MelteRel.ApplicationBase.Common.Properties;
 

@@ -3,6 +3,7 @@ namespace MelteRel.ApplicationBase.Common.Services
     using System;
     using System.Windows.Forms;
     using Microsoft.Practices.CompositeUI;
+    using Microsoft.Practices.CompositeUI.EventBroker;
     using Microsoft.Practices.CompositeUI.UIElements;
     using Microsoft.Practices.ObjectBuilder;
     using MelteRel.ApplicationBase.Interface;

@@ -2,7 +2,6 @@ namespace MelteRel.ApplicationBase.Common.Views
 {
 	using MelteRel.ApplicationBase.Common.Helpers;
 	using MelteRel.ApplicationBase.Common.Properties;
-	using MelteRel.ApplicationBase.Infrastructure;
 	using MelteRel.ApplicationBase.Interface.ProjectManagement;
 	using System;
 	using System.Collections.Generic;
@@ -294,8 +293,8 @@ namespace MelteRel.ApplicationBase.Common.Views
 					this.FileSize = Utility.GetFileSize(this.attachments[this.m_SelectedRow].Path);
 					this.MediaType = this.attachments[this.m_SelectedRow].ContentType;
 					this.AttachType = this.attachments[this.m_SelectedRow].AttachmentType.ToString();
-					this.FileLocation = this.attachments[this.m_SelectedRow].AttachmentType == AttachmentType.Linked ? File.Exists(this.attachments[this.m_SelectedRow].Path) ? Path.GetDirectoryName(this.attachments[this.m_SelectedRow].Path) : Resources.Message_FileNotFound : string.Empty;
-					this.FileLocationEnable = this.attachments[this.m_SelectedRow].AttachmentType == AttachmentType.Linked;
+					this.FileLocation = this.attachments[this.m_SelectedRow].AttachmentType == AttachmentType.Link ? File.Exists(this.attachments[this.m_SelectedRow].Path) ? Path.GetDirectoryName(this.attachments[this.m_SelectedRow].Path) : Resources.Message_FileNotFound : string.Empty;
+					this.FileLocationEnable = this.attachments[this.m_SelectedRow].AttachmentType == AttachmentType.Link;
 				}
 				else
 				{
@@ -578,7 +577,7 @@ namespace MelteRel.ApplicationBase.Common.Views
 						ContentType = Utility.GetFileTypes(singlefile), 
 						Name = Path.GetFileName(singlefile), 
 						Path = singlefile, 
-						AttachmentType = AttachmentType.Linked 
+						AttachmentType = AttachmentType.Link 
 					};
 
 					this.attachments.Add(attachInfo);

@@ -64,7 +64,7 @@ namespace MelteRel.ApplicationBase.Common.Views
                 case ProtectionType.None:
                     this.rdNone.Checked = true;
                     break;
-                case ProtectionType.Read:
+                case ProtectionType.ReadOnly:
                     this.rdRead.Checked = true;
                     break;
                 case ProtectionType.ReadWrite:
@@ -175,7 +175,7 @@ namespace MelteRel.ApplicationBase.Common.Views
                         this.EnableOkButton();
                         break;
                     case READ:
-                        this.ProtectionType = ProtectionType.Read;
+                        this.ProtectionType = ProtectionType.ReadOnly;
                         this.IsProtected = true;
                         this.EnableOkButton();
                         break;

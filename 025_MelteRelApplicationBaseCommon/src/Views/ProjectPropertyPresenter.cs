@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using CetMultiLanguageLib.Interface;
 using OEMFDTContainer.Runtime;
 using MelteRel.ApplicationBase.Common.Properties;
 using MelteRel.ApplicationBase.Interface.ProjectManagement;

@@ -146,7 +146,7 @@ namespace MelteRel.ApplicationBase.Common.Views
         public void NavigateScreen(WizardPageEnum activeScreen, DeviceTypeInfo deviceTypeInfo)
         {
 
-            if (activeScreen == WizardPageEnum.deviceConfigurationScreen)
+            if (activeScreen == WizardPageEnum.Topology)
             {
                 IProjectService projectService = WorkItem.Services.Get<IProjectService>();
                 var environment = projectService.Environment as EnvironmentCallBack;
@@ -233,8 +233,8 @@ namespace MelteRel.ApplicationBase.Common.Views
         {
             // DTM dialogs open centred over the shell window, which is given as their owner
             // handle.
-            return new ActiveXHostWindow(dtmID, caption, sizable, callback, showActiveXSupportingDevice: true,
-                                         showOnlyCertainProtocolSupportedDevice: true)
+            return new ActiveXHostWindow(dtmID, caption, sizable, callback, true,
+                                         true)
                                          {
                                              StartPosition = FormStartPosition.CenterParent,
                                              ShellHandle = ShellService.GetShellHandle()

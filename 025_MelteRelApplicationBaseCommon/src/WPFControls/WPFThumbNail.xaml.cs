@@ -5,15 +5,10 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Media.Effects;
-using ApplicationBase.Library.Utils;
-using ApplicationBase.ObjectModel;
-using ApplicationBase.ObjectModel.Configuration;
 using MelteRel.Infrastructure.Libraries.UI;
-using MelteRel.Application.MelteRel.Library.UI;
 using DrawingColor = System.Drawing.Color;
 using DrawingBrush = System.Drawing.Brush;
 using System.Windows.Interop;
-using ApplicationBase.Library.Utils.Logging;
 
 namespace MelteRel.ApplicationBase.Common.WPFControls
 {

@@ -2,10 +2,7 @@
 namespace Jigfdt.Fdt100
 {
     /// <summary>The DTM object itself.</summary>
-    public interface IFdtDTM
-    {
-        string GetInformation(string request);
-    }
+    public interface IFdtDTM { }
 
     /// <summary>Comparison of a DTM's data with another DTM instance.</summary>
     public interface IDtmDiagnosis
@@ -16,10 +13,7 @@ namespace Jigfdt.Fdt100
     }
 
     /// <summary>Marks a DTM that can export its data for loader and terminal files.</summary>
-    public interface IDtmImportExport
-    {
-        string ExportData();
-    }
+    public interface IDtmImportExport { }
 
     /// <summary>Documentation XML of a DTM function, for printing.</summary>
     public interface IDtmDocumentation

@@ -7,7 +7,6 @@ namespace MSXML2
 {
     public interface IXMLDOMNode
     {
-        string xml { get; }
         IXMLDOMNode selectSingleNode(string queryString);
         /// <summary>Transforms this node with the given XSLT style sheet node and returns the output text.</summary>
         string transformNode(IXMLDOMNode stylesheet);
@@ -26,8 +25,6 @@ namespace MSXML2
     {
         internal XMLDOMNode(XmlNode node) { Node = node; }
         internal XmlNode Node { get; set; }
-
-        public string xml { get { return Node == null ? string.Empty : Node.OuterXml; } }
 
         public IXMLDOMNode selectSingleNode(string queryString)
         {

@@ -75,11 +75,8 @@ namespace OEMFDTContainer.Runtime.Callbacks
         public string UserName { get; private set; }
     }
 
-    public class DBRecordEvents
-    {
-        public event SenderEventHandler DataChanged;
-        internal void RaiseDataChanged(object sender) { var h = DataChanged; if (h != null) h(sender); }
-    }
+    /// <summary>Events of a data base record (the stand-in raises none).</summary>
+    public class DBRecordEvents { }
 
     /// <summary>The project data base the program implements; the frame stores projects only through it.</summary>
     public interface IDBAdapter

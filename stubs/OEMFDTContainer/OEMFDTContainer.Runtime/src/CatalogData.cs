@@ -31,7 +31,14 @@ namespace OEMFDTContainer.Runtime.DTMCatalogData
     }
 
     public class DTMVendorInfo { internal DTMVendorInfo(string name) { Name = name; } public string Name { get; private set; } }
-    public class DeviceVendorInfo { internal DeviceVendorInfo(string name) { Name = name; } public string Name { get; private set; } }
+    /// <summary>A device vendor; reads as its name where text is expected.</summary>
+    public class DeviceVendorInfo
+    {
+        internal DeviceVendorInfo(string name) { Name = name; }
+        public string Name { get; private set; }
+        public static implicit operator string(DeviceVendorInfo vendor) { return vendor == null ? null : vendor.Name; }
+        public override string ToString() { return Name; }
+    }
     public class DeviceClassificationInfo { internal DeviceClassificationInfo(string classificationID) { ClassificationID = classificationID; } public string ClassificationID { get; private set; } }
     public class DTMTypeInfo { internal DTMTypeInfo(DTMType type) { Type = type; } public DTMType Type { get; private set; } }
 

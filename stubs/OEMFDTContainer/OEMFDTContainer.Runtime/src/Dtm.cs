@@ -75,7 +75,11 @@ namespace OEMFDTContainer.Runtime
         }
         internal void RaiseParameterChanged() { Events.OnParameterChanged(this, DTMID); list.Events.OnParameterChanged(this, DTMID); project.Changed(); }
         internal void RaiseProgress(int percent, string message) { Events.OnProgress(this, DTMID, percent, message, true); list.Events.OnProgress(this, DTMID, percent, message, true); }
-        internal void RaiseError(string message) { Events.OnError(this, DTMID, message); list.Events.OnError(this, DTMID, message); }
+        internal void RaiseError(string message)
+        {
+            if (project.LogListener != null) project.LogListener.LogEvent(LogEventTypeEnum.Error, DTMID, message);
+            Events.OnError(this, DTMID, message); list.Events.OnError(this, DTMID, message);
+        }
         internal void RaiseFunctionFinished(string functionID, bool success) { Events.OnFunctionFinished(this, DTMID, functionID, success); list.Events.OnFunctionFinished(this, DTMID, functionID, success); }
         internal void RaiseUploadFinished(bool ok) { Events.OnUploadFinished(this, DTMID, ok); list.Events.OnUploadFinished(this, DTMID, ok); }
         internal void RaiseDownloadFinished(bool ok) { Events.OnDownloadFinished(this, DTMID, ok); list.Events.OnDownloadFinished(this, DTMID, ok); }
@@ -472,8 +476,6 @@ namespace OEMFDTContainer.Runtime
         private DTMListItem compareWith;
         public DtmObject(DTMListItem item) { this.item = item; }
 
-        public string GetInformation(string request) { return item.DTMDeviceTypeInfo.XmlDeviceTypeInfo; }
-
         public bool InitCompare(string dtmID)
         {
             compareWith = DTMList.FindOpen(dtmID);
@@ -488,8 +490,6 @@ namespace OEMFDTContainer.Runtime
         }
 
         public bool ReleaseCompare() { compareWith = null; return true; }
-
-        public string ExportData() { return item.ToInstanceXml(); }
 
         /// <summary>FDT documentation XML: the device type and every parameter with its value.</summary>
         public string GetDocumentation(string functionID)
