@@ -36,16 +36,5 @@ namespace ZallanexStyleCET
             Controls.Add(header);
             Controls.Add(close);
         }
-
-        /// <summary>Hides instead of closing, so the pages added to the box stay for the next showing.</summary>
-        protected override void OnFormClosing(FormClosingEventArgs e)
-        {
-            if (e.CloseReason == CloseReason.UserClosing)
-            {
-                e.Cancel = true;
-                Hide();
-            }
-            base.OnFormClosing(e);
-        }
     }
 }
