@@ -175,7 +175,7 @@ namespace Contracts.Tests
         {
             var drive = new Drive(Add(Project(new EnvironmentCallBack(new ProjectStorageService())), "DRIVE_C"));
             Assert.Equal("Compact Drive", drive.ReadData("3004"));
-            Assert.True(drive.WriteData("3004", "Pump 2", FdtDataType.ascii, "fdt:StringData"));
+            Assert.True(drive.WriteData("3004", "Pump 2", FdtDataType.ascii, FdtDataTypeHolders.StringData));
             Assert.Equal("Pump 2", drive.ReadData("3004"));
             Assert.Null(drive.ReadData("9999"));
         }
