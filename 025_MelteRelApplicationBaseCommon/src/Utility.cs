@@ -702,7 +702,7 @@ namespace MelteRel.ApplicationBase.Common
 
             // A DTM counts as valid only if its ProgID is registered as a COM class on this
             // machine.
-            Type dtmType = Type.GetTypeFromProgID(deviceType.DTMProgID);
+            Type dtmType = MelteRel.ApplicationBase.Interface.Helper.GetTypeFromProgID(deviceType.DTMProgID);
             
             if (dtmType == null)
             {

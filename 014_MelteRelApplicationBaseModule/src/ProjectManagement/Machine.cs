@@ -54,7 +54,7 @@ namespace MelteRel.ApplicationBase.Module.ProjectManagement
 					devices.Add(device);
 				}
 				//creates connection points from dtm name
-				else if((type == DTMType.Communication) && ( Type.GetTypeFromProgID(dtmListItem.DTMDeviceTypeInfo.DTMProgID) != null))
+				else if((type == DTMType.Communication) && MelteRel.ApplicationBase.Interface.Helper.GetTypeFromProgID(dtmListItem.DTMDeviceTypeInfo.DTMProgID) != null)
 				{
 					IConnectionPoint connectionPoint = new GenericConnectionPoint(dtmListItem);
 					connectionPoints.Add(connectionPoint);

@@ -312,8 +312,25 @@ namespace OEMFDTContainer.Runtime
             doc.Load(path);
             var file = new CatalogFile();
             foreach (XmlElement e in doc.DocumentElement.SelectNodes("DeviceType")) file.DeviceTypes.Add(new DeviceTypeInfo(e));
+            foreach (var t in file.DeviceTypes) RegisterClass(t.DTM.ProgID);
             foreach (XmlElement e in doc.DocumentElement.SelectNodes("SimulatedDevice")) file.SimulatedDevices.Add(e);
             return file;
+        }
+
+        /// <summary>
+        /// The catalogue's DTMs count as installed: each ProgID is registered as a class (HKCR\ProgID\CLSID, a class id
+        /// made from the ProgID), as a DTM's setup does, so the program's registration checks find it.
+        /// </summary>
+        private static void RegisterClass(string progId)
+        {
+            if (string.IsNullOrEmpty(progId)) return;
+            try
+            {
+                using (var key = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(progId + @"\CLSID"))
+                using (var md5 = System.Security.Cryptography.MD5.Create())
+                    key.SetValue(null, new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(progId))).ToString("B"));
+            }
+            catch (Exception) { }
         }
     }
 }
