@@ -54,9 +54,9 @@ namespace IPAddressControlLib
             set
             {
                 readOnly = value;
-                foreach (TextBox field in fields)
+                foreach (TextBox box in fields)
                 {
-                    field.ReadOnly = value;
+                    box.ReadOnly = value;
                 }
             }
         }

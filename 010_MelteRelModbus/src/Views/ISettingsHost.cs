@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using MelteRel.Infrastructure.Views;
 
 namespace MelteRel.Modbus.Views
 {

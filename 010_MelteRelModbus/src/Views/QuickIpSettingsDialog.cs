@@ -16,7 +16,6 @@ using MelteRel.Modbus.Ipv6HelperService;
 using MelteRel.Modbus.Properties;
 using MelteRel.Infrastructure.Interface.Services;
 using MelteRel.Infrastructure.Libraries.UI.SmartPartInfos;
-using MelteRel.Infrastructure.Extensions;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.Collections;
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Microsoft.Practices.ObjectBuilder;
 using Microsoft.Practices.CompositeUI.SmartParts;
-using MelteRel.Infrastructure.Extensions;
 using MelteRel.Infrastructure.Libraries.UI.SmartPartInfos;
 using MelteRel.Modbus.Properties;
 

@@ -18,8 +18,6 @@ using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.DTMCatalogData;
 using MelteRel.Infrastructure.Interface.Services;
 using MelteRel.ApplicationBase.Common.DataObjects;
-using MelteRel.ApplicationBase.Common.Interface;
-using MelteRel.ApplicationBase.Common.Interface.Actions;
 using MelteRel.ApplicationBase.Common.WPFControls;
 using MelteRel.ApplicationBase.Interface.Actions;
 using MelteRel.ApplicationBase.Interface.ProjectManagement;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using MelteRel.ApplicationBase.Common.Views;
 using MelteRel.ApplicationBase.Interface;
 using MelteRel.ApplicationBase.Interface.ProjectManagement;
-using MelteRel.ApplicationBase.Interface.Views;
 using MelteRel.Infrastructure.Interface;
 using OEMFDTContainer.Runtime.Callbacks;
 
