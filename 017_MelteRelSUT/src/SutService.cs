@@ -210,10 +210,10 @@ namespace MelteRel.SUT
             // which fall back to a default counter.
             switch (counter)
             {
-                case MonoDropType.MbsErl:
+                case MonoDropType.ModbusSerial:
                     SutConnect.IncreaseProductCounter(GroupSelector, ModbusSerialConnectionCounter, 1.0);
                     break;
-                case MonoDropType.MbsTcp:
+                case MonoDropType.MBTCP:
                     SutConnect.IncreaseProductCounter(GroupSelector, ModbusTcpConnectionCounter, 1.0);
                     break;
                 case MonoDropType.Bluetooth:
@@ -222,10 +222,10 @@ namespace MelteRel.SUT
                 case MonoDropType.RemoteGateway:
                     SutConnect.IncreaseProductCounter(GroupSelector, RemoteGatewayConnectionCounter, 1.0);
                     break;
-                case MonoDropType.ModbusIPV6:
+                case MonoDropType.Ethernet:
                     SutConnect.IncreaseProductCounter(GroupSelector, ModbusIPV6ConnectionCounter, 1.0);
                     break;
-                case MonoDropType.CanOpen:
+                case MonoDropType.Canopen:
                     SutConnect.IncreaseProductCounter(GroupSelector, CanopenConnectionCounter, 1.0);
                     break;
             }
