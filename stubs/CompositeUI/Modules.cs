@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Xml;
 using Microsoft.Practices.CompositeUI.Utility;
@@ -126,9 +127,9 @@ namespace Microsoft.Practices.CompositeUI.Services
             foreach (Assembly a in todo)
             {
                 List<IModule> list = new List<IModule>();
-                foreach (Type t in a.GetExportedTypes())
+                foreach (Type t in LoadableTypes(a))
                 {
-                    if (t.IsAbstract || !typeof(IModule).IsAssignableFrom(t)) continue;
+                    if (t.IsAbstract || !t.IsVisible || !typeof(IModule).IsAssignableFrom(t)) continue;
                     IModule module = (IModule)workItem.BuildNew(t);
                     workItem.BuildUp(module);
                     module.AddServices();
@@ -147,7 +148,7 @@ namespace Microsoft.Practices.CompositeUI.Services
 
         static void RegisterServices(WorkItem workItem, Assembly assembly)
         {
-            foreach (Type t in assembly.GetTypes())
+            foreach (Type t in LoadableTypes(assembly))
             {
                 ServiceAttribute sa = (ServiceAttribute)Attribute.GetCustomAttribute(t, typeof(ServiceAttribute), false);
                 if (sa == null || t.IsAbstract) continue;
@@ -155,6 +156,13 @@ namespace Microsoft.Practices.CompositeUI.Services
                 if (sa.AddOnDemand) workItem.Services.AddOnDemand(t, registerAs);
                 else workItem.Services.AddNew(t, registerAs);
             }
+        }
+
+        /// <summary>The assembly's types that load: under Mono, types built on WPF (not there) are left out.</summary>
+        static IEnumerable<Type> LoadableTypes(Assembly assembly)
+        {
+            try { return assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
         }
     }
 }

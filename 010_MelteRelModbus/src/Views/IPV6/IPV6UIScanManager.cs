@@ -10,7 +10,7 @@ using Microsoft.Practices.CompositeUI;
 
 namespace MelteRel.Modbus.src.Views.IPV6
 {
-    [Service(typeof(IIPV6UIScanManager))]
+    [Service(typeof(IIPV6UIScanManager), AddOnDemand = true)]
     public class IPV6UIScanManager : IIPV6UIScanManager
     {
         #region Members
