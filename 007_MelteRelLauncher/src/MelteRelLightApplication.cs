@@ -38,6 +38,7 @@ namespace MelteRel.Launcher
         {
             base.AddServices();
 
+            RootWorkItem.Services.AddNew<BrandLabelService, IToolIdentity>();
             IToolIdentity identity = RootWorkItem.Services.Get<IToolIdentity>();
 
             // Runs during service setup, before the shell is created.

@@ -11,7 +11,6 @@ namespace MelteRel.Application.Actions
     using MelteRel.Application.Properties;
     using MelteRel.ApplicationBase.Common;
     using MelteRel.ApplicationBase.Common.Actions;
-    using MelteRel.ApplicationBase.Common.VersionConversion;
     using MelteRel.ApplicationBase.Interface;
     using MelteRel.ApplicationBase.Interface.Services;
     using MelteRel.ApplicationBase.Interface.Actions;
@@ -20,7 +19,6 @@ namespace MelteRel.Application.Actions
     using MelteRel.Infrastructure.Interface;
     using ResourcesUI = MelteRel.Application.Properties.Resources;
     using System.IO;
-    using MelteRel.ApplicationBase.Interface.Context;
     using MelteRel.Interface.Services;
 
     /// <summary>
@@ -71,7 +69,7 @@ namespace MelteRel.Application.Actions
                     // compare mode is reset and no project is opened.
                     this.ActionCatalog.Execute("SoMove:\\Common\\FileProtectionCompatibilityAction", this.WorkItem, null, actionEventArgs);
 
-                    if (actionEventArgs.Cancel || actionEventArgs.ActionState == ActionState.Abort)
+                    if (actionEventArgs.Cancel || actionEventArgs.ActionState == ActionState.Cancelled)
                     {
                         this.SetPropertyValue("CompareMode", "NONE");
                         return false;

@@ -2,7 +2,6 @@ using System;
 using MelteRel.ApplicationBase.Common;
 using MelteRel.ApplicationBase.Interface;
 using MelteRel.ApplicationBase.Interface.Actions;
-using MelteRel.ApplicationBase.Interface.Context;
 using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.Infrastructure.Interface;
 using MelteRel.Interface.Services;

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.EventBroker;
-using MelteRel.HMI.EasyPlugIn.Core;
 using MelteRel.Application.Properties;
 using MelteRel.ApplicationBase.Common;
 using MelteRel.ApplicationBase.Common.Actions;
@@ -19,9 +18,7 @@ using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.Exceptions;
 using OEMFDTContainer.Runtime.Xml;
 using MelteRel.ApplicationBase.Common.DataObjects;
-using MelteRel.ApplicationBase.Common.Views.ControlHostViews;
 using MelteRel.ApplicationBase.Common.Helpers;
-using CetShell.Core.CommonInterface.Enums;
 
 namespace MelteRel.Application.Actions
 {
@@ -79,12 +76,12 @@ namespace MelteRel.Application.Actions
                 // blocked.
                 switch (actionEventArgs.ActionId)
                 {
-                    case FileFormatType.LDR:
+                    case FileFormatType.Multi_LoaderFile:
                         isDeviceSupported = Ps3DbService.SupportsLoader(dtmName);
                         if (!isDeviceSupported)
                             message = String.Format(Resources.Message_MultiLoaderIsNotSupported, dtmName);
                         break;
-                    case FileFormatType.GDT:
+                    case FileFormatType.GraphicalDisplayTerminalFile:
                         isDeviceSupported = Ps3DbService.SupportsLoaderEx(dtmName);
                         if (!isDeviceSupported)
                             message = String.Format(Resources.Message_GDTIsNotSupported, dtmName);

@@ -12,9 +12,7 @@ using MelteRel.ApplicationBase.Interface.Enumerations;
 using MelteRel.Infrastructure.Interface;
 using OEMFDTContainer.Runtime.DTMCatalogData;
 using OEMFDTContainer.Runtime;
-using MelteRel.HMI.EasyPlugIn.Core;
 using MelteRel.ApplicationBase.Common.DataObjects;
-using CetShell.Core.CommonInterface.Enums;
 using System.Collections.Generic;
 
 namespace MelteRel.Application.Actions

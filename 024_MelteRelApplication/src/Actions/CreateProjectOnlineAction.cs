@@ -16,9 +16,7 @@ using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.Infrastructure.Interface;
 // For MelteRel OEM, use OEMFDTContainer instead of FDTContainer
 using OEMFDTContainer.Runtime;
-using MelteRel.HMI.EasyPlugIn.Core;
 using MelteRel.ApplicationBase.Common.DataObjects;
-using MelteRel.ApplicationBase.Common.Views.ControlHostViews;
 
 namespace MelteRel.Application.Actions
 {

@@ -10,14 +10,12 @@ using MelteRel.ApplicationBase.Common.Services;
 using MelteRel.ApplicationBase.Interface;
 using MelteRel.ApplicationBase.Interface.Actions;
 using MelteRel.ApplicationBase.Interface.Enumerations;
-using MelteRel.ApplicationBase.Interface.Extensions;
 using MelteRel.ApplicationBase.Interface.ProjectManagement;
 using MelteRel.Infrastructure.Interface;
 // For MelteRel OEM, use OEMFDTContainer instead of FDTContainer
 using OEMFDTContainer.Runtime.Exceptions;
 using OEMFDTContainer.Runtime.Xml;
 using OEMFDTContainer.Runtime;
-using MelteRel.HMI.EasyPlugIn.Core;
 
 namespace MelteRel.Application.Actions
 {
@@ -178,11 +176,11 @@ namespace MelteRel.Application.Actions
             if (Execute(args))
             {
                 if (args is ActionEventArgs<string>)
-                    (args as ActionEventArgs<string>).ActionState = ActionState.Succeeded;
+                    (args as ActionEventArgs<string>).ActionState = ActionState.Success;
             }
             else if (args is ActionEventArgs<string>)
             {
-                (args as ActionEventArgs<string>).ActionState = ActionState.Canceled;
+                (args as ActionEventArgs<string>).ActionState = ActionState.Cancelled;
             }
         }
     }

@@ -7,7 +7,6 @@ using MelteRel.Infrastructure.Interface;
 // For MelteRel OEM, use OEMFDTContainer instead of FDTContainer
 using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.Xml;
-using MelteRel.HMI.EasyPlugIn.Core;
 using OEMFDTContainer.Runtime.Exceptions;
 using MelteRel.ApplicationBase.Common.DataObjects;
 

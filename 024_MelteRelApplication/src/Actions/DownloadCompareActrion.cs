@@ -21,7 +21,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using OEMFDTContainer.Runtime.Exceptions;
 using MelteRel.ApplicationBase.Common.Controls;
-using MelteRel.HMI.EasyPlugIn.Core;
 
 namespace MelteRel.Application.Actions
 {

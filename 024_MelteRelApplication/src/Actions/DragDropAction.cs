@@ -3,7 +3,6 @@ using System.IO;
 using MelteRel.ApplicationBase.Common.Actions;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using MelteRel.ApplicationBase.Interface.Actions;
-using MelteRel.HMI.EasyPlugIn.Core;
 using MelteRel.Infrastructure.Interface;
 using MelteRel.ApplicationBase.Common.Helpers;
 using MelteRel.ApplicationBase.Interface;

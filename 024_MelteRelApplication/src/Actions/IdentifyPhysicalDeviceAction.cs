@@ -59,7 +59,7 @@ namespace MelteRel.Application.Actions
 
                     if (view != null)
                     {
-                        view.SetDeviceInfo(scannedDevices);
+                        view.SetDeviceInfo(scannedDevices, null);
                         view.SetDeviceSelection();
                         view.AllowMatchDtm = Utility.AllowMatchDtm(base.ActionCatalog, base.ProjectService);
                         // When the view says it need not be shown, no device is selected, so the

@@ -40,15 +40,15 @@ namespace MelteRel.Application.Actions
             var actionArgs = new ActionEventArgs<string>(_fileName);
             switch (fileFormatType)
             {
-                case FileFormatType.LoaderExport:
+                case FileFormatType.Multi_LoaderFile:
                     // Loader and graphic terminal files share one import action.
                     ActionCatalog.Execute("SoMoveLite:\\ImportLoaderOrGraphicalDisplayTerminalFileAction", WorkItem, null, actionArgs);
                     break;
-                case FileFormatType.ExcelScriptImport:
+                case FileFormatType.ExcelFile:
                     ActionCatalog.Execute("SoMoveLite:\\ImportExcelAction", WorkItem, null, actionArgs);
                     break;
                 // An unrecognised filter index shows an error and reports failure.
-                case FileFormatType.Unknown:
+                case FileFormatType.None:
                 default:
                     DisplayErrorMessage(Resources.Message_LoaderFileNotSupported, Resources.Message_LoaderFileImportError);
                     executedSuccessfully = false;

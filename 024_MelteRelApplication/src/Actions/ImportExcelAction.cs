@@ -275,7 +275,7 @@ namespace MelteRel.Application.Actions {
                     ProjectService.IsNew = false;
                     ActionCatalog.Execute("SoMove:\\Common\\CloseProjectAction", WorkItem, null, null);
                 }
-                actionEventArgs.ActionState = ApplicationBase.Interface.Actions.ActionState.Error;
+                actionEventArgs.ActionState = ApplicationBase.Interface.Actions.ActionState.Failed;
             }
             else
             {

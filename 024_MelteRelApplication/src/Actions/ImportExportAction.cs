@@ -9,6 +9,7 @@ using ExcelConfiguratorService;
 using Microsoft.Practices.CompositeUI;
 using MelteRel.Application.Helpers;
 using MelteRel.Application.Properties;
+using MelteRel.Application.Views;
 using MelteRel.ApplicationBase.Common;
 using MelteRel.ApplicationBase.Common.Controls;
 using MelteRel.ApplicationBase.Interface;
@@ -81,16 +82,16 @@ namespace MelteRel.Application.Actions
                                 importFileDialog.Dispose();
                                 this.ShellService.RefreshMainClientArea();
 
-                                if (importResult == DialogResult.OK && dialogResult == DialogResultEx.Ok) {
+                                if (importResult == DialogResult.OK && dialogResult == DialogResultEx.Open) {
                                     var targs = new ActionEventArgs<string>(selectedFilePath);
                                     // fileFormatType is whatever the preview handler last set for
                                     // a recognized file. It is not reset between selections, so it
                                     // holds the type of the last file that was recognized.
-                                    if(this.fileFormatType == FileFormatType.LoaderFile)
+                                    if(this.fileFormatType == FileFormatType.Multi_LoaderFile)
                                         ActionCatalog.Execute("SoMoveLite:\\ImportLoaderFileAction", WorkItem, null, targs);
-                                    else if(fileFormatType == FileFormatType.GraphicDisplayFile)
+                                    else if(fileFormatType == FileFormatType.GraphicalDisplayTerminalFile)
                                         ActionCatalog.Execute("SoMoveLite:\\ImportGraphicDisplayTerminalFileAction", WorkItem, null, targs);
-                                    else if (fileFormatType == FileFormatType.LoaderExcelFile)
+                                    else if (fileFormatType == FileFormatType.ExcelFile)
                                         ActionCatalog.Execute("SoMoveLite:\\ImportExcelAction", WorkItem, null, targs);
 
                                     if (targs.ActionState != ActionState.Success) {
@@ -107,11 +108,11 @@ namespace MelteRel.Application.Actions
                                     // the import dialog. The given filename is used only for Save
                                     // As.
                                     var targs = new ActionEventArgs<string>(filePath);
-                                    if (this.fileFormatType == FileFormatType.LoaderFile)
+                                    if (this.fileFormatType == FileFormatType.Multi_LoaderFile)
                                         ActionCatalog.Execute("SoMoveLite:\\ImportLoaderSaveFileAction", WorkItem, null, targs);
-                                    else if(fileFormatType ==FileFormatType.GraphicDisplayFile)
+                                    else if(fileFormatType ==FileFormatType.GraphicalDisplayTerminalFile)
                                         ActionCatalog.Execute("SoMoveLite:\\ImportGraphicDisplayTerminalSaveFileAction", WorkItem, null, targs);
-                                    else if (fileFormatType == FileFormatType.LoaderExcelFile)
+                                    else if (fileFormatType == FileFormatType.ExcelFile)
                                         ActionCatalog.Execute("SoMoveLite:\\ImportExcelAction", WorkItem, null, targs);
 
                                     // If import fails, the whole dialog loop is left instead of
@@ -139,7 +140,7 @@ namespace MelteRel.Application.Actions
                         else if (userSelection == DialogResultEx.Export) {
                             var configExportDialogTitle = Resources.Title_Export_MultiLoader_SoMoveMobile_GDT;
 
-                            var savePath = Utility.RequestForSaveLocation(ShellService.GetShellHandle(), Resources.DT_Setting_LoaderOrGraphicalDisplayTerminalExtensionFilter, CONFIGURATION_FILE_EXT, configExportDialogTitle);
+                            var savePath = ApplicationBase.Common.Utility.RequestForSaveLocation(ShellService.GetShellHandle(), Resources.DT_Setting_LoaderOrGraphicalDisplayTerminalExtensionFilter, CONFIGURATION_FILE_EXT, configExportDialogTitle);
                             ShellService.RefreshMainClientArea();
                             if (!string.IsNullOrEmpty(savePath)) {
 
@@ -217,7 +218,7 @@ namespace MelteRel.Application.Actions
                 // when the loader check fails, and only if the decoder loads.
                 if(isLoader)
                 {
-                    fileFormatType = FileFormatType.LoaderFile;
+                    fileFormatType = FileFormatType.Multi_LoaderFile;
                 }
                 else
                 {
@@ -230,7 +231,7 @@ namespace MelteRel.Application.Actions
                         //try to get others device information using decoder
                         isGDT = helper.GetDeviceInfo(selectedFilePath, CONFIGURATION_FILE_EXT, out dtm, out referealseCode, out dtmProgId);
                         if (isGDT)
-                            fileFormatType = FileFormatType.GraphicDisplayFile;
+                            fileFormatType = FileFormatType.GraphicalDisplayTerminalFile;
                     }
 
                 }
@@ -271,7 +272,7 @@ namespace MelteRel.Application.Actions
             }
             else if (extentenion.Equals(CONFIGURATION_FILE_EXTEXCEL, StringComparison.CurrentCultureIgnoreCase))
             {
-                fileFormatType = FileFormatType.LoaderExcelFile;
+                fileFormatType = FileFormatType.ExcelFile;
                 // The spreadsheet is read here just for the preview, then read again when it is
                 // imported. An empty or unreadable sheet leaves the device name empty.
                 fileDialog.DeviceName = ExcelDeviceType(selectedFilePath);

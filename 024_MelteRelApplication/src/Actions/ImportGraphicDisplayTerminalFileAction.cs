@@ -20,8 +20,6 @@ using System.Xml;
 using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.Exceptions;
 using MelteRel.Infrastructure.Interface;
-using MelteRel.Application.Managers;
-using FrameworkComponents.ProjectManagement;
 using OEMFDTContainer.Runtime.DTMCatalogData;
 using System.ComponentModel;
 
@@ -69,7 +67,7 @@ namespace MelteRel.Application.Actions
             // Data set by the caller wins; the file dialog only opens when no path was supplied.
             if (string.IsNullOrEmpty(this.fileName))
             {
-                this.fileName = Utility.RequestUserForFile(this.ShellService.GetShellHandle(), Resources.DT_Setting_GraphicalDisplayTerminalExtensionFilter);
+                this.fileName = ApplicationBase.Common.Utility.RequestUserForFile(this.ShellService.GetShellHandle(), Resources.DT_Setting_GraphicalDisplayTerminalExtensionFilter);
                 Cursor.Current = Cursors.WaitCursor;
                 this.ShellService.RefreshMainClientArea();
                 // An empty path after the dialog means the user backed out; Cancel tells the
@@ -286,7 +284,7 @@ namespace MelteRel.Application.Actions
                     this.ActionCatalog.Execute("SoMove:\\Common\\CloseProjectAction", this.WorkItem, null, null);
                 }
 
-                eventArgs.ActionState = ActionState.Failure;
+                eventArgs.ActionState = ActionState.Failed;
             }
             else
             {

@@ -21,8 +21,6 @@ using System.Xml;
 using OEMFDTContainer.Runtime;
 using OEMFDTContainer.Runtime.Exceptions;
 using MelteRel.Infrastructure.Interface;
-using MelteRel.Application.Managers;
-using FrameworkComponents.ProjectManagement;
 using OEMFDTContainer.Runtime.DTMCatalogData;
 using System.ComponentModel;
 
@@ -69,7 +67,7 @@ namespace MelteRel.Application.Actions
             // loader file.
             if (string.IsNullOrEmpty(this.fileName))
             {
-                this.fileName = Utility.RequestUserForFile(this.ShellService.GetShellHandle(), Resources.DT_Setting_LoaderExtensionFilter);
+                this.fileName = ApplicationBase.Common.Utility.RequestUserForFile(this.ShellService.GetShellHandle(), Resources.DT_Setting_LoaderExtensionFilter);
                 Cursor.Current = Cursors.WaitCursor;
                 this.ShellService.RefreshMainClientArea();
                 // An empty path means the user backed out; Cancel tells the caller to skip the
@@ -341,7 +339,7 @@ namespace MelteRel.Application.Actions
                     this.ActionCatalog.Execute("SoMove:\\Common\\CloseProjectAction", this.WorkItem, null, null);
                 }
 
-                eventArgs.ActionState = ActionState.Failure;
+                eventArgs.ActionState = ActionState.Failed;
             }
             else
             {

@@ -33,7 +33,7 @@ namespace MelteRel.Application.Actions
             if (string.IsNullOrEmpty(fileName))
             {
                 // prompt user for File
-                string tempFileName = Utility.RequestUserForFile(ShellService.GetShellHandle(), Resources.DT_Setting_LoaderOrGraphicalDisplayTerminalExtensionFilter);
+                string tempFileName = ApplicationBase.Common.Utility.RequestUserForFile(ShellService.GetShellHandle(), Resources.DT_Setting_LoaderOrGraphicalDisplayTerminalExtensionFilter);
                 ShellService.RefreshMainClientArea();
                 if (string.IsNullOrEmpty(tempFileName))
                 {

@@ -42,7 +42,7 @@ namespace MelteRel.Application.Actions
             if (string.IsNullOrEmpty(fileName))
             {
                 // prompt user for File
-                fileName = Utility.RequestUserForFile(ShellService.GetShellHandle(), Resources.DT_Setting_LoaderExtensionFilter);
+                fileName = ApplicationBase.Common.Utility.RequestUserForFile(ShellService.GetShellHandle(), Resources.DT_Setting_LoaderExtensionFilter);
                 Cursor.Current = Cursors.WaitCursor;
                 ShellService.RefreshMainClientArea();
                 if (string.IsNullOrEmpty(fileName))
@@ -100,7 +100,7 @@ namespace MelteRel.Application.Actions
 
             try
             {
-                SetPropertyValue<string>("ImportExportFormat", "Loader");
+                SetPropertyValue("ImportExportFormat", "Loader");
 
                 DTMCatalogData.DeviceTypeInfo deviceInfo = null;
                 foreach (DTMCatalogData.DeviceTypeInfo dtmInfo in deviceTypeInfos)
@@ -294,7 +294,7 @@ namespace MelteRel.Application.Actions
             }
             else
             {
-                eventArgs.ActionState = ActionState.Successful;
+                eventArgs.ActionState = ActionState.Success;
             }
 
             fileName = string.Empty;

@@ -60,21 +60,21 @@ namespace MelteRel.Application.Actions
                 // succeeds.
                 ActionCatalog.Execute("SoMove:\\Common\\DisconnectAction", WorkItem, null, eventArgsDisconnect);
 
-                if (eventArgsDisconnect.ActionState == ActionState.Successful)
+                if (eventArgsDisconnect.ActionState == ActionState.Success)
                 {
                     // Check created project
                     switch (eventArgsCreate.ActionId)
                     {                        
-                        case FileFormatType.Project:
+                        case FileFormatType.SoMoveFile:
                             ProjectService.SaveProject(writecfgFile, null);
                             DisplaySuccessMessage(Resources.Message_UploadSuccessful, Resources.Title_Upload);
                             break;
 
-                        case FileFormatType.Loader:
+                        case FileFormatType.Multi_LoaderFile:
                             ActionCatalog.Execute("SoMoveLite:\\ExportLoaderFileAction", WorkItem, null, writecfgFile);
                             break;
 
-                        case FileFormatType.GDT:
+                        case FileFormatType.GraphicalDisplayTerminalFile:
                             ActionCatalog.Execute("SoMoveLite:\\ExportGraphicDisplayTerminalFileAction", WorkItem, null, writecfgFile);
                             break;
                     }

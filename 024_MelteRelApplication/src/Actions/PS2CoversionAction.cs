@@ -229,7 +229,7 @@ namespace MelteRel.Application.Actions
 
                     this.ActionCatalog.Execute("SoMove:\\Common\\CloseProjectAction", this.WorkItem, null, null);
                 }
-                actionEventArgs.ActionState = ActionState.Failure;
+                actionEventArgs.ActionState = ActionState.Failed;
             }
             else
             {

@@ -134,16 +134,16 @@ namespace MelteRel.Application.Actions
       {
         if (ProjectService.DefaultConnectionPoint.IsIPV6)
         {
-          lastActiveConnectionPoint = MonoDropType.ETHERNET_V6_CONNECTION.ToString ();
+          lastActiveConnectionPoint = MonoDropType.Ethernet.ToString ();
         }
         else
         {
-          lastActiveConnectionPoint = MonoDropType.ETHERNET_CONNECTION.ToString ();
+          lastActiveConnectionPoint = MonoDropType.MBTCP.ToString ();
         }
       }
       else if ((ProjectService.DefaultConnectionPoint).Name == "CANopen CommunicationDTM")
       {
-        lastActiveConnectionPoint = MonoDropType.CANOPEN_CONNECTION.ToString ();
+        lastActiveConnectionPoint = MonoDropType.Canopen.ToString ();
       }
 
 
@@ -374,17 +374,17 @@ namespace MelteRel.Application.Actions
         {
           if (ProjectService.DefaultConnectionPoint.IsIPV6)
           {
-            lastActiveConnectionPoint = MonoDropType.ETHERNET_V6_CONNECTION.ToString();
+            lastActiveConnectionPoint = MonoDropType.Ethernet.ToString();
           }
           else
           {
-            lastActiveConnectionPoint = MonoDropType.ETHERNET_CONNECTION.ToString();
+            lastActiveConnectionPoint = MonoDropType.MBTCP.ToString();
           }
 
         }
         else if ((ProjectService.DefaultConnectionPoint).Name == "CANopen CommunicationDTM")
         {
-          lastActiveConnectionPoint = MonoDropType.CANOPEN_CONNECTION.ToString();
+          lastActiveConnectionPoint = MonoDropType.Canopen.ToString();
         }
 
         scanDevicesPersistant = ScanDevicePersistanceUtility.ScanDevicesPersistantInfoList.ScannedDeviceInfo (lastActiveConnectionPoint);
@@ -527,7 +527,7 @@ namespace MelteRel.Application.Actions
        
           // The port existence check is skipped for SERIAL_RTU_CONNECTION. For other modes, a port
           // name missing from the system aborts the check with a warning.
-          if (ModbusHelper.GetCommunicationMode(ProjectService.DefaultConnectionPoint) != MonoDropType.SERIAL_RTU_CONNECTION)
+          if (ModbusHelper.GetCommunicationMode(ProjectService.DefaultConnectionPoint) != MonoDropType.ModbusSerial)
           {
             string currentPort = ModbusHelper.GetDeviceParameter2(ProjectService.DefaultConnectionPoint, "200");
             if (!SerialPort.GetPortNames().Contains(currentPort))
@@ -687,7 +687,7 @@ namespace MelteRel.Application.Actions
       {
         scanInfo.BusAddress = e.Value;
         scanInfo.IdAddress.Value = e.Value;
-        ScanDevicePersistanceUtility.ScanDevicesPersistantInfoList.GetLastConnectedDevice().ConnectionPoint = MonoDropType.ETHERNET_CONNECTION.ToString ();
+        ScanDevicePersistanceUtility.ScanDevicesPersistantInfoList.GetLastConnectedDevice().ConnectionPoint = MonoDropType.MBTCP.ToString ();
         ProjectService.DefaultConnectionPoint.IsIPV6 = false;
         Application.Helpers.Utility.UpdateCommSettings (ProjectService.DefaultConnectionPoint, e.Value);
         ScanDevicePersistanceUtility.SaveLastCommunicatedDeviceInfo (ScanDevicePersistanceUtility.ScanDevicesPersistantInfoList.GetLastConnectedDevice().ConnectionPoint, scanInfo);     

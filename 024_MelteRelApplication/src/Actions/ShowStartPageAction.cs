@@ -20,7 +20,6 @@ using MelteRel.ApplicationBase.Interface;
 using MelteRel.Application.Properties;
 using MelteRel.Modbus.Views;
 using System.Runtime.Serialization.Formatters.Binary;
-using MelteRel.Infrastructure.Common.Helper;
 
 
 namespace MelteRel.Application.Actions
@@ -215,17 +214,17 @@ namespace MelteRel.Application.Actions
             bool MBInstalled = false;
             if (InfoMBBusArray != null && InfoMBBusArray.Length != 0)
             {
-                MBInstalled = Utility.ValidDtmInstance(InfoMBBusArray[0]);
+                MBInstalled = ApplicationBase.Common.Utility.ValidDtmInstance(InfoMBBusArray[0]);
             }
             else if(InfoMBTCPBusArray!=null && InfoMBTCPBusArray.Length!=0)
             {
-                MBInstalled |= Utility.ValidDtmInstance(InfoMBTCPBusArray[0]);
+                MBInstalled |= ApplicationBase.Common.Utility.ValidDtmInstance(InfoMBTCPBusArray[0]);
             }
             
             bool CANOpenInstalled = false;
             if (InfoCanOpenBusArray != null && InfoCanOpenBusArray.Length != 0)
             {
-                CANOpenInstalled = Utility.ValidDtmInstance(InfoCanOpenBusArray[0]);
+                CANOpenInstalled = ApplicationBase.Common.Utility.ValidDtmInstance(InfoCanOpenBusArray[0]);
             }
 
             

@@ -6,7 +6,6 @@ using MelteRel.ApplicationBase.Common.Actions;
 using MelteRel.ApplicationBase.Interface;
 using MelteRel.ApplicationBase.Interface.Actions;
 using MelteRel.ApplicationBase.Interface.Enumerations;
-using MelteRel.ApplicationBase.Interface.Events;
 using MelteRel.ApplicationBase.Interface.ProjectManagement;
 using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.Infrastructure.Interface;
@@ -40,18 +39,18 @@ namespace MelteRel.Application.Actions
             switch (fileFormatType)
             {
                 // If  proj file is selected
-                case FileFormatType.ApplicationProject:
+                case FileFormatType.SoMoveFile:
                     // A failed open closes the project without a save prompt, so nothing
                     // half-loaded stays open.
                     executionStatus = ExecuteActionWithSafeProjectClose("SoMove:\\Common\\OpenProjectAction", actionEventArgsProject);
                     break;
                 
-                case FileFormatType.ILxAdjustProject:
+                case FileFormatType.Multi_LoaderFile:
                     ActionCatalog.Execute("SoMoveLite:\\ImportLoaderSaveFileAction", WorkItem, null, actionEventArgsProject);
                     // Success here means the import was not cancelled.
                     executionStatus = !actionEventArgsProject.Cancel;
                     break;
-                case FileFormatType.HMIProject:
+                case FileFormatType.GraphicalDisplayTerminalFile:
                     ActionCatalog.Execute("SoMoveLite:\\ImportGraphicDisplayTerminalSaveFileAction", WorkItem, null, actionEventArgsProject);
                     // Unlike the branch above, success is taken directly from Cancel, so a
                     // cancelled import carries on and a completed one stops here.

@@ -2,7 +2,6 @@ using System;
 using OEMFDTContainer.Runtime;
 using MelteRel.ApplicationBase.Common.Actions;
 using MelteRel.ApplicationBase.Interface.Actions;
-using MelteRel.ApplicationBase.Interface.Events;
 using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.Infrastructure.Interface;
 using MelteRel.ApplicationBase.Interface;

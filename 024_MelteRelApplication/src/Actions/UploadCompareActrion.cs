@@ -8,7 +8,6 @@ using MelteRel.ApplicationBase.Common.Actions;
 using MelteRel.ApplicationBase.Interface;
 using MelteRel.ApplicationBase.Interface.Actions;
 using MelteRel.ApplicationBase.Interface.Enumerations;
-using MelteRel.ApplicationBase.Interface.Events;
 using MelteRel.ApplicationBase.Interface.ProjectManagement;
 using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.Infrastructure.Interface;

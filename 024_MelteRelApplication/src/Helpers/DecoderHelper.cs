@@ -68,7 +68,7 @@ namespace MelteRel.Application.Helpers
                 // Dependencies of the decoder are resolved only while it loads. The handler is
                 // removed in finally.
                 AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
-                Assembly assembly = Assembly.LoadFrom(Path.Combine(Utility.ExecutableDirectory + "/Decoders", decoder.AssemblytoLoad));
+                Assembly assembly = Assembly.LoadFrom(Path.Combine(ApplicationBase.Common.Utility.ExecutableDirectory + "/Decoders", decoder.AssemblytoLoad));
                 Type[] types = assembly.GetTypes();
                 foreach (Type type in types)
                 {
@@ -172,7 +172,7 @@ namespace MelteRel.Application.Helpers
             string extenstion = string.Empty;
             try 
             {
-                string rootPath = Path.Combine(Utility.ExecutableDirectory, "Decoders.xml");
+                string rootPath = Path.Combine(ApplicationBase.Common.Utility.ExecutableDirectory, "Decoders.xml");
                 if (File.Exists(rootPath))
                 {
                     XmlDocument xDoc = new XmlDocument();

@@ -19,7 +19,6 @@ using MelteRel.Application.Properties;
 using MelteRel.Application.src.Views;
 using MelteRel.Modbus;
 using MelteRel.Modbus.Views;
-using MelteRel.SoMove.Interface;
 
 namespace MelteRel.Application.Views
 {
@@ -422,7 +421,7 @@ namespace MelteRel.Application.Views
                         statusText = string.Format("{0}:{1}:{2}", fieldBusType, description, lastConnectedDevice.BusAddress);
                         ModbusHelper.SelectedMonoDropType = MonoDropType.RemoteGateway;
                     }
-                    else if (mode == MonoDropType.USB)
+                    else if (mode == MonoDropType.ModbusSerial)
                     {
                         string description = ModbusHelper.GetDeviceParameter2(this.presenter.ProjectService.DefaultConnectionPoint, "201");
                         string channel = ModbusHelper.GetDeviceParameter2(this.presenter.ProjectService.DefaultConnectionPoint, "200");
@@ -434,7 +433,7 @@ namespace MelteRel.Application.Views
 
                         // Here the caller's fieldbus protocol text is kept as the first part.
                         statusText = string.Format("{0}:{1}:{2}", fieldBusType, channel, lastConnectedDevice.BusAddress);
-                        ModbusHelper.SelectedMonoDropType = MonoDropType.USB;
+                        ModbusHelper.SelectedMonoDropType = MonoDropType.ModbusSerial;
                     }
                     else if (mode == MonoDropType.Bluetooth)
                     {
@@ -449,20 +448,20 @@ namespace MelteRel.Application.Views
                     if (lastConnectedDevice.BusAddress.Length > 4 && lastConnectedDevice.BusAddress.Substring(0, 4).Equals("127."))
                     {
                         statusText = String.Format("{0}:{1}", Resources.ModbusIPV6, string.Empty);
-                        ModbusHelper.SelectedMonoDropType = MonoDropType.IPV6;
+                        ModbusHelper.SelectedMonoDropType = MonoDropType.Ethernet;
                     }
                     else
                     {
                         // Any other address, including a short one such as "127.", is shown as TCP
                         // followed by the address.
                         statusText = String.Format("{0}:{1}", Resources.ModbusTCP, lastConnectedDevice.BusAddress);
-                        ModbusHelper.SelectedMonoDropType = MonoDropType.IPV4;
+                        ModbusHelper.SelectedMonoDropType = MonoDropType.MBTCP;
                     }
                 }
                 else if ("5ACF9421-8950-4D76-845D-0DBA019A4944".Equals(lastConnectedDevice.ProtocolID.ToString(), StringComparison.InvariantCultureIgnoreCase))
                 {
                     statusText = String.Format("{0}:{1}", Resources.CanOpen, lastConnectedDevice.BusAddress);
-                    ModbusHelper.SelectedMonoDropType = MonoDropType.CanOpen;
+                    ModbusHelper.SelectedMonoDropType = MonoDropType.Canopen;
                 }
             }
         }

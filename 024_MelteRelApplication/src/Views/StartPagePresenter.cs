@@ -231,7 +231,7 @@ namespace MelteRel.Application.Views
 				Trace.WriteLine("DTMFunctionFinished : " + eventArgs.DeviceId + " " + eventArgs.FunctionId + " " + eventArgs.Success.ToString());
 				// This dereferences ActiveNode without a check, so it assumes a project node is
 				// active whenever a device function finishes.
-				string connectFunctionId = ProjectService.ActiveNode.GetFunctionId("Connect");
+				string connectFunctionId = ApplicationBase.Common.Utility.GetFunctionId(ProjectService.ActiveNode, "Connect");
 				Trace.WriteLine("connectFunctionId  = " + connectFunctionId);
 				// Only the end of the "Connect" function resets the FDT context's ActiveAction to
 				// empty. Other functions leave it as it is.
@@ -406,7 +406,7 @@ namespace MelteRel.Application.Views
 		/// </summary>
 		public void ManageLoaderFiles()
 		{
-			this.ActionCatalog.Execute("SoMoveLite:\\ImportExportLoaderFileAction", this.WorkItem, null, MelteRel.ApplicationBase.Interface.Enumerations.LoaderFileType.Sut);
+			this.ActionCatalog.Execute("SoMoveLite:\\ImportExportLoaderFileAction", this.WorkItem, null, MelteRel.ApplicationBase.Interface.Enumerations.LoaderFileType.MultiLoader);
 		}
 
 		/// <summary>
@@ -414,7 +414,7 @@ namespace MelteRel.Application.Views
 		/// </summary>
 		public void ManageMobileFiles()
 		{
-			this.ActionCatalog.Execute("SoMoveLite:\\ImportExportLoaderFileAction", this.WorkItem, null, MelteRel.ApplicationBase.Interface.Enumerations.LoaderFileType.Mobile);
+			this.ActionCatalog.Execute("SoMoveLite:\\ImportExportLoaderFileAction", this.WorkItem, null, MelteRel.ApplicationBase.Interface.Enumerations.LoaderFileType.SoMoveMobile);
 		}
 
 		/// <summary>
