@@ -104,7 +104,8 @@ namespace MelteRel.StorageManager
             xmlCollection.Add(xmlMachineRecord);
             // Both documents are checked against the schema set in one call; on failure the
             // collected errors are cleared so a later validation starts empty.
-            if (!StorageValidator.SchemaValidator(xmlCollection, Application.StartupPath + "/data/schemas/"))
+            // The schemas ship beside this assembly (in the program: the launcher's folder, its StartupPath).
+            if (!StorageValidator.SchemaValidator(xmlCollection, Path.GetDirectoryName(typeof(ProjectAssembler).Assembly.Location) + "/data/schemas/"))
             {
                 StorageValidator.ClearValidationEventArgs();
                 return null;

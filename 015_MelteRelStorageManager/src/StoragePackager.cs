@@ -37,6 +37,9 @@ namespace MelteRel.StorageManager
                 //filename is the package name
                 using (Package package = Package.Open(packageName, FileMode.Create))
                 {
+                    // Read the (still empty) relationships once: Mono's Package otherwise parses the
+                    // relationship part it has just created, empty, at the first CreateRelationship.
+                    package.GetRelationships();
                     foreach (PackageHelper packageHelper in packageHelperCollection)
                     {
                         try

@@ -17,7 +17,8 @@ namespace MelteRel.ApplicationBase.Module.Services
     /// <summary>
     /// Service to provide FDT catalog access to all composite application view
     /// </summary>
-    [Service(typeof(ICatalogService))]
+    // On demand: built when first asked for, once ApplicationModule.AddServices has added IPS3DBService.
+    [Service(typeof(ICatalogService), AddOnDemand = true)]
     public sealed class CatalogService : ICatalogService, IDisposable
     {
         /// <summary>

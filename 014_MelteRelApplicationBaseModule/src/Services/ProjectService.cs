@@ -32,7 +32,8 @@ using MelteRel.Infrastructure.Interface.Services;
  
 namespace MelteRel.ApplicationBase.Module.Services
 {
-    [Service(typeof(IProjectService))]
+    // On demand: built when first asked for, once ApplicationModule.AddServices has added IContextService and IPS3DBService.
+    [Service(typeof(IProjectService), AddOnDemand = true)]
     public sealed class ProjectService : IProjectService
     {
         #region [Construction]
