@@ -55,7 +55,7 @@ namespace MelteRel.Application.Views
             this.lnkLabelDownloadInformation = new MelteRel.Application.src.Views.LinkControl();
             this.lnkLabelInstalledDeviceInformation = new MelteRel.Application.src.Views.LinkControl();
             this.pnlNoDeviceSoftwareFoundContainer = new System.Windows.Forms.Panel();
-            this.surveyControl = new MelteRel.Application.src.Views.SurveyControl();
+            this.surveyControl = CreateSurveyControl();
             this.pnlLifeIsOnContainer = new System.Windows.Forms.Panel();
             this.pctLifeIsOn = new System.Windows.Forms.PictureBox();
             this.pnlQRCodeContainer = new System.Windows.Forms.Panel();
@@ -666,7 +666,7 @@ namespace MelteRel.Application.Views
         private System.Windows.Forms.Panel pnlQRCodeContainer;
         private System.Windows.Forms.Panel pnlLifeIsOnContainer;
         private System.Windows.Forms.PictureBox pctLifeIsOn;
-        private MelteRel.Application.src.Views.SurveyControl surveyControl;
+        private System.Windows.Forms.Control surveyControl;
         private System.Windows.Forms.Panel pnlHeader_Middle;
         private System.Windows.Forms.Panel pnlFaqContainer;
         private FAQContainer faqContainer;

@@ -330,6 +330,22 @@ namespace MelteRel.Application.Views
           noDtmsInstalledWarning.Visible = presenter.NoDeviceDtmInstalled(); 
         }
 
+        /// <summary>
+        /// The survey panel hosts WPF buttons (ElementHost). Where WPF is missing (Mono) its type
+        /// does not load; the start page then keeps an empty panel in its place.
+        /// </summary>
+        private static Control CreateSurveyControl()
+        {
+            try { return NewSurveyControl(); }
+            catch (Exception) { return new Panel(); }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static Control NewSurveyControl()
+        {
+            return new SurveyControl();
+        }
+
         private void btnEditConnection_Click(object sender, EventArgs e)
         {
             presenter.EditConnection();

@@ -1,0 +1,19 @@
+using MelteRel.Application.Views;
+using Xunit;
+
+namespace Application.Tests
+{
+    public class StartPageTests
+    {
+        [Fact]
+        public void ProgramStartShowsStartPageWithItsCommands()
+        {
+            ProgramHost.Run(host =>
+            {
+                Assert.IsType<StartPage>(host.WorkItem.SmartParts["StartPage"]);
+                Assert.NotNull(host.WorkItem.Commands["ShowStartPage"]);
+                Assert.NotNull(host.WorkItem.Commands["IdentifyPhysicalDevice"]);
+            });
+        }
+    }
+}
