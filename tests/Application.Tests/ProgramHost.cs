@@ -1,10 +1,14 @@
 // Test helper: the program's start-up as 007 lays it out (root work item, shell, shell services,
-// the modules of 007's catalogue) without the shell's message loop. The shell form never loads,
-// so the licence check that runs when it has loaded stays out; the test body runs where the
-// program would enter its message loop. Message boxes are recorded and answered.
+// the modules of 007's catalogue), started once for all tests on a UI thread of its own. The
+// shell form is never shown, so the licence check that runs when it has loaded stays out; where
+// the program would show the shell, a message loop runs the tests' bodies. Message boxes are
+// recorded and answered with Answer; modal windows are answered by Dialogs.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using MelteRel.ApplicationBase.Common.Services;
 using MelteRel.ApplicationBase.Interface.Services;
@@ -19,22 +23,60 @@ namespace Application.Tests
 {
     public sealed class ProgramHost : SmartClientApplication<MelteRelRootWorkItem, ShellForm>, IMessageBoxService
     {
-        private readonly Action<ProgramHost> body;
         public readonly List<string> Messages = new List<string>();
         public DialogResult Answer = DialogResult.OK;
+        /// <summary>Answer for a modal window the program shows (None leaves it open).</summary>
+        public Func<Form, DialogResult> Dialogs;
+        private Control invoker;
+        private readonly ManualResetEventSlim ready = new ManualResetEventSlim();
+        private Exception startError;
+        private static ProgramHost program;
 
-        private ProgramHost(Action<ProgramHost> body) { this.body = body; }
+        /// <summary>The program, started on first use.</summary>
+        public static ProgramHost Program
+        {
+            get
+            {
+                lock (typeof(ProgramHost))
+                {
+                    if (program == null)
+                    {
+                        var host = new ProgramHost();
+                        var ui = new Thread(() =>
+                        {
+                            try { host.Run(); }
+                            catch (Exception e) { host.startError = e; host.ready.Set(); }
+                        });
+                        ui.SetApartmentState(ApartmentState.STA);
+                        ui.IsBackground = true;
+                        ui.Start();
+                        host.ready.Wait();
+                        if (host.startError != null) throw host.startError;
+                        program = host;
+                    }
+                    return program;
+                }
+            }
+        }
 
-        public static void Run(Action<ProgramHost> body) { new ProgramHost(body).Run(); }
+        /// <summary>Runs the body on the program's UI thread, as a click there would.</summary>
+        public static void Do(Action<ProgramHost> body)
+        {
+            ProgramHost host = Program;
+            host.Messages.Clear();
+            host.Answer = DialogResult.OK;
+            host.Dialogs = null;
+            host.invoker.Invoke(new Action(() => body(host)));
+        }
 
         public WorkItem WorkItem { get { return RootWorkItem; } }
 
+        public T Get<T>() { return RootWorkItem.Services.Get<T>(); }
+
         public void Execute(string actionId, object args)
         {
-            RootWorkItem.Services.Get<IActionCatalogService>().Execute(actionId, RootWorkItem, null, args);
+            Get<IActionCatalogService>().Execute(actionId, RootWorkItem, null, args);
         }
-
-        public T Get<T>() { return RootWorkItem.Services.Get<T>(); }
 
         protected override void AddServices()
         {
@@ -51,7 +93,32 @@ namespace Application.Tests
             RootWorkItem.Services.Add(typeof(IApplicationSettingsService), new ApplicationSettingsService());
         }
 
-        protected override void Start() { body(this); }
+        protected override void Start()
+        {
+            invoker = new Control();
+            invoker.CreateControl();
+            var dialogTimer = new System.Windows.Forms.Timer { Interval = 200 };
+            dialogTimer.Tick += (s, e) =>
+            {
+                foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    if (form.Modal && Dialogs != null)
+                    {
+                        DialogResult answer = Dialogs(form);
+                        if (answer != DialogResult.None) form.DialogResult = answer;
+                    }
+                }
+            };
+            dialogTimer.Start();
+            // The start-up steps that run, when the shell has loaded, before the licence check:
+            // the bus protocols of the installed communication DTMs and the shadow project's
+            // default connection.
+            object startPage = RootWorkItem.Items.Get(@"SoMoveLite:\ShowLightStartPageAction");
+            startPage.GetType().GetMethod("AddProtocolInfo", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(startPage, null);
+            Execute(@"SoMoveLite:\ConfigureShadowProject", new System.ComponentModel.CancelEventArgs());
+            ready.Set();
+            System.Windows.Forms.Application.Run();
+        }
 
         public DialogResult Show(string text, string caption = "", MessageBoxButtons buttons = MessageBoxButtons.OK,
             MessageBoxIcon icon = MessageBoxIcon.None, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1)
@@ -65,7 +132,7 @@ namespace Application.Tests
         {
             return Show(text, caption, buttons, icon, defaultButton);
         }
-    
+
         /// <summary>The program's identity as 007's BrandLabelService gives it (007 is the launcher, not referenced here).</summary>
         private sealed class Identity : IToolIdentity
         {

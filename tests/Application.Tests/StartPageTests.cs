@@ -8,7 +8,7 @@ namespace Application.Tests
         [Fact]
         public void ProgramStartShowsStartPageWithItsCommands()
         {
-            ProgramHost.Run(host =>
+            ProgramHost.Do(host =>
             {
                 Assert.IsType<StartPage>(host.WorkItem.SmartParts["StartPage"]);
                 Assert.NotNull(host.WorkItem.Commands["ShowStartPage"]);
