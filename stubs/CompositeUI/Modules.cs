@@ -122,10 +122,11 @@ namespace Microsoft.Practices.CompositeUI.Services
             List<Assembly> todo = new List<Assembly>();
             foreach (Assembly a in assemblies)
                 if (!loaded.Exists(l => l.Assembly == a) && !todo.Contains(a)) todo.Add(a);
-            foreach (Assembly a in todo) RegisterServices(workItem, a);
             List<KeyValuePair<Assembly, List<IModule>>> inits = new List<KeyValuePair<Assembly, List<IModule>>>();
             foreach (Assembly a in todo)
             {
+                // As CAB does, module by module: a module's [Service] classes may need what earlier modules added.
+                RegisterServices(workItem, a);
                 List<IModule> list = new List<IModule>();
                 foreach (Type t in LoadableTypes(a))
                 {
@@ -161,8 +162,17 @@ namespace Microsoft.Practices.CompositeUI.Services
         /// <summary>The assembly's types that load: under Mono, types built on WPF (not there) are left out.</summary>
         static IEnumerable<Type> LoadableTypes(Assembly assembly)
         {
-            try { return assembly.GetTypes(); }
-            catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
+            Type[] types;
+            try { types = assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types; }
+            return types.Where(t => t != null && Loads(t));
+        }
+
+        /// <summary>Resolving a type's methods (as IsAssignableFrom does) fails when it is built on an assembly that is not there.</summary>
+        static bool Loads(Type t)
+        {
+            try { typeof(IModule).IsAssignableFrom(t); return true; }
+            catch (TypeLoadException) { return false; }
         }
     }
 }
