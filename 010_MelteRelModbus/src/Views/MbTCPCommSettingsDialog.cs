@@ -398,7 +398,7 @@ namespace MelteRel.Modbus.Views
             {
                 // Any write failure is shown to the user and not rethrown, so OK still closes the
                 // dialog.
-                System.Windows.MessageBox.Show(Properties.Resources.Message_CommSettings_Failed, Properties.Resources.Title_EditConnection);
+                MessageBox.Show(Properties.Resources.Message_CommSettings_Failed, Properties.Resources.Title_EditConnection);
             }
         }
 
