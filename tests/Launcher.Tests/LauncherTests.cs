@@ -37,7 +37,7 @@ public class LauncherTests
             };
             program.BeginOutputReadLine();
             bool seen = refused.WaitOne(180000);
-            if (!program.HasExited) program.Kill();
+            if (!program.HasExited) { program.Kill(); program.WaitForExit(); }
             lock (lines) Assert.True(seen && lines.Contains("Modules loaded"), string.Join("\n", lines));
         }
     }
