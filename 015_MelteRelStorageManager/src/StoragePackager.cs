@@ -45,7 +45,8 @@ namespace MelteRel.StorageManager
                         try
                         {
                             string itemName = Path.GetFileName(packageHelper.PackageItem);
-                            Uri uri = PackUriHelper.CreatePartUri(new Uri(packageHelper.PackageLocation + "\\" + itemName, UriKind.Relative));
+                            // "/" rather than a backslash: .NET turns either into "/Project/Project.xml", Mono keeps the backslash.
+                            Uri uri = PackUriHelper.CreatePartUri(new Uri(packageHelper.PackageLocation + "/" + itemName, UriKind.Relative));
                             //create each part of the project
                             PackagePart part = package.CreatePart(uri, GetMimeTypes(itemName));
                             //write part to project

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using MelteRel.ApplicationBase.Interface.Exceptions;
 using MelteRel.StorageManager.DataMappers;
 using MelteRel.StorageManager.Properties;
 
@@ -76,8 +77,12 @@ namespace MelteRel.StorageManager
         public ProjectRecord LoadProjectRecord(string fileName)
         {
             ProjectRecord record = ProjectAssembler.LoadProject(fileName);
-            // Throws a NullReferenceException when LoadProject returns null, for a missing file or
-            // a failed validation.
+            // LoadProject returns null for a missing file or a failed validation: refused as an
+            // invalid project file.
+            if (record == null)
+            {
+                throw new ProjectFileFormatException("Invalid project file");
+            }
             record.StorageRoot = this;
             Add(record);
             return record;

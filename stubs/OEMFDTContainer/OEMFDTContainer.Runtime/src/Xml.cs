@@ -200,7 +200,9 @@ namespace OEMFDTContainer.Runtime.Xml
             fdt.SetAttribute("xmlns:fdt", FdtNsName);
             fdt.SetAttribute("xmlns:appId", AppIdNs);
             var all = fdt.AppendChild(doc.CreateElement("Functions", Ns));
-            var std = all.AppendChild(doc.CreateElement("StandardFunctions", Ns));
+            // StandardFunction entries sit directly in Functions, as 014's DevicemenuBuilder reads them
+            // (a StandardFunctions element there is a group carrying its own ApplicationId).
+            var std = all;
             foreach (var f in standardFunctions)
             {
                 var e = Element(doc, std, "StandardFunction", f);
