@@ -4,21 +4,21 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
+using System.Runtime.InteropServices;
 using MelteRel.ApplicationBase.Win32;
 
 namespace MelteRel.Launcher
 {
     internal static class Processor
     {
-        public static ProcessorArchitecture NativeArchitecture
+        public static Architecture NativeArchitecture
         {
-            get { return Environment.Is64BitOperatingSystem ? ProcessorArchitecture.Amd64 : ProcessorArchitecture.X86; }
+            get { return RuntimeInformation.OSArchitecture; }
         }
 
-        public static ProcessorArchitecture Architecture
+        public static Architecture Architecture
         {
-            get { return Environment.Is64BitProcess ? ProcessorArchitecture.Amd64 : ProcessorArchitecture.X86; }
+            get { return RuntimeInformation.ProcessArchitecture; }
         }
 
         public static string CpuName
