@@ -82,7 +82,7 @@ namespace MelteRel.ApplicationBase.Common.Helpers
 			// Builds <unique folder>\<transient name><extension>. The folder is fresh, so the
 			// delete only matters on a collision. Only the directory is created; writing the file
 			// is left to the caller.
-			string tempPath = GetProjectUniqueTempPath() + @"\" + Resources.DT_Setting_TransientProjectName + Resources.DT_Setting_MelteRelProjectExtension;
+			string tempPath = Path.Combine(GetProjectUniqueTempPath(), Resources.DT_Setting_TransientProjectName + Resources.DT_Setting_MelteRelProjectExtension);
 			FileInfo tempFile = new FileInfo(tempPath);
 
 			if (tempFile.Exists)
@@ -132,7 +132,7 @@ namespace MelteRel.ApplicationBase.Common.Helpers
 			// Returns a path of the same shape as CheckAndGetProjectTempPath: a new GUID folder
 			// holding the transient project file name.
 			string uniqueTempPath = FileHelper.GetProjectUniqueTempPath();
-			string tempPath = uniqueTempPath + @"\" + Resources.DT_Setting_TransientProjectName + Resources.DT_Setting_MelteRelProjectExtension;
+			string tempPath = Path.Combine(uniqueTempPath, Resources.DT_Setting_TransientProjectName + Resources.DT_Setting_MelteRelProjectExtension);
 			FileInfo tempFile = new FileInfo(tempPath);
 
 			if (tempFile.Exists)
