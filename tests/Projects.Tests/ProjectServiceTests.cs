@@ -118,9 +118,12 @@ namespace Projects.Tests
         }
 
         [Fact]
-        public void CatalogueIsQueried()
+        public void CatalogueIsUpdatedAndQueried()
         {
-            var names = root.Services.Get<ICatalogService>().QueryForDeviceType("Type = 'Communication'", "Name").Select(t => t.Name);
+            var catalogue = root.Services.Get<ICatalogService>();
+            catalogue.Update();
+            Assert.False(catalogue.Changed);
+            var names = catalogue.QueryForDeviceType("Type = 'Communication'", "Name").Select(t => t.Name);
             Assert.Equal(new[] { "CANopen CommunicationDTM", "Modbus Serial Communication DTM", "Modbus TCP Communication DTM" }, names);
         }
 
