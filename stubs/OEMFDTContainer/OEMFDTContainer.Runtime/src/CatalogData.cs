@@ -86,7 +86,11 @@ namespace OEMFDTContainer.Runtime.DTMCatalogData
             Date = e.GetAttribute("date");
             DeviceIcon = e.GetAttribute("icon");
             DeviceBitmaps = new DeviceBitmaps(Name);
+            DefaultTag = e.GetAttribute("tag") != string.Empty ? e.GetAttribute("tag") : Name;
         }
+
+        /// <summary>The tag a new instance of this DTM carries (the DTM's own default name for it).</summary>
+        public string DefaultTag { get; private set; }
 
         private static ProtocolInfo[] Protocols(XmlElement e, string tag)
         {

@@ -34,7 +34,7 @@ namespace OEMFDTContainer.Runtime
             this.project = project; this.list = list;
             DTMID = dtmID;
             DTMDeviceTypeInfo = deviceTypeInfo;
-            Tag = deviceTypeInfo.Name;
+            Tag = deviceTypeInfo.CatalogEntry.DefaultTag;
             Parameters = deviceTypeInfo.CatalogEntry.Parameters.Select(p => p.Clone()).ToList();
             DTMState = DTMStateEnum.DTMStateCreatedButNotShown;
             Events = new DTMEvents();
