@@ -80,6 +80,8 @@ namespace Projects.Tests
             string file = Path.Combine(dir, "Line 1.psx");
 
             Assert.True(projects.CreateProject(Path.Combine(dir, "work", "Project.psx"), drive));
+            var tcp = root.Services.Get<ICatalogService>().GetDeviceTypes(DTMType.Communication).First(t => t.Name == "Modbus TCP Communication DTM");
+            projects.AddConnectionPoint(tcp).IsDefault = true;
             using (IDTMProxy dtm = projects.ActiveNode.DTMListItem.OpenDTM())
             {
                 XmlDocument doc = dtm.DTMParameters.FDTXmlDOMDocument;
@@ -95,6 +97,7 @@ namespace Projects.Tests
             Assert.True(projects.OpenProject(file));
             Assert.ThrowsAny<IOException>(() => new FileStream(file, FileMode.Open, FileAccess.Write, FileShare.ReadWrite).Dispose());
             var device = projects.Project.Devices.Single();
+            Assert.Equal("Modbus TCP Communication DTM", projects.Project.ConnectionPoints.Single().Name);
             Assert.Equal("ZxDrives.CompactDriveDTM.1", device.DTMListItem.DTMDeviceTypeInfo.DTMProgID);
             using (IDTMProxy dtm = device.DTMListItem.OpenDTM())
             {
