@@ -143,11 +143,11 @@ namespace MelteRel.ApplicationBase.Common.Actions
                     destinationPath = Path.Combine(destinationPath, Path.GetFileName(filePath));
 
                     //Added to prevent File in use exception if a program is accessing a file in the temp folder
-                    using (File.Open(destinationPath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
+                    using (FileStream copy = File.Open(destinationPath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
                     {
                         // Only the copy is opened, so the project's own attachment file is never
                         // modified by the launched program.
-                        File.Copy(filePath, destinationPath, true);
+                        using (FileStream source = File.OpenRead(filePath)) { copy.SetLength(0); source.CopyTo(copy); }
                     }
 
                     var info = new ProcessStartInfo

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Runtime.InteropServices;
 
 namespace MelteRel.ApplicationBase.Win32
@@ -14,8 +15,22 @@ namespace MelteRel.ApplicationBase.Win32
         [DllImport("kernel32.dll")]
         public static extern bool IsProcessorFeaturePresent(Win32Types.ProcessorFeature feature);
 
-        [DllImport("shell32.dll", CharSet = CharSet.Unicode)]
-        public static extern IntPtr SHGetFileInfo(string path, uint fileAttributes, ref Win32Types.SHFILEINFO fileInfo, uint fileInfoSize, uint flags);
+        [DllImport("shell32.dll", CharSet = CharSet.Unicode, EntryPoint = "SHGetFileInfo")]
+        private static extern IntPtr ShellGetFileInfo(string path, uint fileAttributes, ref Win32Types.SHFILEINFO fileInfo, uint fileInfoSize, uint flags);
+
+        /// <summary>
+        /// The file's shell icon. Without the Windows shell (Mono elsewhere), the icon
+        /// System.Drawing associates with the file.
+        /// </summary>
+        public static IntPtr SHGetFileInfo(string path, uint fileAttributes, ref Win32Types.SHFILEINFO fileInfo, uint fileInfoSize, uint flags)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                return ShellGetFileInfo(path, fileAttributes, ref fileInfo, fileInfoSize, flags);
+            }
+            fileInfo.hIcon = Icon.ExtractAssociatedIcon(path).Handle;
+            return new IntPtr(1);
+        }
     }
 
     /// <summary>

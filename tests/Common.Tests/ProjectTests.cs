@@ -1,0 +1,123 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using MelteRel.ApplicationBase.Common.Helpers;
+using MelteRel.ApplicationBase.Interface.Services;
+using Xunit;
+
+namespace Common.Tests
+{
+    /// <summary>The jobs of the File and Tools menus, run through the program's action catalog.</summary>
+    public class ProjectTests
+    {
+        static IProjectService Projects { get { return ShellApp.Root.Services.Get<IProjectService>(); } }
+
+        static string TempFile(string name)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            return Path.Combine(folder, name);
+        }
+
+        /// <summary>New project: the wizard lists the catalogue's devices; Create makes the project.</summary>
+        static void NewProject()
+        {
+            ShellApp.Do(() => ShellApp.OnDialog(wizard => wizard.AcceptButton.PerformClick()));
+            ShellApp.Execute("SoMove:\\Common\\CreateProjectAction");
+            Assert.NotNull(Projects.Project);
+        }
+
+        [Fact]
+        public void CreateSaveAsCloseOpen()
+        {
+            string file = TempFile("drive.psx");
+            NewProject();
+            ShellApp.Execute("SoMove:\\Common\\SaveAsProjectAction", file);
+            Assert.True(File.Exists(file));
+
+            ShellApp.Execute("SoMove:\\Common\\CloseProjectAction");
+            Assert.Null(Projects.Project);
+
+            ShellApp.Execute("SoMove:\\Common\\OpenProjectAction", file);
+            Assert.Equal(file, Projects.Project.Name);
+        }
+
+        [Fact]
+        public void AttachmentStoredAndOpened()
+        {
+            string note = TempFile("note.txt");
+            File.WriteAllText(note, "wiring");
+            NewProject();
+            ShellApp.Do(() => ShellApp.OnDialog(properties =>
+            {
+                ShellApp.AnswerFileDialog(note);
+                ShellApp.All(properties).OfType<Button>().First(b => b.Text == "Attach file...").PerformClick();
+                properties.AcceptButton.PerformClick();
+            }));
+            ShellApp.Execute("SoMove:\\Common\\ManageAttachmentAction");
+            Assert.Equal("note.txt", Projects.Project.Attachments.Single().Name);
+
+            ShellApp.Do(() => ShellApp.Root.UIExtensionSites["AttachmentList"].OfType<ToolStripMenuItem>().Single().PerformClick());
+            string opened = Directory.GetFiles(FileHelper.ProjectTempPath, "note.txt", SearchOption.AllDirectories).Last();
+            Assert.Equal("wiring", File.ReadAllText(opened));
+        }
+
+        [Fact]
+        public void ExportToText()
+        {
+            string file = TempFile("drive.txt");
+            NewProject();
+            ShellApp.Do(() => ShellApp.AnswerFileDialog(file));
+            ShellApp.Execute("SoMove:\\Common\\ExportToTextFileAction");
+            Assert.Contains(Path.GetFileName(Projects.Project.Name), File.ReadAllText(file));
+        }
+
+        [Fact]
+        public void ExportToPdfGivesPdf()
+        {
+            string file = TempFile("drive.pdf");
+            NewProject();
+            ShellApp.Do(() => ShellApp.AnswerFileDialog(file));
+            ShellApp.Execute("SoMove:\\Common\\ExportToPdfAction");
+            Assert.Equal("%PDF", new string(File.ReadAllText(file).Take(4).ToArray()));
+        }
+
+        [Fact]
+        public void PrintPreviewLaysOutPages()
+        {
+            int pages = 0;
+            NewProject();
+            ShellApp.Do(() => ShellApp.OnDialog(preview =>
+            {
+                pages = ((PrintDocumentEx)((PrintPreviewDialog)preview).Document).TotalPage;
+                preview.Close();
+            }));
+            ShellApp.Execute("SoMove:\\Common\\PrintPreviewAction");
+            Assert.True(pages > 0);
+        }
+
+        [Fact]
+        public void ExternalToolsListKept()
+        {
+            string tool = TempFile(Path.GetRandomFileName() + ".exe");
+            File.WriteAllText(tool, string.Empty);
+            ShellApp.Do(() => ShellApp.OnDialog(tools =>
+            {
+                ShellApp.AnswerFileDialog(tool);
+                ShellApp.All(tools).OfType<Button>().First(b => b.Text == "Add").PerformClick();
+                tools.AcceptButton.PerformClick();
+            }));
+            ShellApp.Execute("SoMove:\\Common\\DisplayExternalToolsWindowAction");
+
+            string[] listed = null;
+            ShellApp.Do(() => ShellApp.OnDialog(tools =>
+            {
+                listed = ShellApp.All(tools).OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                tools.CancelButton.PerformClick();
+            }));
+            ShellApp.Execute("SoMove:\\Common\\DisplayExternalToolsWindowAction");
+            Assert.Contains(Path.GetFileName(tool), listed);
+        }
+    }
+}
