@@ -85,7 +85,7 @@ namespace Projects.Tests
             using (IDTMProxy dtm = projects.ActiveNode.DTMListItem.OpenDTM())
             {
                 XmlDocument doc = dtm.DTMParameters.FDTXmlDOMDocument;
-                ((XmlElement)Acceleration(doc)).SetAttribute("string", "7.5");
+                Acceleration(doc).SetAttribute("string", "7.5");
                 dtm.DTMParameters = new DTMParameterXml(doc.OuterXml);
             }
             Assert.True(projects.IsDirty);
@@ -106,7 +106,7 @@ namespace Projects.Tests
             Assert.Equal(new[] { "Project.ProjectCreated", "Devices.DeviceParametersChanged", "Project.ProjectSaved", "Project.ProjectClosed", "Project.ProjectOpen" },
                 topics.Seen.Distinct());
         }
-    
+
         [Fact]
         public void MissingOrCorruptFileIsRefused()
         {
