@@ -44,6 +44,18 @@ namespace Common.Tests
         }
 
         [Fact]
+        public void CloseWithUnsavedChangesCanBeCancelled()
+        {
+            NewProject();
+            var close = new System.ComponentModel.CancelEventArgs();
+            ShellApp.Do(() => Projects.IsDirty = true);
+            ShellApp.Boxes.Next.Enqueue(DialogResult.Cancel);
+            ShellApp.Execute("SoMove:\\Common\\CloseProjectAction", close);
+            Assert.True(close.Cancel);
+            Assert.NotNull(Projects.Project);
+        }
+
+        [Fact]
         public void AttachmentStoredAndOpened()
         {
             string note = TempFile("note.txt");
