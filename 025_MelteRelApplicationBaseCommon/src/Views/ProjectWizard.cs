@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using MelteRel.ApplicationBase.Common.Constants;
 using MelteRel.ApplicationBase.Common.Properties;
 using MelteRel.Infrastructure.Libraries.UI.SmartPartInfos;
 using Microsoft.Practices.ObjectBuilder;
@@ -59,9 +60,26 @@ namespace MelteRel.ApplicationBase.Common.Views
             get { return deviceList.SelectedItems.Count == 0 ? null : (DeviceTypeInfo)deviceList.SelectedItems[0].Tag; }
         }
 
+        /// <summary>
+        /// Creates the project for the chosen device. A device whose DTM asks for its topology
+        /// dialog first gets its project and that dialog (hosted here); Create then finishes.
+        /// </summary>
         private void Create()
         {
-            presenter.Create(SelectedDevice);
+            DeviceTypeInfo device = SelectedDevice;
+            if (device != null && !topologyPanel.Visible)
+            {
+                if (!presenter.ValidateInstance(device))
+                {
+                    return;
+                }
+                if (!presenter.IsTopologyDialogNotSupported(device.DTMProgID))
+                {
+                    presenter.NavigateScreen(WizardPageEnum.Topology, device);
+                    return;
+                }
+            }
+            presenter.Create(device);
         }
 
         public void DisplayDevices(List<DeviceTypeInfo> deviceTypeInfos)
@@ -88,7 +106,7 @@ namespace MelteRel.ApplicationBase.Common.Views
         {
             topologyPanel.Visible = false;
             deviceList.Visible = true;
-            btnCreate.Enabled = btnUpdate.Enabled = true;
+            btnUpdate.Enabled = true;
         }
 
         public void ShowTopologyScreen(Control ctl, string caption)
@@ -97,7 +115,7 @@ namespace MelteRel.ApplicationBase.Common.Views
             topologyPanel.Controls.Add(ctl);
             topologyPanel.Visible = true;
             deviceList.Visible = false;
-            btnCreate.Enabled = btnUpdate.Enabled = false;
+            btnUpdate.Enabled = false;
             if (ParentForm != null && !string.IsNullOrEmpty(caption))
             {
                 ParentForm.Text = caption;
