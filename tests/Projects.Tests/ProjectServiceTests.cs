@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using MelteRel.ApplicationBase.Interface.Exceptions;
+using MelteRel.ApplicationBase.Interface.ProjectManagement;
 using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.ApplicationBase.Module;
 using MelteRel.ApplicationBase.Module.Commands;
@@ -88,6 +89,9 @@ namespace Projects.Tests
                 Acceleration(doc).SetAttribute("string", "7.5");
                 dtm.DTMParameters = new DTMParameterXml(doc.OuterXml);
             }
+            string note = Path.Combine(dir, "work", "note.txt");
+            File.WriteAllText(note, "commissioned");
+            projects.Project.Attachments.Add(new AttachmentInfo { Name = "note.txt", Path = note, AttachmentType = AttachmentType.Embedded });
             Assert.True(projects.IsDirty);
             Assert.True(projects.SaveProject(file, null));
             Assert.True(projects.CloseProject(true));
@@ -99,6 +103,7 @@ namespace Projects.Tests
             var device = projects.Project.Devices.Single();
             Assert.Equal("Modbus TCP Communication DTM", projects.Project.ConnectionPoints.Single().Name);
             Assert.Equal("ZxDrives.CompactDriveDTM.1", device.DTMListItem.DTMDeviceTypeInfo.DTMProgID);
+            Assert.Equal("commissioned", File.ReadAllText(projects.Project.Attachments.Single(a => a.Name == "note.txt").Path));
             using (IDTMProxy dtm = device.DTMListItem.OpenDTM())
             {
                 Assert.Equal("7.5", Acceleration(dtm.DTMParameters.FDTXmlDOMDocument).GetAttribute("string"));
