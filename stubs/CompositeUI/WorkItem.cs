@@ -40,7 +40,9 @@ namespace Microsoft.Practices.CompositeUI
             Services = new ServiceCollection(this);
             Items = new ManagedObjectCollection<object>(this, itemStore, null);
             SmartParts = new ManagedObjectCollection<object>(this, itemStore, null);
-            Workspaces = new ManagedObjectCollection<IWorkspace>(this, workspaceStore, null);
+            // Workspaces are looked up in the parent work items too, as CAB does (a child work
+            // item shows its views in the shell's workspaces).
+            Workspaces = new ManagedObjectCollection<IWorkspace>(this, workspaceStore, null, id => parent == null ? null : parent.Workspaces[id]);
             WorkItems = new ManagedObjectCollection<WorkItem>(this, workItemStore, null);
             UIExtensionSites = new UIExtensionSiteCollection(this);
             State = new State();
@@ -430,12 +432,14 @@ namespace Microsoft.Practices.CompositeUI.Collections
         readonly WorkItem owner;
         readonly Dictionary<string, object> store;
         readonly Func<string, TItem> createOnDemand;
+        readonly Func<string, TItem> parentLookup;
 
-        internal ManagedObjectCollection(WorkItem owner, Dictionary<string, object> store, Func<string, TItem> createOnDemand)
+        internal ManagedObjectCollection(WorkItem owner, Dictionary<string, object> store, Func<string, TItem> createOnDemand, Func<string, TItem> parentLookup = null)
         {
             this.owner = owner;
             this.store = store;
             this.createOnDemand = createOnDemand;
+            this.parentLookup = parentLookup;
         }
 
         public int Count { get { return store.Count; } }
@@ -447,7 +451,7 @@ namespace Microsoft.Practices.CompositeUI.Collections
             {
                 object o;
                 if (store.TryGetValue(id, out o)) return (TItem)o;
-                if (createOnDemand == null) return default(TItem);
+                if (createOnDemand == null) return parentLookup == null ? default(TItem) : parentLookup(id);
                 TItem item = createOnDemand(id);
                 store[id] = item;
                 return item;

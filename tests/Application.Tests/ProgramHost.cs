@@ -27,6 +27,8 @@ namespace Application.Tests
         public DialogResult Answer = DialogResult.OK;
         /// <summary>Answer for a modal window the program shows (None leaves it open).</summary>
         public Func<Form, DialogResult> Dialogs;
+        /// <summary>The modal windows shown (type names); those Dialogs leaves open are cancelled.</summary>
+        public readonly List<string> Windows = new List<string>();
         private Control invoker;
         private readonly ManualResetEventSlim ready = new ManualResetEventSlim();
         private Exception startError;
@@ -66,12 +68,35 @@ namespace Application.Tests
             host.Messages.Clear();
             host.Answer = DialogResult.OK;
             host.Dialogs = null;
-            host.invoker.Invoke(new Action(() => body(host)));
+            host.Windows.Clear();
+            IAsyncResult done = host.invoker.BeginInvoke(new Action(() => { host.CloseProject(); body(host); }));
+            if (!done.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(90)))
+                throw new TimeoutException("Still busy; windows shown: " + string.Join(", ", host.Windows));
+            host.invoker.EndInvoke(done);
+        }
+
+        /// <summary>Reads a value on the program's UI thread, leaving the open project as it is.</summary>
+        public static T Peek<T>(Func<ProgramHost, T> read)
+        {
+            ProgramHost host = Program;
+            return (T)host.invoker.Invoke(new Func<T>(() => read(host)));
         }
 
         public WorkItem WorkItem { get { return RootWorkItem; } }
 
         public T Get<T>() { return RootWorkItem.Services.Get<T>(); }
+
+        /// <summary>Disconnects and closes the open project, if any, without saving it.</summary>
+        public void CloseProject()
+        {
+            var projects = Get<IProjectService>();
+            if (projects.Project == null) return;
+            var device = projects.ActiveNode as MelteRel.ApplicationBase.Interface.ProjectManagement.IDeviceBase;
+            if (device != null && device.IsOnline)
+                Execute(@"SoMove:\Common\DisconnectAction", new MelteRel.ApplicationBase.Interface.Actions.ActionEventArgs<string>("FORCE"));
+            projects.IsDirty = false;
+            Execute(@"SoMove:\Common\CloseProjectAction", null);
+        }
 
         public void Execute(string actionId, object args)
         {
@@ -102,11 +127,10 @@ namespace Application.Tests
             {
                 foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
                 {
-                    if (form.Modal && Dialogs != null)
-                    {
-                        DialogResult answer = Dialogs(form);
-                        if (answer != DialogResult.None) form.DialogResult = answer;
-                    }
+                    if (!form.Modal || form.GetType().Name == "ProgressViewer" || form.GetType().Name == "PS2CoversionSplash") continue;
+                    Windows.Add(form.GetType().Name);
+                    DialogResult answer = Dialogs == null ? DialogResult.Cancel : Dialogs(form);
+                    if (answer != DialogResult.None) form.DialogResult = answer;
                 }
             };
             dialogTimer.Start();

@@ -17,7 +17,7 @@ namespace MelteRel.ApplicationBase.Module.Services
     /// <summary>
     /// Summary description for PropertyService.
     /// </summary>
-    [Service(typeof(IPropertyService))]
+    [Service(typeof(IPropertyService), AddOnDemand = true)]
     public sealed class PropertyService : IPropertyService, ICetFrame, ICetPropertyServer, ICetEventable, ICetFrameActiveXPresenter
     {
         /// <summary>

@@ -4,13 +4,11 @@ using OEMFDTContainer.Runtime;
 using DTMCatalogData = OEMFDTContainer.Runtime.DTMCatalogData;
 using MelteRel.ApplicationBase.Common.DataObjects;
 using MelteRel.ApplicationBase.Common.Services;
-using MelteRel.ApplicationBase.Infrastructure;
 using MelteRel.ApplicationBase.Interface;
 using MelteRel.ApplicationBase.Interface.Actions;
 using System;
 using System.Windows.Forms;
 using MelteRel.ApplicationBase.Module;
-using ActionEventArgs=MelteRel.ApplicationBase.Interface.Actions.ActionEventArgs;
 
 namespace MelteRel.ApplicationBase.Common.Views
 {

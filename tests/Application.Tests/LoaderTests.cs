@@ -1,0 +1,93 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using MelteRel.Application.Helpers;
+using MelteRel.ApplicationBase.Common.Helpers;
+using MelteRel.ApplicationBase.Interface.Actions;
+using MelteRel.ApplicationBase.Interface.Services;
+using OEMFDTContainer.Runtime;
+using Xunit;
+
+namespace Application.Tests
+{
+    public class LoaderTests
+    {
+        static string LoaderFile(string deviceId)
+        {
+            string xml = "<Configuration xmlns=\"http://schemas.zallanex-electric.com/ML/configuration/1.0\"><Device DeviceID=\"" + deviceId
+                + "\"><Parameter name=\"Acceleration\" value=\"4.5\"/></Device></Configuration>";
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".cfg");
+            File.WriteAllBytes(path, LoaderChecksumChecker.GetDataWithCheckSum(Encoding.ASCII.GetBytes(xml)));
+            return path;
+        }
+
+        [Fact]
+        public void ProjectDeviceIsExportedAsLoaderFileWithChecksum()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".cfg");
+            ProgramHost.Do(host =>
+            {
+                var projects = host.Get<IProjectService>();
+                var drive = host.Get<ICatalogService>().GetDeviceTypes(DTMType.Device).First(t => t.Name == "Compact Drive");
+                Assert.True(projects.CreateProject(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "Project.psx"), drive));
+                host.WorkItem.Services.Get<MelteRel.Infrastructure.Interface.Services.IActionCatalogService>()
+                    .Execute(@"SoMoveLite:\ExportLoaderFileAction", host.WorkItem, null, file);
+                Assert.Contains("exported", host.Messages.Single());
+            });
+            Assert.True(LoaderChecksumChecker.ValidateBuffer(File.ReadAllText(file, Encoding.ASCII)));
+        }
+
+        [Fact]
+        public void LoaderFileNamesItsDeviceFamily()
+        {
+            string name, id;
+            bool validated;
+            Assert.True(LoaderFileValidator.Validate(LoaderFile("10004"), out name, out id, out validated));
+            Assert.True(validated);
+            Assert.Equal(new[] { "ATV31", "65540" }, new[] { name, id });
+        }
+
+        [Fact]
+        public void ChangedLoaderFileIsRefused()
+        {
+            string file = LoaderFile("10004");
+            File.WriteAllText(file, File.ReadAllText(file).Replace("4.5", "9.5"));
+            string name, id;
+            bool validated;
+            Assert.False(LoaderFileValidator.Validate(file, out name, out id, out validated));
+            Assert.False(validated);
+        }
+
+        [Fact]
+        public void LoaderFileOfDeviceNotInstalledIsNotImported()
+        {
+            string file = LoaderFile("10004");
+            ProgramHost.Do(host =>
+            {
+                var args = new ActionEventArgs<string>(file);
+                host.Execute(@"SoMoveLite:\ImportLoaderFileAction", args);
+                Assert.Contains("does not support", host.Messages.Single());
+                Assert.Null(host.Get<IProjectService>().Project);
+            });
+        }
+    
+        [Fact]
+        public void ImportExportDialogPreviewsTheChosenFile()
+        {
+            string file = LoaderFile("10004");
+            ProgramHost.Do(host =>
+            {
+                MelteRel.Application.Views.FileDialogPreview shown = null;
+                host.Dialogs = form =>
+                {
+                    shown = form as MelteRel.Application.Views.FileDialogPreview;
+                    if (shown != null && shown.FileName != file) shown.FileName = file;
+                    return System.Windows.Forms.DialogResult.Cancel;
+                };
+                host.Execute(@"SoMoveLite:\ImportExportLoaderFileAction", null);
+                Assert.Equal("ATV31", shown.DeviceName);
+                Assert.True(shown.ValidFile);
+            });
+        }
+    }
+}
