@@ -12,7 +12,7 @@ namespace Application.Tests
     public class LicenceTests
     {
         [Fact]
-        public void StartUpLicenceCheckIsNotGranted()
+        public void StartUpLicenceCheckAndRegistrationAreNotGranted()
         {
             ProgramHost.Do(host =>
             {
@@ -22,6 +22,9 @@ namespace Application.Tests
                 // The helper program is started only after its signature is checked through
                 // mscoree, which Mono lacks; RegisterAction shows its message and ends the program then.
                 try { granted = licence.ValidateLicense(); }
+                catch (DllNotFoundException) { }
+                Assert.False(granted);
+                try { granted = licence.RegisterProduct(); }
                 catch (DllNotFoundException) { }
                 Assert.False(granted);
                 Assert.Null(licence.LicenseResult);
