@@ -37,8 +37,8 @@ public sealed class HelperHostService : IDisposable
         Process.Start("kill", service.Id.ToString()).WaitForExit();
         if (!service.WaitForExit(10000))
             service.Kill();
-        if (Directory.Exists(dir))
-            Directory.Delete(dir, true);
+        try { Directory.Delete(dir, true); }
+        catch (IOException) { } // the service's "C:\TCP\" folder: MONO_IOMAP maps its name, so it stays
     }
 }
 
