@@ -1,11 +1,6 @@
-using MelteRel.ApplicationBase.Common.Command;
-using ApplicationBase.Library.Utils.Logging;
 using MelteRel.Infrastructure.Interface;
-using MelteRel.Infrastructure.Interface.CommandPose;
 using MelteRel.Infrastructure.Libraries.UI;
 using MelteRel.Infrastructure.Libraries.UI.SmartPartInfos;
-using MelteRel.Language;
-using ApplicationBase.Interface;
 
 namespace MelteRel.ApplicationBase.Common.Views
 {

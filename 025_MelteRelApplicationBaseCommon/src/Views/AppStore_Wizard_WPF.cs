@@ -1,14 +1,9 @@
 using System;
 using System.Windows.Forms;
-using MelteRel.Language;
 using MelteRel.Infrastructure.Libraries.UI;
 using MelteRel.Infrastructure.Libraries.UI.SmartPartInfos;
-using MelteRel.Infrastructure.Libraries.UI.Sessions;
 using Microsoft.Practices.CompositeUI.SmartParts;
-using ApplicationBase.Library.Utils.Logging;
-using MelteRel.Application.MelteRel.Library.UI.Sessions;
 using MelteRel.ApplicationBase.Common.Views;
-using ApplicationBase.Library.Utils;
 
 namespace MelteRel.ApplicationBase.Common.Views
 {
