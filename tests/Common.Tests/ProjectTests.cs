@@ -112,6 +112,8 @@ namespace Common.Tests
         [Fact]
         public void ExternalToolsListKept()
         {
+            // The dialog keeps at most 5 tools in the user's data folder: earlier runs' tools would fill it.
+            File.Delete(Path.Combine(Application.LocalUserAppDataPath, "ToolHostSettings.xml"));
             string tool = TempFile(Path.GetRandomFileName() + ".exe");
             File.WriteAllText(tool, string.Empty);
             ShellApp.Do(() => ShellApp.OnDialog(tools =>
