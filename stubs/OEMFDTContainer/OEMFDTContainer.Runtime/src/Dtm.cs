@@ -291,41 +291,59 @@ namespace OEMFDTContainer.Runtime
             if (item.IsOnline || item.DTMState == DTMStateEnum.DTMStateOffline) item.SetOffline();
         }
 
-        /// <summary>Reads every parameter from the device into the DTM.</summary>
+        /// <summary>Asks for every parameter to be read from the device into the DTM; the transfer runs later (see Later).</summary>
         public bool UploadParameters()
         {
             bool ok = RequireDevice();
-            if (ok)
+            Later(() =>
             {
-                int n = 0;
-                foreach (var p in item.Parameters)
+                if (ok)
                 {
-                    var d = item.Device.Parameters.FirstOrDefault(x => x.Id == p.Id);
-                    if (d != null) p.Value = d.Value;
-                    item.RaiseProgress(++n * 100 / Math.Max(1, item.Parameters.Count), p.Name);
+                    int n = 0;
+                    foreach (var p in item.Parameters)
+                    {
+                        var d = item.Device.Parameters.FirstOrDefault(x => x.Id == p.Id);
+                        if (d != null) p.Value = d.Value;
+                        item.RaiseProgress(++n * 100 / Math.Max(1, item.Parameters.Count), p.Name);
+                    }
+                    item.RaiseParameterChanged();
                 }
-                item.RaiseParameterChanged();
-            }
-            item.RaiseUploadFinished(ok);
+                item.RaiseUploadFinished(ok);
+            });
             return ok;
         }
 
-        /// <summary>Writes every parameter of the DTM to the device.</summary>
+        /// <summary>Asks for every parameter of the DTM to be written to the device; the transfer runs later (see Later).</summary>
         public bool DownloadParameters()
         {
             bool ok = RequireDevice();
-            if (ok)
+            Later(() =>
             {
-                int n = 0;
-                foreach (var p in item.Parameters)
+                if (ok)
                 {
-                    var d = item.Device.Parameters.FirstOrDefault(x => x.Id == p.Id);
-                    if (d != null) d.Value = p.Value;
-                    item.RaiseProgress(++n * 100 / Math.Max(1, item.Parameters.Count), p.Name);
+                    int n = 0;
+                    foreach (var p in item.Parameters)
+                    {
+                        var d = item.Device.Parameters.FirstOrDefault(x => x.Id == p.Id);
+                        if (d != null) d.Value = p.Value;
+                        item.RaiseProgress(++n * 100 / Math.Max(1, item.Parameters.Count), p.Name);
+                    }
                 }
-            }
-            item.RaiseDownloadFinished(ok);
+                item.RaiseDownloadFinished(ok);
+            });
             return ok;
+        }
+
+        /// <summary>
+        /// A container's DTM answers an upload/download request at once and reports the end by UploadFinished/DownloadFinished
+        /// afterwards: the transfer runs once the calling UI thread is free again (the progress window the program shows after
+        /// the request sees the end), and at once where there is no UI thread.
+        /// </summary>
+        private static void Later(Action transfer)
+        {
+            var context = System.Threading.SynchronizationContext.Current;
+            if (context == null) transfer();
+            else context.Post(state => transfer(), null);
         }
 
         private bool RequireDevice()
