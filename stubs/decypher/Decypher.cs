@@ -53,7 +53,8 @@ namespace Decypher
                     throw new InvalidDataException("No parameters in " + args[0]);
                 }
 
-                device.Save(args[1]);
+                // The element alone, without an XML declaration: 024 embeds the decoded text in its import argument.
+                File.WriteAllText(args[1], device.ToString());
                 return 0;
             }
             catch (Exception e)
