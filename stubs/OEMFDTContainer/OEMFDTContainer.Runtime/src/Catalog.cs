@@ -174,16 +174,8 @@ namespace OEMFDTContainer.Runtime
         public DeviceTypeInfo[] DeviceTypes { get { return deviceTypes.ToArray(); } }
         public bool DTMInstallationChanged { get { return File.GetLastWriteTimeUtc(catalogFile) != loadedStamp; } }
 
-        /// <summary>
-        /// The container updates in the background: the update runs once the calling UI thread is free again (a
-        /// progress window shown after this call sees its events), and at once where there is no UI thread.
-        /// </summary>
-        public void Update()
-        {
-            var context = System.Threading.SynchronizationContext.Current;
-            if (context == null) RunUpdate();
-            else context.Post(state => RunUpdate(), null);
-        }
+        /// <summary>The container updates in the background (see DTMProxy.Later).</summary>
+        public void Update() { DTMProxy.Later(RunUpdate); }
 
         private void RunUpdate()
         {

@@ -292,29 +292,13 @@ namespace OEMFDTContainer.Runtime
         }
 
         /// <summary>Asks for every parameter to be read from the device into the DTM; the transfer runs later (see Later).</summary>
-        public bool UploadParameters()
-        {
-            bool ok = RequireDevice();
-            Later(() =>
-            {
-                if (ok)
-                {
-                    int n = 0;
-                    foreach (var p in item.Parameters)
-                    {
-                        var d = item.Device.Parameters.FirstOrDefault(x => x.Id == p.Id);
-                        if (d != null) p.Value = d.Value;
-                        item.RaiseProgress(++n * 100 / Math.Max(1, item.Parameters.Count), p.Name);
-                    }
-                    item.RaiseParameterChanged();
-                }
-                item.RaiseUploadFinished(ok);
-            });
-            return ok;
-        }
+        public bool UploadParameters() { return Transfer(true); }
 
         /// <summary>Asks for every parameter of the DTM to be written to the device; the transfer runs later (see Later).</summary>
-        public bool DownloadParameters()
+        public bool DownloadParameters() { return Transfer(false); }
+
+        /// <summary>Copies every parameter from the device to the DTM (upload) or from the DTM to the device (download).</summary>
+        private bool Transfer(bool upload)
         {
             bool ok = RequireDevice();
             Later(() =>
@@ -325,21 +309,24 @@ namespace OEMFDTContainer.Runtime
                     foreach (var p in item.Parameters)
                     {
                         var d = item.Device.Parameters.FirstOrDefault(x => x.Id == p.Id);
-                        if (d != null) d.Value = p.Value;
+                        if (d != null && upload) p.Value = d.Value;
+                        else if (d != null) d.Value = p.Value;
                         item.RaiseProgress(++n * 100 / Math.Max(1, item.Parameters.Count), p.Name);
                     }
+                    if (upload) item.RaiseParameterChanged();
                 }
-                item.RaiseDownloadFinished(ok);
+                if (upload) item.RaiseUploadFinished(ok);
+                else item.RaiseDownloadFinished(ok);
             });
             return ok;
         }
 
         /// <summary>
-        /// A container's DTM answers an upload/download request at once and reports the end by UploadFinished/DownloadFinished
-        /// afterwards: the transfer runs once the calling UI thread is free again (the progress window the program shows after
+        /// A container answers a request (a DTM's upload/download, a catalogue update) at once and reports its end
+        /// afterwards: the work runs once the calling UI thread is free again (the progress window the program shows after
         /// the request sees the end), and at once where there is no UI thread.
         /// </summary>
-        private static void Later(Action transfer)
+        internal static void Later(Action transfer)
         {
             var context = System.Threading.SynchronizationContext.Current;
             if (context == null) transfer();
