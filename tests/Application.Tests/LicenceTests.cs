@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using Microsoft.Win32;
 using MelteRel.Application.Services;
 using MelteRel.ApplicationBase.Interface.src.Services;
 using Xunit;
@@ -12,11 +13,24 @@ namespace Application.Tests
     public class LicenceTests
     {
         [Fact]
-        public void StartUpLicenceCheckAndRegistrationAreNotGranted()
+        public void StartUpLicenceCheckAndRegistrationAreNotGrantedEvenWithARegistrationKey()
         {
+            // A registration key in the machine registry does not pass the check: only the
+            // maker's registration (here a stand-in that refuses) can call a key valid.
+            const string product = @"SOFTWARE\Zallanex Electric\SoMove";
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(product))
+                key.SetValue("RegistrationKey", "anything");
+            try
+            {
+                ProgramHost.Do(host => Assert.False(host.Get<ISilentRegistrationService>().HasValidRegisterationKey()));
+            }
+            finally
+            {
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(product))
+                    key.DeleteValue("RegistrationKey", false);
+            }
             ProgramHost.Do(host =>
             {
-                Assert.False(host.Get<ISilentRegistrationService>().HasValidRegisterationKey());
                 var licence = host.Get<ILicenseManager>();
                 bool granted = false;
                 // The helper program is started only after its signature is checked through
