@@ -5,7 +5,8 @@ using Microsoft.Practices.CompositeUI.UIElements;
 
 namespace Microsoft.Practices.CompositeUI.WinForms
 {
-    /// <summary>Appends items to a ToolStripItemCollection.</summary>
+    /// <summary>Appends items to a ToolStripItemCollection, moving each out of the tool strip it was in
+    /// (WinForms on Windows does that in Add; Mono leaves it in its old collection too).</summary>
     public class ToolStripItemCollectionUIAdapter : UIElementAdapter<ToolStripItem>
     {
         readonly ToolStripItemCollection collection;
@@ -14,6 +15,7 @@ namespace Microsoft.Practices.CompositeUI.WinForms
 
         protected override ToolStripItem Add(ToolStripItem uiElement)
         {
+            if (uiElement.Owner != null) uiElement.Owner.Items.Remove(uiElement);
             collection.Add(uiElement);
             return uiElement;
         }

@@ -1,13 +1,14 @@
 // Stand-in for the maker's ZallanexElectric.Cet.Shell library: the shell's constants. The tool's
 // own constant classes (013) derive from these bases.
-using System.Windows.Forms;
 
 namespace ZallanexElectric.Cet.Shell
 {
     public class ShellConstants
     {
-        /// <summary>The folder of the tool's executable, without a trailing separator.</summary>
-        public static readonly string TOOL_EXE_DIR = Application.StartupPath;
+        /// <summary>The folder of the tool's executable, without a trailing separator: the folder of
+        /// this library, which the tool's build puts beside its executable (a test host runs from
+        /// elsewhere).</summary>
+        public static readonly string TOOL_EXE_DIR = System.IO.Path.GetDirectoryName(typeof(ShellConstants).Assembly.Location);
     }
 
     /// <summary>Keys of the root work item's State that the shell reads and writes.</summary>

@@ -147,7 +147,8 @@ namespace ZallanexElectric.Cet.Shell
         }
     }
 
-    /// <summary>Puts a site's items into a tool strip item collection at the place the index function names.</summary>
+    /// <summary>Puts a site's items into a tool strip item collection at the place the index function names,
+    /// moving each out of the tool strip it was in.</summary>
     public class MenuInsertUIAdapter : UIElementAdapter<ToolStripItem>
     {
         private readonly ToolStripItemCollection items;
@@ -161,6 +162,7 @@ namespace ZallanexElectric.Cet.Shell
 
         protected override ToolStripItem Add(ToolStripItem uiElement)
         {
+            if (uiElement.Owner != null) uiElement.Owner.Items.Remove(uiElement);
             items.Insert(Math.Max(0, Math.Min(items.Count, index())), uiElement);
             return uiElement;
         }

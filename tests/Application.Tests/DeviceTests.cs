@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Linq;
+using System.Windows.Forms;
 using MelteRel.ApplicationBase.Common.Helpers;
 using MelteRel.ApplicationBase.Interface.Actions;
 using MelteRel.ApplicationBase.Interface.ProjectManagement;
@@ -58,6 +59,22 @@ namespace Application.Tests
                 host.Dialogs = form => System.Windows.Forms.DialogResult.OK;
                 host.Execute(@"SoMoveLite:\IdentifyGenericDeviceAction", new ActionEventArgs<ScanIdentificationInfo>(drive));
                 Assert.Contains("DeviceIdentificationView", host.Windows);
+            });
+        }
+
+        [Fact]
+        public void DeviceFunctionsAreListedWhenTheDeviceMenuOpens()
+        {
+            ProgramHost.Do(host =>
+            {
+                var drive = host.Get<ICatalogService>().GetDeviceTypes(DTMType.Device).First(t => t.Name == "Compact Drive");
+                host.Get<IProjectService>().CreateProject(FileHelper.CheckAndGetProjectTempPath(), drive);
+                var command = host.WorkItem.Commands["SoMove::File::Loader::DeviceFunctionsCommand"];
+                var device = command.Invokers.OfType<ToolStripMenuItem>().Single();
+                device.ShowDropDown();
+                device.HideDropDown();
+                Assert.Equal(new[] { "OfflineParameterize", "Monitor", "Connect", "Disconnect", "DeepIdentify", "Identify information" },
+                    device.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
             });
         }
     }

@@ -7,7 +7,7 @@ namespace MelteRel.Infrastructure.Libraries.UI
 {
     /// <summary>
     /// Puts the items of a UI extension site right after a separator already placed in a menu or
-    /// tool strip, in the order they are added.
+    /// tool strip, in the order they are added; each is moved out of the tool strip it was in.
     /// </summary>
     public class AfterSeparatorUIAdapter : UIElementAdapter<ToolStripItem>
     {
@@ -22,6 +22,7 @@ namespace MelteRel.Infrastructure.Libraries.UI
 
         protected override ToolStripItem Add(ToolStripItem uiElement)
         {
+            if (uiElement.Owner != null) uiElement.Owner.Items.Remove(uiElement);
             ToolStripItemCollection items = separator.Owner.Items;
             ToolStripItem last = added.Count == 0 ? separator : added[added.Count - 1];
             items.Insert(items.IndexOf(last) + 1, uiElement);
