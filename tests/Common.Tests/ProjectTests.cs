@@ -35,12 +35,17 @@ namespace Common.Tests
             NewProject();
             ShellApp.Execute("SoMove:\\Common\\SaveAsProjectAction", file);
             Assert.True(File.Exists(file));
+            Assert.Equal(file, Projects.Project.Name);
+            // After Save As the project is the new file: the next Save writes there.
+            ShellApp.Do(() => Projects.Project.Comments = "pump 2");
+            ShellApp.Execute("SoMove:\\Common\\SaveProjectAction");
 
             ShellApp.Execute("SoMove:\\Common\\CloseProjectAction");
             Assert.Null(Projects.Project);
 
             ShellApp.Execute("SoMove:\\Common\\OpenProjectAction", file);
             Assert.Equal(file, Projects.Project.Name);
+            Assert.Equal("pump 2", Projects.Project.Comments);
         }
 
         [Fact]

@@ -113,7 +113,6 @@ namespace OEMFDTContainer.Runtime
     {
         private readonly IProjectRecord record;
         private readonly string projectID;
-        private readonly string projectName;
         private readonly DTMList dtms;
         private readonly Topology topology;
         private readonly FrameProjectEvents events = new FrameProjectEvents();
@@ -126,7 +125,6 @@ namespace OEMFDTContainer.Runtime
             LogListener = logListener;
             this.record = record;
             projectID = record.ProjectID;
-            projectName = record.ProjectName;
             Culture = CultureInfo.CurrentUICulture;
             dtms = new DTMList(this);
             topology = new Topology(this);
@@ -138,7 +136,8 @@ namespace OEMFDTContainer.Runtime
         public IEnvironment Environment { get; private set; }
         public CultureInfo Culture { get; private set; }
         public string ProjectID { get { return projectID; } }
-        public string ProjectName { get { return projectName; } }
+        /// <summary>The record's name, so it follows the file the data base saved the project as.</summary>
+        public string ProjectName { get { return record.ProjectName; } }
         public IDTMList DTMs { get { return dtms; } }
         public ITopology Topology { get { return topology; } }
         public FrameProjectEvents Events { get { return events; } }
@@ -221,7 +220,7 @@ namespace OEMFDTContainer.Runtime
 
         internal void CheckOpen()
         {
-            if (disposed) throw new RuntimeFrameException("The project " + projectName + " is closed");
+            if (disposed) throw new RuntimeFrameException("The project " + projectID + " is closed");
         }
 
         internal void Changed() { events.OnDataChanged(this); }
