@@ -18,6 +18,7 @@ namespace MelteRel.ApplicationBase.Common.Views
                 view.ButtonIcon = icon;
                 view.HelpPath = helpPath;
                 view.HelpPageUrl = helpContext;
+                view.MessageFont = view.Font;
                 view.MessageText = message;
                 return view.ShowDialog(owner);
             }

@@ -36,7 +36,7 @@ namespace MelteRel.ApplicationBase.Common.Views
             AddPage(Resources.Tab_Devices_Title, devices);
             AddPage(Resources.Tab_Attachments_Title, attachments);
 
-            Panel buttons = new Panel { Dock = DockStyle.Bottom, Height = 40 };
+            Panel buttons = new Panel { Dock = DockStyle.Bottom, Size = new System.Drawing.Size(Width, 40) };
             btnCancel.Location = new System.Drawing.Point(Width - btnCancel.Width - 8, 8);
             btnOk.Location = new System.Drawing.Point(btnCancel.Left - btnOk.Width - 8, 8);
             btnOk.Click += (s, e) => Accept();

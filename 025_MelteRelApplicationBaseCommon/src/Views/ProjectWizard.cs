@@ -37,7 +37,7 @@ namespace MelteRel.ApplicationBase.Common.Views
             btnCancel.Click += (s, e) => presenter.Close();
             btnUpdate.Click += (s, e) => presenter.UpdateCatalogue();
 
-            Panel buttons = new Panel { Dock = DockStyle.Bottom, Height = 40 };
+            Panel buttons = new Panel { Dock = DockStyle.Bottom, Size = new Size(Width, 40) };
             btnUpdate.Location = new Point(8, 8);
             btnCancel.Location = new Point(Width - btnCancel.Width - 8, 8);
             btnCreate.Location = new Point(btnCancel.Left - btnCreate.Width - 8, 8);
