@@ -112,7 +112,7 @@ namespace MelteRel.Application.Actions
 
                 DTMDeviceTypeInfo dTMDeviceTypeForStorage = new DTMDeviceTypeInfo(matchingDevice);
                 XmlDocument pS3XmlDoc = new XmlDocument();
-                if (!string.IsNullOrEmpty(pS3ProjectXml))
+                if (!string.IsNullOrWhiteSpace(pS3ProjectXml))
                 {
                     pS3XmlDoc.LoadXml(Regex.Replace(pS3ProjectXml, "<!DOCTYPE.+?>", string.Empty));
                 }

@@ -65,7 +65,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
             while (true)
             {
                 strPath = Utility.RequestForSaveLocation((IWin32Window)ShellService.GetShellHandle(), Resources.DT_Setting_CsvTextFilter,
-                    new string[] { ".txt", ".csv"}, String.Empty);
+                    new string[] { ".csv", ".txt"}, String.Empty);
                 //BUG: 7197  Shell Refresh after Saveas dialog
                 ShellService.RefreshMainClientArea();
                 // An empty path means the dialog was cancelled.
