@@ -3,27 +3,53 @@ using System.Linq;
 using System.Text;
 using MelteRel.ApplicationBase.Common.Helpers;
 using MelteRel.ApplicationBase.Interface.Actions;
+using MelteRel.ApplicationBase.Interface.ProjectManagement;
 using MelteRel.ApplicationBase.Interface.Services;
 using Xunit;
 
 namespace Application.Tests
 {
-    /// <summary>Files of the catalogue's TeSysT (PS2 extension .psd) and ATV71 (loader family 3) become projects.</summary>
+    /// <summary>PS2, Excel and loader files become projects of the catalogue's devices, with the values they hold.</summary>
     public class ConversionTests
     {
+        static string Write(string extension, string text)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + extension);
+            File.WriteAllText(file, text);
+            return file;
+        }
+
+        /// <summary>File > Convert of a PS2 file, the warning accepted: the project's one device.</summary>
+        static ILogicalDevice Converted(ProgramHost host, string file, string progId)
+        {
+            host.Dialogs = form => System.Windows.Forms.DialogResult.OK;
+            var args = new ActionEventArgs<string>(file);
+            host.Execute(@"SoMove:\Common\PS2ConversionAction", args);
+            Assert.Equal(ActionState.Success, args.ActionState);
+            var device = host.Get<IProjectService>().Project.Devices.Single();
+            Assert.Equal(progId, device.DTMListItem.DTMDeviceTypeInfo.DTMProgID);
+            return device;
+        }
+
+        /// <summary>A parameter's value as the DTM's parameter document shows it.</summary>
+        internal static string Value(ILogicalDevice device, string name)
+        {
+            using (var dtm = device.DTMListItem.OpenDTM())
+                return dtm.DTMParameters.FDTXmlDOMDocument.SelectSingleNode("//*[@name='" + name + "']//@string").Value;
+        }
+
         [Fact]
         public void Ps2FileIsConvertedIntoProjectWithItsDevice()
         {
-            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".psd");
-            File.WriteAllText(file, "<TeSysT Version=\"1\"><Param Id=\"5\" /></TeSysT>");
-            ProgramHost.Do(host =>
-            {
-                host.Dialogs = form => System.Windows.Forms.DialogResult.OK;
-                var args = new ActionEventArgs<string>(file);
-                host.Execute(@"SoMove:\Common\PS2ConversionAction", args);
-                Assert.Equal(ActionState.Success, args.ActionState);
-                Assert.Equal("TeSysT", host.Get<IProjectService>().Project.Devices.Single().DTMListItem.DTMDeviceTypeInfo.DTMProgID);
-            });
+            string file = Write(".psd", "<TeSysT Version=\"1\"><Param Id=\"5\" /></TeSysT>");
+            ProgramHost.Do(host => Converted(host, file, "TeSysT"));
+        }
+
+        [Fact]
+        public void PcSoftFileBecomesAtv212ProjectWithItsDefaults()
+        {
+            string file = Write(".pcm", "ACC 3<0>");
+            ProgramHost.Do(host => Assert.Equal("10.0", Value(Converted(host, file, "ATV212"), "Acceleration")));
         }
 
         [Fact]

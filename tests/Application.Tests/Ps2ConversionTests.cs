@@ -29,7 +29,8 @@ namespace Application.Tests
         [Fact]
         public void Ps2FileOfDeviceNotInstalledGivesNoProject()
         {
-            string file = PcSoftFile();
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".31c");
+            File.WriteAllText(file, "ACC=3.0");
             ProgramHost.Do(host =>
             {
                 host.Dialogs = form => System.Windows.Forms.DialogResult.OK;
