@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -41,8 +42,27 @@ namespace Application.Tests
         [Fact]
         public void Ps2FileIsConvertedIntoProjectWithItsDevice()
         {
-            string file = Write(".psd", "<TeSysT Version=\"1\"><Param Id=\"5\" /></TeSysT>");
-            ProgramHost.Do(host => Converted(host, file, "TeSysT"));
+            string file = Write(".psd", "<TeSysT Version=\"1\"><Param id=\"5000\" value=\"15\" /></TeSysT>");
+            ProgramHost.Do(host => Assert.Equal("15", Value(Converted(host, file, "TeSysT"), "Thermal current")));
+        }
+
+        [Fact]
+        public void AtvPs2FileSetsTheParametersItsCodesName()
+        {
+            string file = Write(".61c", "ACC=4.5\nDEC=2.5\n");
+            ProgramHost.Do(host => Assert.Equal("4.5", Value(Converted(host, file, "ATV61"), "Acceleration")));
+        }
+
+        [Fact]
+        public void TeSysUPs2FileSetsTheParametersByRegister()
+        {
+            // 32-bit words: version 250, then one per register (word = address + 1): control unit LUCM12BL, trip class 20 (101).
+            byte[] data = new byte[940];
+            int[] registers = { 0, 250, 65, 0x4C55, 66, 0x434D, 67, 0x3132, 68, 0x424C, 76, 16, 102, 20 };
+            for (int i = 0; i < registers.Length; i += 2) BitConverter.GetBytes(registers[i + 1]).CopyTo(data, 4 * registers[i]);
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".UB2");
+            File.WriteAllBytes(file, data);
+            ProgramHost.Do(host => Assert.Equal("20", Value(Converted(host, file, "TeSysU"), "Trip class")));
         }
 
         [Fact]

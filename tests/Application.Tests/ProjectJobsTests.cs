@@ -37,6 +37,7 @@ namespace Application.Tests
                 Assert.Equal(ActionState.Success, args.ActionState);
                 var projects = host.Get<IProjectService>();
                 Assert.Equal("ZxDrives.CompactDriveDTM.1", projects.Project.Devices.Single().DTMListItem.DTMDeviceTypeInfo.DTMProgID);
+                Assert.Equal("3.5", ConversionTests.Value(projects.Project.Devices.Single(), "Acceleration"));
             });
         }
 

@@ -183,6 +183,7 @@ namespace OEMFDTContainer.Runtime
                 if (root.GetAttribute("tag") != string.Empty) Tag = root.GetAttribute("tag");
                 BusAddress = root.GetAttribute("busAddress") == string.Empty ? null : root.GetAttribute("busAddress");
             }
+            DtmExchange.ApplyImportArg(this, root);
             var values = new Dictionary<string, string>();
             foreach (XmlElement e in doc.SelectNodes("//*"))
             {
