@@ -21,7 +21,7 @@ namespace Application.Tests
         }
 
         /// <summary>File > Convert of a PS2 file, the warning accepted: the project's one device.</summary>
-        static ILogicalDevice Converted(ProgramHost host, string file, string progId)
+        internal static ILogicalDevice Converted(ProgramHost host, string file, string progId)
         {
             host.Dialogs = form => System.Windows.Forms.DialogResult.OK;
             var args = new ActionEventArgs<string>(file);

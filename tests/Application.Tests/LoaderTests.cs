@@ -21,20 +21,45 @@ namespace Application.Tests
             return path;
         }
 
-        [Fact]
-        public void ProjectDeviceIsExportedAsLoaderFileWithChecksum()
+        static string Export(ProgramHost host, string action)
         {
             string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".cfg");
+            host.WorkItem.Services.Get<MelteRel.Infrastructure.Interface.Services.IActionCatalogService>().Execute(action, host.WorkItem, null, file);
+            Assert.Contains("exported", host.Messages.Last());
+            host.CloseProject();
+            return file;
+        }
+
+        [Fact]
+        public void ExportedLoaderFileImportsAgainWithItsValues()
+        {
+            ProgramHost.Do(host =>
+            {
+                host.Execute(@"SoMoveLite:\ImportLoaderFileAction", new ActionEventArgs<string>(LoaderFile("10003")));
+                var args = new ActionEventArgs<string>(Export(host, @"SoMoveLite:\ExportLoaderFileAction"));
+                host.Execute(@"SoMoveLite:\ImportLoaderFileAction", args);
+                Assert.Equal(ActionState.Success, args.ActionState);
+                Assert.Equal("4.5", ConversionTests.Value(host.Get<IProjectService>().Project.Devices.Single(), "Acceleration"));
+            });
+        }
+
+        [Fact]
+        public void ExportedGdtPackageImportsAgainAndConverts()
+        {
             ProgramHost.Do(host =>
             {
                 var projects = host.Get<IProjectService>();
-                var drive = host.Get<ICatalogService>().GetDeviceTypes(DTMType.Device).First(t => t.Name == "Compact Drive");
+                var drive = host.Get<ICatalogService>().GetDeviceTypes(DTMType.Device).First(t => t.Name == "ATV9xx");
                 Assert.True(projects.CreateProject(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "Project.psx"), drive));
-                host.WorkItem.Services.Get<MelteRel.Infrastructure.Interface.Services.IActionCatalogService>()
-                    .Execute(@"SoMoveLite:\ExportLoaderFileAction", host.WorkItem, null, file);
-                Assert.Contains("exported", host.Messages.Single());
+                string file = Export(host, @"SoMoveLite:\ExportGraphicDisplayTerminalFileAction");
+                var args = new ActionEventArgs<string>(file);
+                host.Execute(@"SoMoveLite:\ImportGraphicDisplayTerminalFileAction", args);
+                Assert.Equal(ActionState.Success, args.ActionState);
+                Assert.Equal("ATV9xx", projects.Project.Devices.Single().DTMListItem.DTMDeviceTypeInfo.DTMProgID);
+                host.CloseProject();
+                // 006 reads the same package as a PS2 file of the process drives: a project with the DTM's defaults.
+                Assert.Equal("10.0", ConversionTests.Value(ConversionTests.Converted(host, file, "ATV9xx"), "Acceleration"));
             });
-            Assert.True(LoaderChecksumChecker.ValidateBuffer(File.ReadAllText(file, Encoding.ASCII)));
         }
 
         [Fact]

@@ -476,7 +476,7 @@ namespace OEMFDTContainer.Runtime
     }
 
     /// <summary>The DTM object behind a proxy, with the FDT interfaces the program asks for.</summary>
-    internal class DtmObject : IFdtDTM, IDtmDiagnosis, IDtmImportExport, IDtmDocumentation
+    internal partial class DtmObject : IFdtDTM, IDtmDiagnosis, IDtmImportExport, IDtmDocumentation
     {
         private readonly DTMListItem item;
         private DTMListItem compareWith;

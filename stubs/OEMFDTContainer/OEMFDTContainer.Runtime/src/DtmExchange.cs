@@ -1,17 +1,98 @@
 // Stands in for the FDT container's device DTMs' data exchange with the program (OEMFDTContainer.Runtime): the import
-// arguments 024 builds (ImportArg formatId ExcelData, PS2Import). The catalogue names each parameter's code and register
-// address (DtmCatalog.xml). What the stand-in can't read keeps the DTM's defaults: 009's PC-soft text, a GDT package's
-// binary configuration.
+// arguments 024 builds (ImportArg formatId ExcelData, PS2Import), the export in the format the frame's
+// "ImportExportFormat" property names (a loader document, a GDT package) and the frame callback through which a DTM
+// reads that property (ICetDtmCore). The catalogue names each parameter's code and register address, a loader family's
+// DeviceID and a GDT family's word (DtmCatalog.xml). What the stand-in can't read keeps the DTM's defaults: 009's
+// PC-soft text, a GDT package's binary configuration.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Xml;
+using Ionic.Zip;
 using OEMFDTContainer.Runtime.Xml;
+using ZallanexElectric.Cet.FrameDtm;
 
 namespace OEMFDTContainer.Runtime
 {
+    /// <summary>The property side of a DTM: it keeps the frame it is given, to read the frame's properties.</summary>
+    internal partial class DtmObject : ICetDtmCore
+    {
+        public int SetFrameCallback(string dtmID, ICetFrame frame) { DtmExchange.SetFrame(item, frame); return (int)CET_RESULT.S_OK; }
+        public int GetProperty(string propID, out string value) { value = string.Empty; return (int)CET_RESULT.S_OK; }
+        public int Subscribe(string targetID, string propID, ICetEventable target) { return (int)CET_RESULT.S_OK; }
+        public int Unsubscribe(string targetID, string propID) { return (int)CET_RESULT.S_OK; }
+        public int Event(string sourceID, string eventID, string value) { return (int)CET_RESULT.S_OK; }
+    }
+
     internal static class DtmExchange
     {
+        private const string LoaderNamespace = "http://schemas.zallanex-electric.com/ML/configuration/1.0";
+        private static readonly ConditionalWeakTable<DTMListItem, ICetFrame> frames = new ConditionalWeakTable<DTMListItem, ICetFrame>();
+
+        internal static void SetFrame(DTMListItem item, ICetFrame frame)
+        {
+            frames.Remove(item);
+            if (frame != null) frames.Add(item, frame);
+        }
+
+        /// <summary>
+        /// A minimal export in the format the frame's "ImportExportFormat" names, as the program's import reads it back:
+        /// "Loader", a loader document (Configuration/Device with the catalogue's loader DeviceID, "0" for a DTM of no
+        /// loader family, and a Parameter per parameter); "GraphicalTerminal", a GDT package (a zip whose Conf.pck holds
+        /// PrdConfigPackCompat.cfg with the catalogue's family word at bytes 27-28, as 006 reads it). Null otherwise.
+        /// </summary>
+        internal static byte[] Export(DTMListItem item, ExportType exportType)
+        {
+            ICetFrame frame;
+            string format;
+            if (exportType != ExportType.Minimal || !frames.TryGetValue(item, out frame)
+                || frame.GetProperty("ImportExportFormat", out format) != (int)CET_RESULT.S_OK) return null;
+            if (format == "Loader") return LoaderDocument(item);
+            if (format == "GraphicalTerminal") return GdtPackage(item);
+            return null;
+        }
+
+        private static byte[] LoaderDocument(DTMListItem item)
+        {
+            var loader = (XmlElement)Entry(item).SelectSingleNode("Loader");
+            var doc = new XmlDocument();
+            var device = doc.AppendChild(doc.CreateElement("Configuration", LoaderNamespace)).AppendChild(doc.CreateElement("Device", LoaderNamespace));
+            ((XmlElement)device).SetAttribute("DeviceID", loader == null ? "0" : loader.GetAttribute("deviceId"));
+            foreach (var p in item.Parameters)
+            {
+                var e = (XmlElement)device.AppendChild(doc.CreateElement("Parameter", LoaderNamespace));
+                e.SetAttribute("id", p.Id); e.SetAttribute("name", p.Name); e.SetAttribute("value", p.Value);
+            }
+            return Encoding.UTF8.GetBytes(doc.OuterXml);
+        }
+
+        private static byte[] GdtPackage(DTMListItem item)
+        {
+            var package = (XmlElement)Entry(item).SelectSingleNode("Package");
+            byte[] compat = new byte[29];
+            if (package != null) BitConverter.GetBytes(ushort.Parse(package.GetAttribute("compatibility"), NumberStyles.HexNumber)).CopyTo(compat, 27);
+            // Conf.pck: per file the name's length, the name, the size (big-endian) and the data.
+            var pck = new MemoryStream();
+            byte[] name = Encoding.ASCII.GetBytes("/PrdConfigPackCompat.cfg");
+            pck.WriteByte((byte)name.Length);
+            pck.Write(name, 0, name.Length);
+            pck.Write(new byte[] { 0, 0, 0, (byte)compat.Length }, 0, 4);
+            pck.Write(compat, 0, compat.Length);
+            var output = new MemoryStream();
+            using (var zip = new ZipFile())
+            {
+                zip.AddEntry("Conf.pck", pck.ToArray());
+                zip.AddEntry("Device.txt", item.DTMDeviceTypeInfo.Name + "\r\n" + item.Tag);
+                zip.AddEntry("Parameters.txt", string.Join("\r\n", item.Parameters.Select(p => p.Name + "=" + p.Value)));
+                zip.Save(output);
+            }
+            return output.ToArray();
+        }
+
         /// <summary>The DTM's catalogue entry as XML (its Parameter, Loader and Package elements).</summary>
         private static XmlElement Entry(DTMListItem item)
         {

@@ -354,6 +354,9 @@ namespace OEMFDTContainer.Runtime
         public DTMImportExportData ExportDTM(string dtmID, ExportType exportType)
         {
             var item = (DTMListItem)this[dtmID];
+            byte[] formatted = DtmExchange.Export(item, exportType);
+            if (formatted != null)
+                return new DTMImportExportData(item.DTMDeviceTypeInfo, item.Tag, item.DTMDeviceTypeInfo.Name, formatted, DTMImportExportData.DTMExportFormatEnum.Loader);
             string data = exportType == ExportType.Minimal ? item.ParametersXml().FDTXml : item.ToInstanceXml();
             return new DTMImportExportData(item.DTMDeviceTypeInfo, item.Tag, item.DTMDeviceTypeInfo.Name, Encoding.UTF8.GetBytes(data),
                 DTMImportExportData.DTMExportFormatEnum.XML);
