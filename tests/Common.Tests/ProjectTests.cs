@@ -78,11 +78,13 @@ namespace Common.Tests
         [Fact]
         public void ExportToText()
         {
-            string file = TempFile("drive.txt");
+            // The save dialog offers CSV first: a .csv name chosen there is written as is.
+            string file = TempFile("drive.csv");
             NewProject();
             ShellApp.Do(() => ShellApp.AnswerFileDialog(file));
             ShellApp.Execute("SoMove:\\Common\\ExportToTextFileAction");
             Assert.Contains(Path.GetFileName(Projects.Project.Name), File.ReadAllText(file));
+            Assert.Contains("Nominal motor power", File.ReadAllText(file));
         }
 
         [Fact]

@@ -497,23 +497,10 @@ namespace OEMFDTContainer.Runtime
 
         public bool ReleaseCompare() { compareWith = null; return true; }
 
-        /// <summary>FDT documentation XML: the device type and every parameter with its value.</summary>
+        /// <summary>FDT documentation XML: the device and every parameter with its value (see DtmExchange.Documentation).</summary>
         public string GetDocumentation(string functionID)
         {
-            var doc = new XmlDocument();
-            var fdt = (XmlElement)doc.AppendChild(doc.CreateElement("FDT"));
-            var d = (XmlElement)fdt.AppendChild(doc.CreateElement("DtmDocumentation"));
-            d.SetAttribute("functionId", functionID ?? string.Empty);
-            d.SetAttribute("DeviceType", item.DTMDeviceTypeInfo.Name);
-            d.SetAttribute("DeviceName", item.Tag ?? string.Empty);
-            d.SetAttribute("Vendor", item.DTMDeviceTypeInfo.Vendor);
-            d.SetAttribute("Version", item.DTMDeviceTypeInfo.Version);
-            foreach (var p in item.Parameters)
-            {
-                var e = (XmlElement)d.AppendChild(doc.CreateElement("Parameter"));
-                e.SetAttribute("Id", p.Id); e.SetAttribute("Name", p.Name); e.SetAttribute("Value", p.Value);
-            }
-            return doc.OuterXml;
+            return DtmExchange.Documentation(item, functionID);
         }
     }
 

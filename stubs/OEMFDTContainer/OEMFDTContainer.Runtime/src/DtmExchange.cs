@@ -1,7 +1,7 @@
 // Stands in for the FDT container's device DTMs' data exchange with the program (OEMFDTContainer.Runtime): the import
 // arguments 024 builds (ImportArg formatId ExcelData, PS2Import), the export in the format the frame's
 // "ImportExportFormat" property names (a loader document, a GDT package) and the frame callback through which a DTM
-// reads that property (ICetDtmCore). The catalogue names each parameter's code and register address, a loader family's
+// reads that property (ICetDtmCore), and the FDT documentation 025's printing and text/Excel exports read. The catalogue names each parameter's code and register address, a loader family's
 // DeviceID and a GDT family's word (DtmCatalog.xml). What the stand-in can't read keeps the DTM's defaults: 009's
 // PC-soft text, a GDT package's binary configuration.
 using System;
@@ -91,6 +91,62 @@ namespace OEMFDTContainer.Runtime
                 zip.Save(output);
             }
             return output.ToArray();
+        }
+
+        /// <summary>
+        /// The DTM's FDT documentation in the form 025's TextExporter and ExcelExporter read: under the FDT root,
+        /// TopologyInfo rows (descriptor, value) and a ParameterTable (a TableHeader of ColumnHeaders, then one Parameter
+        /// per parameter whose cells carry colId and value: code, name, value, default). Without a documentation style
+        /// sheet printing lays the document out as HTML text, so rows and cells also hold their text, cells as td and
+        /// each row ending in br: one line per row.
+        /// </summary>
+        internal static string Documentation(DTMListItem item, string functionID)
+        {
+            var entry = Entry(item);
+            var type = item.DTMDeviceTypeInfo;
+            var doc = new XmlDocument();
+            var fdt = (XmlElement)doc.AppendChild(doc.CreateElement("FDT"));
+            fdt.SetAttribute("title", item.Tag ?? string.Empty);
+            fdt.SetAttribute("functionId", functionID ?? string.Empty);
+            foreach (var row in new[] { new[] { "Device type", type.Name }, new[] { "Device name", item.Tag ?? string.Empty }, new[] { "Vendor", type.Vendor }, new[] { "Version", type.Version } })
+            {
+                var info = Row(fdt, "TopologyInfo");
+                info.SetAttribute("descriptor", row[0]);
+                info.SetAttribute("value", row[1]);
+                info.InsertBefore(doc.CreateTextNode(row[0] + ": " + row[1]), info.FirstChild);
+            }
+            var table = (XmlElement)fdt.AppendChild(doc.CreateElement("ParameterTable"));
+            table.SetAttribute("label", "Parameters");
+            var header = table.AppendChild(doc.CreateElement("TableHeader"));
+            string[] columns = { "Code", "LongLabel", "CurrentValue", "DefaultValue" }, labels = { "Code", "Name", "Value", "Default value" };
+            for (int i = 0; i < columns.Length; i++)
+            {
+                var column = (XmlElement)header.AppendChild(doc.CreateElement("ColumnHeader"));
+                column.SetAttribute("id", columns[i]);
+                column.SetAttribute("label", labels[i]);
+            }
+            foreach (var p in item.Parameters)
+            {
+                var defaults = type.CatalogEntry.Parameters.FirstOrDefault(d => d.Id == p.Id);
+                string code = CatalogAttribute(entry, p, "code");
+                string[] cells = { code == string.Empty ? p.Id : code, p.Name, p.Value, defaults == null ? string.Empty : defaults.Value };
+                var parameter = Row(table, "Parameter");
+                for (int i = 0; i < cells.Length; i++)
+                {
+                    var cell = (XmlElement)parameter.InsertBefore(doc.CreateElement("td"), parameter.LastChild);
+                    cell.SetAttribute("colId", columns[i]);
+                    cell.SetAttribute("value", cells[i]);
+                    cell.InnerText = cells[i] + " ";
+                }
+            }
+            return doc.OuterXml;
+        }
+
+        private static XmlElement Row(XmlElement parent, string name)
+        {
+            var row = (XmlElement)parent.AppendChild(parent.OwnerDocument.CreateElement(name));
+            row.AppendChild(parent.OwnerDocument.CreateElement("br"));
+            return row;
         }
 
         /// <summary>The DTM's catalogue entry as XML (its Parameter, Loader and Package elements).</summary>
