@@ -50,6 +50,21 @@ namespace Application.Tests
         }
 
         [Fact]
+        public void DriveOfAnotherDeviceTypeIsReportedAsMismatch()
+        {
+            ProgramHost.Do(host =>
+            {
+                var atv71 = host.Get<ICatalogService>().GetDeviceTypes(DTMType.Device).First(t => t.Name == "ATV71");
+                host.Get<IProjectService>().CreateProject(System.IO.Path.Combine(FileHelper.CheckAndGetProjectTempPath(), "Project.psx"), atv71);
+                ScanIdentificationInfo drive = host.Get<IScannerService>().GetCompatibleDeviceInfo().First(s => s.BusAddress == "1");
+                string shown = null;
+                host.Dialogs = form => { shown = string.Join("|", form.Controls.Cast<System.Windows.Forms.Control>().Select(c => c.Text)); return System.Windows.Forms.DialogResult.OK; };
+                host.Execute(@"SoMoveLite:\PairCompatibleDevicesAction", new ActionEventArgs<ScanIdentificationInfo>(drive));
+                Assert.Contains("does not match", shown);
+            });
+        }
+
+        [Fact]
         public void ScannedDeviceIsIdentified()
         {
             ProgramHost.Do(host =>

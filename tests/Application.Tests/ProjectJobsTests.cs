@@ -41,6 +41,18 @@ namespace Application.Tests
             });
         }
 
+        /// <summary>Without a file the import opens the file dialog (whose filter must be well formed).</summary>
+        [Fact]
+        public void ExcelImportWithoutFileAsksForIt()
+        {
+            ProgramHost.Do(host =>
+            {
+                var args = new ActionEventArgs<string>(string.Empty);
+                host.Execute(@"SoMoveLite:\ImportExcelAction", args);
+                Assert.Contains("DialogForm", host.Windows);
+            });
+        }
+
         static string ExcelWorkbook()
         {
             var book = new XSSFWorkbook();
