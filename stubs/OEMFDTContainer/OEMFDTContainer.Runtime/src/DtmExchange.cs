@@ -1,9 +1,10 @@
 // Stands in for the FDT container's device DTMs' data exchange with the program (OEMFDTContainer.Runtime): the import
 // arguments 024 builds (ImportArg formatId ExcelData, PS2Import), the export in the format the frame's
-// "ImportExportFormat" property names (a loader document, a GDT package) and the frame callback through which a DTM
-// reads that property (ICetDtmCore), and the FDT documentation 025's printing and text/Excel exports read. The catalogue names each parameter's code and register address, a loader family's
-// DeviceID and a GDT family's word (DtmCatalog.xml). What the stand-in can't read keeps the DTM's defaults: 009's
-// PC-soft text, a GDT package's binary configuration.
+// "ImportExportFormat" property names (a loader document, a GDT package), the frame callback through which a DTM
+// reads that property (ICetDtmCore), and the FDT documentation 025's printing and text/Excel exports read. The
+// catalogue names each parameter's code and register address, a loader family's DeviceID and a GDT family's word
+// (DtmCatalog.xml). What the stand-in can't read keeps the DTM's defaults: 009's PC-soft text, a GDT package's binary
+// configuration.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
