@@ -1,8 +1,8 @@
 // Stands in for the FDT container's device DTMs' data exchange with the program (OEMFDTContainer.Runtime): the import
 // arguments 024 builds (ImportArg formatId ExcelData, PS2Import), the export in the format the frame's
-// "ImportExportFormat" property names (a loader document, a GDT package), the frame callback through which a DTM
-// reads that property (ICetDtmCore), and the FDT documentation 025's printing and text/Excel exports read. The
-// catalogue names each parameter's code and register address, a loader family's DeviceID and a GDT family's word
+// "ImportExportFormat" property names (a loader document, a GDT package; the frame is the one the DTM is given through
+// ICetDtmCore.SetFrameCallback, CetProperties.cs), and the FDT documentation 025's printing and text/Excel exports read.
+// The catalogue names each parameter's code and register address, a loader family's DeviceID and a GDT family's word
 // (DtmCatalog.xml). What the stand-in can't read keeps the DTM's defaults: 009's PC-soft text, a GDT package's binary
 // configuration.
 using System;
@@ -19,21 +19,12 @@ using ZallanexElectric.Cet.FrameDtm;
 
 namespace OEMFDTContainer.Runtime
 {
-    /// <summary>The property side of a DTM: it keeps the frame it is given, to read the frame's properties.</summary>
-    internal partial class DtmObject : ICetDtmCore
-    {
-        public int SetFrameCallback(string dtmID, ICetFrame frame) { DtmExchange.SetFrame(item, frame); return (int)CET_RESULT.S_OK; }
-        public int GetProperty(string propID, out string value) { value = string.Empty; return (int)CET_RESULT.S_OK; }
-        public int Subscribe(string targetID, string propID, ICetEventable target) { return (int)CET_RESULT.S_OK; }
-        public int Unsubscribe(string targetID, string propID) { return (int)CET_RESULT.S_OK; }
-        public int Event(string sourceID, string eventID, string value) { return (int)CET_RESULT.S_OK; }
-    }
-
     internal static class DtmExchange
     {
         private const string LoaderNamespace = "http://schemas.zallanex-electric.com/ML/configuration/1.0";
         private static readonly ConditionalWeakTable<DTMListItem, ICetFrame> frames = new ConditionalWeakTable<DTMListItem, ICetFrame>();
 
+        /// <summary>Keeps the frame given to the DTM, whose properties its export reads.</summary>
         internal static void SetFrame(DTMListItem item, ICetFrame frame)
         {
             frames.Remove(item);
