@@ -37,6 +37,19 @@ namespace Application.Tests
                 Assert.Equal(ActionState.Success, args.ActionState);
                 var projects = host.Get<IProjectService>();
                 Assert.Equal("ZxDrives.CompactDriveDTM.1", projects.Project.Devices.Single().DTMListItem.DTMDeviceTypeInfo.DTMProgID);
+                Assert.Equal("3.5", ConversionTests.Value(projects.Project.Devices.Single(), "Acceleration"));
+            });
+        }
+
+        /// <summary>Without a file the import opens the file dialog (whose filter must be well formed).</summary>
+        [Fact]
+        public void ExcelImportWithoutFileAsksForIt()
+        {
+            ProgramHost.Do(host =>
+            {
+                var args = new ActionEventArgs<string>(string.Empty);
+                host.Execute(@"SoMoveLite:\ImportExcelAction", args);
+                Assert.Contains("DialogForm", host.Windows);
             });
         }
 
