@@ -43,8 +43,10 @@ namespace Application.Tests
                 var device = (IDeviceBase)host.Get<IProjectService>().ActiveNode;
                 host.Execute(@"SoMove:\Common\ConnectAction", null);
                 Assert.True(device.IsOnline);
-                var args = new ActionEventArgs<string>("FORCE");
-                host.Execute(@"SoMove:\Common\DisconnectAction", args);
+                // Disconnect is enabled once the drive's DTM reports itself synchronized; then it disconnects without FORCE.
+                var disconnect = host.WorkItem.Commands["SoMove::Device::DisconnectFromDevice"];
+                Assert.True(ProgramHost.Until(() => disconnect.Status == Microsoft.Practices.CompositeUI.Commands.CommandStatus.Enabled));
+                host.Execute(@"SoMove:\Common\DisconnectAction", null);
                 Assert.False(device.IsOnline);
             });
         }

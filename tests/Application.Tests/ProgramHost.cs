@@ -82,6 +82,14 @@ namespace Application.Tests
             return (T)host.invoker.Invoke(new Func<T>(() => read(host)));
         }
 
+        /// <summary>Lets the UI thread run what was posted to it until the condition holds (at most 10 s).</summary>
+        public static bool Until(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!condition() && DateTime.Now < end) { System.Windows.Forms.Application.DoEvents(); Thread.Sleep(20); }
+            return condition();
+        }
+
         public WorkItem WorkItem { get { return RootWorkItem; } }
 
         public T Get<T>() { return RootWorkItem.Services.Get<T>(); }

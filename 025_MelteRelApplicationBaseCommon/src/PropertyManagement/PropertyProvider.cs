@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Practices.CompositeUI;
+using Microsoft.Practices.CompositeUI.EventBroker;
 using MelteRel.ApplicationBase.Interface.PropertyManagement;
 using MelteRel.ApplicationBase.Interface.Services;
 
@@ -64,10 +65,17 @@ namespace MelteRel.ApplicationBase.Common.PropertyManagement
             return subscribed.Remove(propertyID);
         }
 
-        /// <summary>A property of another context this one subscribed to has changed: keep its value.</summary>
+        /// <summary>A property of another context changed, sent by that context (its id as sender).</summary>
+        [EventPublication("InformationChanged", PublicationScope.Global)]
+        public event EventHandler<MelteRel.Infrastructure.Interface.EventArgs<KeyValuePair<string, string>>> InformationChanged;
+
+        /// <summary>A property of another context this one subscribed to has changed: keep its value and tell the program.</summary>
         public void NotifyChange(string source, string propertyID, string value)
         {
             if (!AddProperty(propertyID, value)) properties[propertyID].Value = value;
+            var handler = InformationChanged;
+            if (handler != null)
+                handler(source, new MelteRel.Infrastructure.Interface.EventArgs<KeyValuePair<string, string>>(new KeyValuePair<string, string>(propertyID, value)));
         }
 
         public List<IProperty> Properties()

@@ -24,7 +24,7 @@ namespace OEMFDTContainer.Runtime
     }
 
     /// <summary>One DTM of a project: its device type, parameter values and bus address.</summary>
-    public class DTMListItem : IDTMListItem
+    public partial class DTMListItem : IDTMListItem
     {
         private readonly FrameProject project;
         private readonly DTMList list;
@@ -72,6 +72,7 @@ namespace OEMFDTContainer.Runtime
         {
             Events.OnStateChanged(this, DTMID, DTMState, error);
             list.Events.OnStateChanged(this, DTMID, DTMState, error);
+            NotifyCetProperty(IsSynchronizedProperty);
         }
         internal void RaiseParameterChanged() { Events.OnParameterChanged(this, DTMID); list.Events.OnParameterChanged(this, DTMID); project.Changed(); }
         internal void RaiseProgress(int percent, string message) { Events.OnProgress(this, DTMID, percent, message, true); list.Events.OnProgress(this, DTMID, percent, message, true); }
@@ -475,7 +476,7 @@ namespace OEMFDTContainer.Runtime
     }
 
     /// <summary>The DTM object behind a proxy, with the FDT interfaces the program asks for.</summary>
-    internal class DtmObject : IFdtDTM, IDtmDiagnosis, IDtmImportExport, IDtmDocumentation
+    internal partial class DtmObject : IFdtDTM, IDtmDiagnosis, IDtmImportExport, IDtmDocumentation
     {
         private readonly DTMListItem item;
         private DTMListItem compareWith;
