@@ -334,8 +334,14 @@ namespace OEMFDTContainer.Runtime
             else context.Post(state => transfer(), null);
         }
 
+        /// <summary>A DTM paired under a communication DTM (linked in the topology) goes online through its channel for a transfer.</summary>
         private bool RequireDevice()
         {
+            if (!item.IsOnline && item.Topology.ParentOf(item.DTMID) != null)
+            {
+                try { item.GoOnline(null); }
+                catch (DTMOnlineRequestException e) { item.RaiseError(e.Message); return false; }
+            }
             if (item.IsOnline && item.Device != null) return true;
             item.RaiseError("The DTM is not connected to a device");
             return false;
