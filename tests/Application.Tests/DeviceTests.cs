@@ -52,13 +52,14 @@ namespace Application.Tests
         }
 
         [Fact]
-        public void ScannedDeviceIsIdentified()
+        public void ScannedStarterIsIdentified()
         {
             ProgramHost.Do(host =>
             {
-                ScanIdentificationInfo drive = NewProjectAndScannedDrive(host);
+                NewProjectAndScannedDrive(host);
+                ScanIdentificationInfo starter = host.Get<IScannerService>().GetCompatibleDeviceInfo().First(s => s.BusAddress == "3");
                 host.Dialogs = form => System.Windows.Forms.DialogResult.OK;
-                host.Execute(@"SoMoveLite:\IdentifyGenericDeviceAction", new ActionEventArgs<ScanIdentificationInfo>(drive));
+                host.Execute(@"SoMoveLite:\IdentifyGenericDeviceAction", new ActionEventArgs<ScanIdentificationInfo>(starter));
                 Assert.Contains("DeviceIdentificationView", host.Windows);
             });
         }
