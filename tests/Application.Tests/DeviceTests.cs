@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Linq;
 using MelteRel.ApplicationBase.Common.Helpers;
 using MelteRel.ApplicationBase.Interface.Actions;
+using MelteRel.ApplicationBase.Interface.Data;
 using MelteRel.ApplicationBase.Interface.ProjectManagement;
 using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.Interface.Services;
@@ -49,6 +50,48 @@ namespace Application.Tests
                 host.Execute(@"SoMove:\Common\DisconnectAction", null);
                 Assert.False(device.IsOnline);
             });
+        }
+
+        [Fact]
+        public void ComparedWithItsSavedFileTheProjectListsTheChangedValue()
+        {
+            ProgramHost.Do(host =>
+            {
+                var projects = host.Get<IProjectService>();
+                string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName()), file = System.IO.Path.Combine(dir, "Line 2.psx");
+                var drive = host.Get<ICatalogService>().GetDeviceTypes(DTMType.Device).First(t => t.Name == "Compact Drive");
+                projects.CreateProject(System.IO.Path.Combine(dir, "work", "Project.psx"), drive);
+                Assert.True(projects.SaveProject(file, null));
+                host.CloseProject();
+                projects.CreateProject(System.IO.Path.Combine(dir, "work2", "Project.psx"), drive);
+                ((IDeviceBase)projects.ActiveNode).WriteData("3002", "7.5", FdtDataType.@float, "NumberData");
+                string[] shown = null;
+                host.Dialogs = form =>
+                {
+                    var controls = All(form).ToArray();
+                    var grid = controls.OfType<System.Windows.Forms.DataGridView>().FirstOrDefault();
+                    if (grid != null)
+                        shown = grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().SelectMany(r => r.Cells.Cast<System.Windows.Forms.DataGridViewCell>().Select(c => (string)c.Value)).ToArray();
+                    else
+                    {   // the file dialog: the saved project
+                        controls.OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = file;
+                        controls.OfType<System.Windows.Forms.Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+                        return System.Windows.Forms.DialogResult.None;
+                    }
+                    return System.Windows.Forms.DialogResult.OK;
+                };
+                host.Execute(@"SoMove:\Common\ConfigCompareAction", null);
+                Assert.Equal(new[] { "Acceleration", "7.5", "3.0" }, shown);
+            });
+        }
+
+        static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> All(System.Windows.Forms.Control parent)
+        {
+            foreach (System.Windows.Forms.Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (var inner in All(c)) yield return inner;
+            }
         }
 
         [Fact]

@@ -494,11 +494,13 @@ namespace OEMFDTContainer.Runtime
             return compareWith != null && compareWith.DTMDeviceTypeInfo.DeviceTypeID == item.DTMDeviceTypeInfo.DeviceTypeID;
         }
 
-        /// <summary>True when every parameter has the same value in both DTMs.</summary>
+        /// <summary>True when every parameter has the same value in both DTMs; otherwise the DTM shows the parameters that differ.</summary>
         public bool Compare()
         {
             if (compareWith == null) return false;
-            return item.Parameters.All(p => compareWith.Parameters.Any(o => o.Id == p.Id && o.Value == p.Value));
+            var differing = item.Parameters.Where(p => !compareWith.Parameters.Any(o => o.Id == p.Id && o.Value == p.Value)).ToList();
+            if (differing.Count > 0) ShowDifferences(differing);
+            return differing.Count == 0;
         }
 
         public bool ReleaseCompare() { compareWith = null; return true; }
