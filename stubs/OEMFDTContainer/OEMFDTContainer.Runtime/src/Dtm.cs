@@ -276,7 +276,8 @@ namespace OEMFDTContainer.Runtime
             var values = new Dictionary<string, string>();
             foreach (var i in itemList.ReadItems())
             {
-                if (!item.Parameters.Any(p => p.Id == i.Key)) throw new DTMException(item.DTMID, "Unknown instance data item " + i.Key);
+                // An item the DTM does not hold (e.g. 024's restore of a scan setting it never narrowed, id "") is left out.
+                if (!item.Parameters.Any(p => p.Id == i.Key)) continue;
                 values[i.Key] = i.Value.Value;
             }
             item.SetParameterValues(values);
