@@ -570,7 +570,7 @@ namespace OEMFDTContainer.Runtime
     }
 
     /// <summary>The channel of a communication DTM; Scan lists the simulated devices on its protocol.</summary>
-    public class CommChannelProxy : ICommChannelProxy
+    public partial class CommChannelProxy : ICommChannelProxy
     {
         private readonly DTMListItem owner;
         private volatile bool cancel;
@@ -590,7 +590,7 @@ namespace OEMFDTContainer.Runtime
                 return;
             }
             var found = new List<ScanIdentificationInfo>();
-            foreach (var device in SimulatedBus.OnProtocol(protocol))
+            foreach (var device in SimulatedBus.OnProtocol(protocol).Where(InScanRange))
             {
                 if (cancel)
                 {
