@@ -85,7 +85,7 @@ namespace Application.Tests
             });
         }
 
-        static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> All(System.Windows.Forms.Control parent)
+        internal static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> All(System.Windows.Forms.Control parent)
         {
             foreach (System.Windows.Forms.Control c in parent.Controls)
             {
