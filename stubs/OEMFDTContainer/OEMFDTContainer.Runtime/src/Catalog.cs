@@ -272,6 +272,7 @@ namespace OEMFDTContainer.Runtime
         /// <summary>
         /// Device types that require the scanned protocol and whose manufacturer and type id equal the scanned ones:
         /// ExactMatch when the software revision is the same too, CompatibleMatch otherwise. Exact matches come first.
+        /// A device no device type matches gives one NoMatch result without catalogue identification.
         /// </summary>
         public MatchingDeviceResult[] DeviceTypesMatchingDeviceIdentQuery(ScanIdentificationInfo scan)
         {
@@ -286,6 +287,7 @@ namespace OEMFDTContainer.Runtime
                 var rating = !generic && Equal(d.IdentValue("IdSoftwareRevision"), scan.IdSoftwareRevision) ? ResultRatingEnum.ExactMatch : ResultRatingEnum.CompatibleMatch;
                 results.Add(new MatchingDeviceResult(rating, new CatalogDeviceIdentificationInfo(d, protocol.ProtocolID), scan));
             }
+            if (results.Count == 0) results.Add(new MatchingDeviceResult(ResultRatingEnum.NoMatch, null, scan));
             return results.OrderBy(r => r.ResultRating).ToArray();
         }
 

@@ -19,7 +19,7 @@ namespace OEMFDTContainer.Runtime
 
     public enum DTMDeviceState { AlwaysAvailable, DTMDeviceStatePlugged }
 
-    public enum ResultRatingEnum { ExactMatch, CompatibleMatch }
+    public enum ResultRatingEnum { ExactMatch, CompatibleMatch, NoMatch }
 
     public enum DTMApplicationID { OfflineParameterize, OnlineParameterize, Monitor, Diagnosis }
 
