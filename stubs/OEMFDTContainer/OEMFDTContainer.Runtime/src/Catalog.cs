@@ -180,7 +180,14 @@ namespace OEMFDTContainer.Runtime
         private void RunUpdate()
         {
             stopRequested = false;
-            var found = CatalogFile.Load(catalogFile).DeviceTypes;
+            List<DeviceTypeInfo> found;
+            try { found = CatalogFile.Load(catalogFile).DeviceTypes; }
+            catch (Exception e)
+            {
+                // A catalogue file that can't be read (damaged, missing) ends the update, failed; the catalogue stays as it was.
+                events.OnUpdated(this, "Catalogue update failed: " + e.Message);
+                return;
+            }
             var kept = new List<DeviceTypeInfo>();
             for (int i = 0; i < found.Count && !stopRequested; i++)
             {
