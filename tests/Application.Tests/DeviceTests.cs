@@ -95,6 +95,20 @@ namespace Application.Tests
         }
 
         [Fact]
+        public void ClosingTheProjectClosesItsDeviceWindow()
+        {
+            ProgramHost.Do(host =>
+            {
+                host.Get<IProjectService>().CreateProject(FileHelper.CheckAndGetProjectTempPath(), host.Get<ICatalogService>().GetDeviceTypes(DTMType.Device).First(t => t.Name == "Compact Drive"));
+                host.Execute("DisplayDefaultFunctionAction", null);
+                var deviceWindows = host.WorkItem.Workspaces["DeviceWorkSpace"];
+                Assert.Single(deviceWindows.SmartParts);
+                host.CloseProject();
+                Assert.Empty(deviceWindows.SmartParts);
+            });
+        }
+
+        [Fact]
         public void ScannedStarterIsIdentified()
         {
             ProgramHost.Do(host =>

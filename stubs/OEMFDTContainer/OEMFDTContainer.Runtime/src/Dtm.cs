@@ -421,6 +421,7 @@ namespace OEMFDTContainer.Runtime
                 var dialog = gui.OpenDialog(item.DTMID, title, false, true, callback);
                 if (dialog == null) return Closed(false);
                 callback.Window = dialog;
+                item.OpenUserInterfaces.Add(callback);
                 Attach(dialog);
                 dialog.ShowModal();
                 callback.CloseRequest(false);
@@ -430,6 +431,7 @@ namespace OEMFDTContainer.Runtime
                 var window = gui.OpenWindow(item.DTMID, title, false, true, callback);
                 if (window == null) return Closed(false);
                 callback.Window = window;
+                item.OpenUserInterfaces.Add(callback);
                 Attach(window);
             }
             return true;
@@ -456,6 +458,7 @@ namespace OEMFDTContainer.Runtime
             {
                 if (closed) return;
                 closed = true;
+                item.OpenUserInterfaces.Remove(this);
                 lock (openGuis) openGuis.Remove(item.DTMID);
                 if (Window != null) Window.CloseWindow();
                 item.RaiseFunctionFinished(functionID, true);

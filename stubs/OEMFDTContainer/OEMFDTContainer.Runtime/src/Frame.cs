@@ -375,6 +375,7 @@ namespace OEMFDTContainer.Runtime
         {
             var item = Find(dtmID);
             if (item == null) return;
+            item.CloseUserInterfaces();
             if (item.IsOnline) item.SetOffline();
             lock (allOpen) if (allOpen.ContainsKey(dtmID) && allOpen[dtmID] == item) allOpen.Remove(dtmID);
         }
