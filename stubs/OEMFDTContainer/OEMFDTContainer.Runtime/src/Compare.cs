@@ -2,7 +2,6 @@
 // parameters whose values differ between the DTM and the DTM it is compared with, in a plain WinForms grid.
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Forms;
 using OEMFDTContainer.Runtime.Callbacks;
 using OEMFDTContainer.Runtime.Xml;
 
@@ -19,7 +18,7 @@ namespace OEMFDTContainer.Runtime
             var dialog = gui.OpenDialog(item.DTMID, gui.GetWindowCaption(item.DTMID, item.Tag + " - Compare", false), false, true, callback);
             var window = dialog as IEnvironmentWindowEx;
             if (window == null) return;
-            window.AddControl(new DtmCompareControl(differing.Select(p => new[] { p.Name, p.Value, compareWith.Parameters.Where(o => o.Id == p.Id).Select(o => o.Value).FirstOrDefault() })));
+            window.AddControl(new DtmTableControl(new[] { "Parameter", "Value", "Compared value" }, differing.Select(p => new[] { p.Name, p.Value, compareWith.Parameters.Where(o => o.Id == p.Id).Select(o => o.Value).FirstOrDefault() })));
             dialog.ShowModal();
         }
 
@@ -30,19 +29,4 @@ namespace OEMFDTContainer.Runtime
         }
     }
 
-    /// <summary>Read-only grid of the parameters that differ: name, this DTM's value, the compared DTM's value.</summary>
-    public class DtmCompareControl : UserControl
-    {
-        internal DtmCompareControl(IEnumerable<string[]> rows)
-        {
-            Size = new System.Drawing.Size(480, 320);
-            var grid = new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false };
-            grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
-            grid.Columns.Add("Name", "Parameter");
-            grid.Columns.Add("Value", "Value");
-            grid.Columns.Add("Compared", "Compared value");
-            foreach (var row in rows) grid.Rows.Add(row);
-            Controls.Add(grid);
-        }
-    }
 }

@@ -242,7 +242,7 @@ namespace OEMFDTContainer.Runtime
     }
 
     /// <summary>A handle on an open DTM; disposing it leaves the DTM in its project.</summary>
-    public class DTMProxy : IDTMProxy
+    public partial class DTMProxy : IDTMProxy
     {
         private readonly DTMListItem item;
         private readonly DtmObject dtmObject;
@@ -393,6 +393,7 @@ namespace OEMFDTContainer.Runtime
                 case "Identify information":
                     success = item.IsOnline && item.Device != null && new DTMCatalog(item.Project.Frame.CatalogFile)
                         .DeviceTypesMatchingDeviceIdentQuery(item.Device.ToScanIdentificationInfo()).Any(r => r.ResultRating == ResultRatingEnum.ExactMatch);
+                    if (item.IsOnline && item.Device != null && ShowIdentification(functionID, modal, success)) return;
                     break;
                 default:
                     success = true;

@@ -1,5 +1,5 @@
 // Stands in for a DTM's user interface (an ActiveX control in the real container): a plain WinForms control listing the
-// DTM's parameters, editable, and OEMFDTContainer.Runtime.ActiveX.ActiveXHost.
+// DTM's parameters, editable, a read-only table for results (compare, identification), and OEMFDTContainer.Runtime.ActiveX.ActiveXHost.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -35,6 +35,23 @@ namespace OEMFDTContainer.Runtime
             if (e.RowIndex < 0 || e.ColumnIndex != 1) return;
             var p = item.Parameters[e.RowIndex];
             item.SetParameterValues(new Dictionary<string, string> { { p.Id, Convert.ToString(grid.Rows[e.RowIndex].Cells[1].Value) } });
+        }
+    }
+}
+
+namespace OEMFDTContainer.Runtime
+{
+    /// <summary>Read-only grid a DTM shows results in (compare differences, identification read from the device).</summary>
+    public class DtmTableControl : UserControl
+    {
+        internal DtmTableControl(string[] columns, IEnumerable<string[]> rows)
+        {
+            Size = new System.Drawing.Size(480, 320);
+            var grid = new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false };
+            grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+            foreach (var c in columns) grid.Columns.Add(c, c);
+            foreach (var row in rows) grid.Rows.Add(row);
+            Controls.Add(grid);
         }
     }
 }
