@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using MelteRel.ApplicationBase.Common.Helpers;
 using MelteRel.ApplicationBase.Interface.Actions;
+using MelteRel.ApplicationBase.Interface.Data;
 using MelteRel.ApplicationBase.Interface.ProjectManagement;
 using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.Interface.Services;
@@ -44,8 +45,10 @@ namespace Application.Tests
                 var device = (IDeviceBase)host.Get<IProjectService>().ActiveNode;
                 host.Execute(@"SoMove:\Common\ConnectAction", null);
                 Assert.True(device.IsOnline);
-                var args = new ActionEventArgs<string>("FORCE");
-                host.Execute(@"SoMove:\Common\DisconnectAction", args);
+                // Disconnect is enabled once the drive's DTM reports itself synchronized; then it disconnects without FORCE.
+                var disconnect = host.WorkItem.Commands["SoMove::Device::DisconnectFromDevice"];
+                Assert.True(ProgramHost.Until(() => disconnect.Status == Microsoft.Practices.CompositeUI.Commands.CommandStatus.Enabled));
+                host.Execute(@"SoMove:\Common\DisconnectAction", null);
                 Assert.False(device.IsOnline);
             });
         }
@@ -66,13 +69,70 @@ namespace Application.Tests
         }
 
         [Fact]
-        public void ScannedDeviceIsIdentified()
+        public void ComparedWithItsSavedFileTheProjectListsTheChangedValue()
         {
             ProgramHost.Do(host =>
             {
-                ScanIdentificationInfo drive = NewProjectAndScannedDrive(host);
+                var projects = host.Get<IProjectService>();
+                string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName()), file = System.IO.Path.Combine(dir, "Line 2.psx");
+                var drive = host.Get<ICatalogService>().GetDeviceTypes(DTMType.Device).First(t => t.Name == "Compact Drive");
+                projects.CreateProject(System.IO.Path.Combine(dir, "work", "Project.psx"), drive);
+                Assert.True(projects.SaveProject(file, null));
+                host.CloseProject();
+                projects.CreateProject(System.IO.Path.Combine(dir, "work2", "Project.psx"), drive);
+                ((IDeviceBase)projects.ActiveNode).WriteData("3002", "7.5", FdtDataType.@float, "NumberData");
+                string[] shown = null;
+                host.Dialogs = form =>
+                {
+                    var controls = All(form).ToArray();
+                    var grid = controls.OfType<System.Windows.Forms.DataGridView>().FirstOrDefault();
+                    if (grid != null)
+                        shown = grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().SelectMany(r => r.Cells.Cast<System.Windows.Forms.DataGridViewCell>().Select(c => (string)c.Value)).ToArray();
+                    else
+                    {   // the file dialog: the saved project
+                        controls.OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = file;
+                        controls.OfType<System.Windows.Forms.Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+                        return System.Windows.Forms.DialogResult.None;
+                    }
+                    return System.Windows.Forms.DialogResult.OK;
+                };
+                host.Execute(@"SoMove:\Common\ConfigCompareAction", null);
+                Assert.Equal(new[] { "Acceleration", "7.5", "3.0" }, shown);
+            });
+        }
+
+        internal static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> All(System.Windows.Forms.Control parent)
+        {
+            foreach (System.Windows.Forms.Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (var inner in All(c)) yield return inner;
+            }
+        }
+
+        [Fact]
+        public void ClosingTheProjectClosesItsDeviceWindow()
+        {
+            ProgramHost.Do(host =>
+            {
+                host.Get<IProjectService>().CreateProject(FileHelper.CheckAndGetProjectTempPath(), host.Get<ICatalogService>().GetDeviceTypes(DTMType.Device).First(t => t.Name == "Compact Drive"));
+                host.Execute("DisplayDefaultFunctionAction", null);
+                var deviceWindows = host.WorkItem.Workspaces["DeviceWorkSpace"];
+                Assert.Single(deviceWindows.SmartParts);
+                host.CloseProject();
+                Assert.Empty(deviceWindows.SmartParts);
+            });
+        }
+
+        [Fact]
+        public void ScannedStarterIsIdentified()
+        {
+            ProgramHost.Do(host =>
+            {
+                NewProjectAndScannedDrive(host);
+                ScanIdentificationInfo starter = host.Get<IScannerService>().GetCompatibleDeviceInfo().First(s => s.BusAddress == "3");
                 host.Dialogs = form => System.Windows.Forms.DialogResult.OK;
-                host.Execute(@"SoMoveLite:\IdentifyGenericDeviceAction", new ActionEventArgs<ScanIdentificationInfo>(drive));
+                host.Execute(@"SoMoveLite:\IdentifyGenericDeviceAction", new ActionEventArgs<ScanIdentificationInfo>(starter));
                 Assert.Contains("DeviceIdentificationView", host.Windows);
             });
         }

@@ -24,7 +24,7 @@ namespace OEMFDTContainer.Runtime
     }
 
     /// <summary>One DTM of a project: its device type, parameter values and bus address.</summary>
-    public class DTMListItem : IDTMListItem
+    public partial class DTMListItem : IDTMListItem
     {
         private readonly FrameProject project;
         private readonly DTMList list;
@@ -72,6 +72,7 @@ namespace OEMFDTContainer.Runtime
         {
             Events.OnStateChanged(this, DTMID, DTMState, error);
             list.Events.OnStateChanged(this, DTMID, DTMState, error);
+            NotifyCetProperty(IsSynchronizedProperty);
         }
         internal void RaiseParameterChanged() { Events.OnParameterChanged(this, DTMID); list.Events.OnParameterChanged(this, DTMID); project.Changed(); }
         internal void RaiseProgress(int percent, string message) { Events.OnProgress(this, DTMID, percent, message, true); list.Events.OnProgress(this, DTMID, percent, message, true); }
@@ -242,7 +243,7 @@ namespace OEMFDTContainer.Runtime
     }
 
     /// <summary>A handle on an open DTM; disposing it leaves the DTM in its project.</summary>
-    public class DTMProxy : IDTMProxy
+    public partial class DTMProxy : IDTMProxy
     {
         private readonly DTMListItem item;
         private readonly DtmObject dtmObject;
@@ -276,7 +277,8 @@ namespace OEMFDTContainer.Runtime
             var values = new Dictionary<string, string>();
             foreach (var i in itemList.ReadItems())
             {
-                if (!item.Parameters.Any(p => p.Id == i.Key)) throw new DTMException(item.DTMID, "Unknown instance data item " + i.Key);
+                // An item the DTM does not hold (e.g. 024's restore of a scan setting it never narrowed, id "") is left out.
+                if (!item.Parameters.Any(p => p.Id == i.Key)) continue;
                 values[i.Key] = i.Value.Value;
             }
             item.SetParameterValues(values);
@@ -334,8 +336,14 @@ namespace OEMFDTContainer.Runtime
             else context.Post(state => transfer(), null);
         }
 
+        /// <summary>A DTM paired under a communication DTM (linked in the topology) goes online through its channel for a transfer.</summary>
         private bool RequireDevice()
         {
+            if (!item.IsOnline && item.Topology.ParentOf(item.DTMID) != null)
+            {
+                try { item.GoOnline(null); }
+                catch (DTMOnlineRequestException e) { item.RaiseError(e.Message); return false; }
+            }
             if (item.IsOnline && item.Device != null) return true;
             item.RaiseError("The DTM is not connected to a device");
             return false;
@@ -386,6 +394,7 @@ namespace OEMFDTContainer.Runtime
                 case "Identify information":
                     success = item.IsOnline && item.Device != null && new DTMCatalog(item.Project.Frame.CatalogFile)
                         .DeviceTypesMatchingDeviceIdentQuery(item.Device.ToScanIdentificationInfo()).Any(r => r.ResultRating == ResultRatingEnum.ExactMatch);
+                    if (item.IsOnline && item.Device != null && ShowIdentification(functionID, modal, success)) return;
                     break;
                 default:
                     success = true;
@@ -414,6 +423,7 @@ namespace OEMFDTContainer.Runtime
                 var dialog = gui.OpenDialog(item.DTMID, title, false, true, callback);
                 if (dialog == null) return Closed(false);
                 callback.Window = dialog;
+                item.OpenUserInterfaces.Add(callback);
                 Attach(dialog);
                 dialog.ShowModal();
                 callback.CloseRequest(false);
@@ -423,6 +433,7 @@ namespace OEMFDTContainer.Runtime
                 var window = gui.OpenWindow(item.DTMID, title, false, true, callback);
                 if (window == null) return Closed(false);
                 callback.Window = window;
+                item.OpenUserInterfaces.Add(callback);
                 Attach(window);
             }
             return true;
@@ -449,6 +460,7 @@ namespace OEMFDTContainer.Runtime
             {
                 if (closed) return;
                 closed = true;
+                item.OpenUserInterfaces.Remove(this);
                 lock (openGuis) openGuis.Remove(item.DTMID);
                 if (Window != null) Window.CloseWindow();
                 item.RaiseFunctionFinished(functionID, true);
@@ -488,11 +500,13 @@ namespace OEMFDTContainer.Runtime
             return compareWith != null && compareWith.DTMDeviceTypeInfo.DeviceTypeID == item.DTMDeviceTypeInfo.DeviceTypeID;
         }
 
-        /// <summary>True when every parameter has the same value in both DTMs.</summary>
+        /// <summary>True when every parameter has the same value in both DTMs; otherwise the DTM shows the parameters that differ.</summary>
         public bool Compare()
         {
             if (compareWith == null) return false;
-            return item.Parameters.All(p => compareWith.Parameters.Any(o => o.Id == p.Id && o.Value == p.Value));
+            var differing = item.Parameters.Where(p => !compareWith.Parameters.Any(o => o.Id == p.Id && o.Value == p.Value)).ToList();
+            if (differing.Count > 0) ShowDifferences(differing);
+            return differing.Count == 0;
         }
 
         public bool ReleaseCompare() { compareWith = null; return true; }
@@ -548,7 +562,7 @@ namespace OEMFDTContainer.Runtime
     }
 
     /// <summary>The channel of a communication DTM; Scan lists the simulated devices on its protocol.</summary>
-    public class CommChannelProxy : ICommChannelProxy
+    public partial class CommChannelProxy : ICommChannelProxy
     {
         private readonly DTMListItem owner;
         private volatile bool cancel;
@@ -568,7 +582,7 @@ namespace OEMFDTContainer.Runtime
                 return;
             }
             var found = new List<ScanIdentificationInfo>();
-            foreach (var device in SimulatedBus.OnProtocol(protocol))
+            foreach (var device in SimulatedBus.OnProtocol(protocol).Where(InScanRange))
             {
                 if (cancel)
                 {
