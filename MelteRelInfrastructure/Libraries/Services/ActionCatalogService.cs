@@ -7,12 +7,17 @@ using System.Runtime.ExceptionServices;
 using MelteRel.Infrastructure.Interface;
 using MelteRel.Infrastructure.Interface.Services;
 using Microsoft.Practices.CompositeUI;
+using Microsoft.Practices.CompositeUI.Commands;
+using Microsoft.Practices.CompositeUI.EventBroker;
+using Microsoft.Practices.CompositeUI.Services;
 
 namespace MelteRel.Infrastructure.Libraries.Services
 {
     /// <summary>
     /// Finds the [ActionProvider] classes of the loaded assemblies (looking again at newly loaded
-    /// ones when an id is unknown). An action is built once per work item, kept in its Items under
+    /// ones when an id is unknown). Those of a loaded module that subscribe to events or handle
+    /// commands are built as the module loads; any other is built on its first Execute. An action
+    /// is built once per work item, kept in its Items under
     /// its id (so its services are injected), and run through its Execute(object, object).
     /// </summary>
     public class ActionCatalogService : IActionCatalogService
@@ -27,6 +32,13 @@ namespace MelteRel.Infrastructure.Libraries.Services
         /// <summary>The work item holding the service: used when a caller gives none.</summary>
         [ServiceDependency]
         public WorkItem WorkItem { get; set; }
+
+        /// <summary>The module loader: each module it loads gets its listening actions built at once.</summary>
+        [ServiceDependency]
+        public IModuleLoaderService ModuleLoader
+        {
+            set { value.ModuleLoaded += (s, e) => BuildListeners(e.Data.Assembly); }
+        }
 
         public void Execute(string actionId, WorkItem workItem)
         {
@@ -100,8 +112,12 @@ namespace MelteRel.Infrastructure.Libraries.Services
             object action = context.Items.Get(actionId);
             if (action != null) return action;
             Type type = FindType(actionId);
-            if (type == null) return null;
-            action = context.Items.AddNew(type, actionId);
+            return type == null ? null : Build(type, actionId, context);
+        }
+
+        object Build(Type type, string actionId, WorkItem context)
+        {
+            object action = context.Items.AddNew(type, actionId);
             PropertyInfo id = type.GetProperty("ActionId", typeof(string));
             if (id != null && id.CanWrite) id.SetValue(action, actionId, null);
             lock (sync)
@@ -138,6 +154,31 @@ namespace MelteRel.Infrastructure.Libraries.Services
                 }
                 actionTypes.TryGetValue(actionId, out type);
                 return type;
+            }
+        }
+
+        /// <summary>
+        /// Builds, in the catalog's work item, the actions of a loaded module that hear the
+        /// program's events or handle its commands, so they do so from the start, not only once
+        /// they have been executed.
+        /// </summary>
+        void BuildListeners(Assembly module)
+        {
+            Type[] types;
+            try { types = module.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types; }
+            foreach (Type t in types)
+            {
+                ActionProviderAttribute provider = t == null ? null : (ActionProviderAttribute)Attribute.GetCustomAttribute(t, typeof(ActionProviderAttribute), false);
+                if (provider == null || WorkItem.Items.Get(provider.ActionId) != null) continue;
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (m.IsDefined(typeof(EventSubscriptionAttribute), true) || m.IsDefined(typeof(CommandHandlerAttribute), true))
+                    {
+                        Build(t, provider.ActionId, WorkItem);
+                        break;
+                    }
+                }
             }
         }
     }
