@@ -3,12 +3,9 @@ using System.IO;
 using System.Windows.Forms;
 using MelteRel.ApplicationBase.Common.Helpers;
 using MelteRel.ApplicationBase.Common.Properties;
-using MelteRel.ApplicationBase.Interface.Actions;
 using MelteRel.ApplicationBase.Interface.Constants;
 using MelteRel.ApplicationBase.Interface.ProjectManagement;
-using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.Infrastructure.Interface;
-using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.Commands;
 
 namespace MelteRel.ApplicationBase.Common.Actions
@@ -19,14 +16,8 @@ namespace MelteRel.ApplicationBase.Common.Actions
     /// and becomes an embedded attachment of the open project.
     /// </summary>
     [ActionProvider(ActionConstants.AttachEmbeddedFileAction)]
-    public class AttachEmbeddedFileAction : ActionBase
+    public class AttachEmbeddedFileAction : AttachFilesAction
     {
-        /// <summary>
-        /// ShellUIService Dependency Property set by ServiceDependency Attribute
-        /// </summary>
-        [ServiceDependency]
-        public IShellUIService ShellService { get; set; }
-
         /// <summary>
         /// Command Handler for "AttachEmbeddedFile", invoked by the Attachments menu item.
         /// </summary>
@@ -36,57 +27,39 @@ namespace MelteRel.ApplicationBase.Common.Actions
             Execute(null);
         }
 
-        /// <summary>
-        /// Asks for the files and attaches them; the project becomes dirty and the attachment
-        /// list is shown again. False without a project or when the user cancels.
-        /// </summary>
-        public override bool Execute(object args)
+        protected override string DialogTitle
         {
-            if (ProjectService.Project == null)
-            {
-                return false;
-            }
+            get { return Resources.Title_Dialog_AttachEmbeddedFile; }
+        }
 
-            string filter = string.Format(Resources.Filter_AllFiles, "(*.*)|*.*");
-            string[] selectedFiles = Utility.RequestUserForFiles(ShellService.GetShellHandle(), filter, Resources.Title_Dialog_AttachEmbeddedFile);
-            if (selectedFiles == null)
+        protected override void Attach(string file)
+        {
+            try
             {
-                return false;
-            }
-
-            string folder = FileHelper.GetAttachmentsTempDirectory(ProjectService.Project.ProjectTempPath);
-            foreach (string file in selectedFiles)
-            {
-                try
+                // A file of the same name already attached keeps its copy: the new one is numbered.
+                string folder = FileHelper.GetAttachmentsTempDirectory(ProjectService.Project.ProjectTempPath);
+                string name = Path.GetFileNameWithoutExtension(file);
+                string attachmentPath = Path.Combine(folder, Path.GetFileName(file));
+                for (int index = 1; File.Exists(attachmentPath); index++)
                 {
-                    // A file of the same name already attached keeps its copy: the new one is numbered.
-                    string name = Path.GetFileNameWithoutExtension(file);
-                    string attachmentPath = Path.Combine(folder, Path.GetFileName(file));
-                    for (int index = 1; File.Exists(attachmentPath); index++)
-                    {
-                        attachmentPath = Path.Combine(folder, name + "(" + index + ")" + Path.GetExtension(file));
-                    }
-
-                    File.Copy(file, attachmentPath);
-                    File.SetAttributes(attachmentPath, FileAttributes.Normal);
-                    ProjectService.Project.Attachments.Add(new AttachmentInfo
-                    {
-                        ContentType = Utility.GetFileTypes(attachmentPath),
-                        Name = Path.GetFileName(attachmentPath),
-                        Path = attachmentPath,
-                        AttachmentType = AttachmentType.Embedded
-                    });
+                    attachmentPath = Path.Combine(folder, name + "(" + index + ")" + Path.GetExtension(file));
                 }
-                catch (Exception ex)
+
+                File.Copy(file, attachmentPath);
+                File.SetAttributes(attachmentPath, FileAttributes.Normal);
+                ProjectService.Project.Attachments.Add(new AttachmentInfo
                 {
-                    MessageService.Show(string.Format(Resources.Message_Error_AttachEmbed, file), Resources.Title_Attachment, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    Utility.LogException("Attach File", ex);
-                }
+                    ContentType = Utility.GetFileTypes(attachmentPath),
+                    Name = Path.GetFileName(attachmentPath),
+                    Path = attachmentPath,
+                    AttachmentType = AttachmentType.Embedded
+                });
             }
-
-            ProjectService.IsDirty = true;
-            ActionCatalog.Execute("SoMove:\\Common\\DisplayAttachmentAction", WorkItem, null, null);
-            return true;
+            catch (Exception ex)
+            {
+                MessageService.Show(string.Format(Resources.Message_Error_AttachEmbed, file), Resources.Title_Attachment, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                Utility.LogException("Attach File", ex);
+            }
         }
     }
 }

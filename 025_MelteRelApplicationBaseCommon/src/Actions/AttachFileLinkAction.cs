@@ -1,11 +1,8 @@
 using System;
 using MelteRel.ApplicationBase.Common.Properties;
-using MelteRel.ApplicationBase.Interface.Actions;
 using MelteRel.ApplicationBase.Interface.Constants;
 using MelteRel.ApplicationBase.Interface.ProjectManagement;
-using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.Infrastructure.Interface;
-using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.Commands;
 
 namespace MelteRel.ApplicationBase.Common.Actions
@@ -16,14 +13,8 @@ namespace MelteRel.ApplicationBase.Common.Actions
     /// open project (the file stays where it is).
     /// </summary>
     [ActionProvider(ActionConstants.AttachFileLinkAction)]
-    public class AttachFileLinkAction : ActionBase
+    public class AttachFileLinkAction : AttachFilesAction
     {
-        /// <summary>
-        /// ShellUIService Dependency Property set by ServiceDependency Attribute
-        /// </summary>
-        [ServiceDependency]
-        public IShellUIService ShellService { get; set; }
-
         /// <summary>
         /// Command Handler for "SoMove::File::AttachFileLink", invoked by the Attachments menu item.
         /// </summary>
@@ -33,41 +24,23 @@ namespace MelteRel.ApplicationBase.Common.Actions
             Execute(null);
         }
 
-        /// <summary>
-        /// Asks for the files and links them; the project becomes dirty and the attachment list
-        /// is shown again. False without a project or when the user cancels.
-        /// </summary>
-        public override bool Execute(object args)
+        protected override string DialogTitle
         {
-            if (ProjectService.Project == null)
-            {
-                return false;
-            }
+            get { return Resources.Title_Dialog_AttachLinkedFile; }
+        }
 
-            string filter = string.Format(Resources.Filter_AllFiles, "(*.*)|*.*");
-            string[] selectedFiles = Utility.RequestUserForFiles(ShellService.GetShellHandle(), filter, Resources.Title_Dialog_AttachLinkedFile);
-            if (selectedFiles == null)
+        protected override void Attach(string file)
+        {
+            if (!ProjectService.Project.Attachments.Exists(item => file.Equals(item.Path, StringComparison.OrdinalIgnoreCase)))
             {
-                return false;
-            }
-
-            foreach (string file in selectedFiles)
-            {
-                if (!ProjectService.Project.Attachments.Exists(item => file.Equals(item.Path, StringComparison.OrdinalIgnoreCase)))
+                ProjectService.Project.Attachments.Add(new AttachmentInfo
                 {
-                    ProjectService.Project.Attachments.Add(new AttachmentInfo
-                    {
-                        ContentType = Utility.GetFileTypes(file),
-                        Name = System.IO.Path.GetFileName(file),
-                        Path = file,
-                        AttachmentType = AttachmentType.Link
-                    });
-                }
+                    ContentType = Utility.GetFileTypes(file),
+                    Name = System.IO.Path.GetFileName(file),
+                    Path = file,
+                    AttachmentType = AttachmentType.Link
+                });
             }
-
-            ProjectService.IsDirty = true;
-            ActionCatalog.Execute("SoMove:\\Common\\DisplayAttachmentAction", WorkItem, null, null);
-            return true;
         }
     }
 }
