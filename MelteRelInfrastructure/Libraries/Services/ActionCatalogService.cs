@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using MelteRel.Infrastructure.Interface;
@@ -140,12 +141,8 @@ namespace MelteRel.Infrastructure.Libraries.Services
                     if (!scanned.Add(assembly) || assembly.IsDynamic) continue;
                     if (assembly != typeof(ActionProviderAttribute).Assembly
                         && Array.FindIndex(assembly.GetReferencedAssemblies(), n => n.Name == self) < 0) continue;
-                    Type[] types;
-                    try { types = assembly.GetTypes(); }
-                    catch (ReflectionTypeLoadException e) { types = e.Types; }
-                    foreach (Type t in types)
+                    foreach (Type t in TypesOf(assembly))
                     {
-                        if (t == null) continue;
                         foreach (ActionProviderAttribute provider in t.GetCustomAttributes(typeof(ActionProviderAttribute), false))
                         {
                             if (!actionTypes.ContainsKey(provider.ActionId)) actionTypes[provider.ActionId] = t;
@@ -157,6 +154,15 @@ namespace MelteRel.Infrastructure.Libraries.Services
             }
         }
 
+        /// <summary>The assembly's types that load (those that don't are left out).</summary>
+        static IEnumerable<Type> TypesOf(Assembly assembly)
+        {
+            Type[] types;
+            try { types = assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types; }
+            return types.Where(t => t != null);
+        }
+
         /// <summary>
         /// Builds, in the catalog's work item, the actions of a loaded module that hear the
         /// program's events or handle its commands, so they do so from the start, not only once
@@ -164,12 +170,9 @@ namespace MelteRel.Infrastructure.Libraries.Services
         /// </summary>
         void BuildListeners(Assembly module)
         {
-            Type[] types;
-            try { types = module.GetTypes(); }
-            catch (ReflectionTypeLoadException e) { types = e.Types; }
-            foreach (Type t in types)
+            foreach (Type t in TypesOf(module))
             {
-                ActionProviderAttribute provider = t == null ? null : (ActionProviderAttribute)Attribute.GetCustomAttribute(t, typeof(ActionProviderAttribute), false);
+                ActionProviderAttribute provider = (ActionProviderAttribute)Attribute.GetCustomAttribute(t, typeof(ActionProviderAttribute), false);
                 if (provider == null || WorkItem.Items.Get(provider.ActionId) != null) continue;
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
