@@ -394,7 +394,7 @@ namespace OEMFDTContainer.Runtime
                 case "Identify information":
                     success = item.IsOnline && item.Device != null && new DTMCatalog(item.Project.Frame.CatalogFile)
                         .DeviceTypesMatchingDeviceIdentQuery(item.Device.ToScanIdentificationInfo()).Any(r => r.ResultRating == ResultRatingEnum.ExactMatch);
-                    if (item.IsOnline && item.Device != null && ShowIdentification(functionID, modal, success)) return;
+                    if (item.IsOnline && item.Device != null && OpenGui(fn.Name, functionID, modal, IdentificationTable(success), success)) return;
                     break;
                 default:
                     success = true;
@@ -413,10 +413,19 @@ namespace OEMFDTContainer.Runtime
         /// <summary>Shows the DTM's parameters in a WinForms control, in a window or dialog the program's environment opens.</summary>
         private bool OpenGui(string caption, string functionID, bool modal)
         {
+            return OpenGui(caption, functionID, modal, null, true);
+        }
+
+        /// <summary>
+        /// Shows the control (null: the DTM's parameters) in a window or dialog the program's environment opens; the
+        /// function finishes, with the given success, when it is closed.
+        /// </summary>
+        private bool OpenGui(string caption, string functionID, bool modal, System.Windows.Forms.Control content, bool success)
+        {
             var gui = item.Project.Environment == null ? null : item.Project.Environment.EnvironmentGui;
             if (gui == null) return false;
             lock (openGuis) openGuis.Add(item.DTMID);
-            var callback = new GuiCallback(item, functionID);
+            var callback = new GuiCallback(item, functionID, success);
             string title = gui.GetWindowCaption(item.DTMID, item.Tag + " - " + caption, false);
             if (modal)
             {
@@ -424,7 +433,7 @@ namespace OEMFDTContainer.Runtime
                 if (dialog == null) return Closed(false);
                 callback.Window = dialog;
                 item.OpenUserInterfaces.Add(callback);
-                Attach(dialog);
+                Attach(dialog, content);
                 dialog.ShowModal();
                 callback.CloseRequest(false);
             }
@@ -434,17 +443,17 @@ namespace OEMFDTContainer.Runtime
                 if (window == null) return Closed(false);
                 callback.Window = window;
                 item.OpenUserInterfaces.Add(callback);
-                Attach(window);
+                Attach(window, content);
             }
             return true;
         }
 
         private bool Closed(bool ok) { lock (openGuis) openGuis.Remove(item.DTMID); return ok; }
 
-        private void Attach(IEnvironmentWindow window)
+        private void Attach(IEnvironmentWindow window, System.Windows.Forms.Control content)
         {
             var ex = window as IEnvironmentWindowEx;
-            if (ex != null) ex.AddControl(new DtmParameterControl(item));
+            if (ex != null) ex.AddControl(content ?? new DtmParameterControl(item));
             else window.AddActiveXControl(item.DTMDeviceTypeInfo.DTMProgID);
         }
 
@@ -452,8 +461,9 @@ namespace OEMFDTContainer.Runtime
         {
             private readonly DTMListItem item;
             private readonly string functionID;
+            private readonly bool success;
             private bool closed;
-            public GuiCallback(DTMListItem item, string functionID) { this.item = item; this.functionID = functionID; }
+            public GuiCallback(DTMListItem item, string functionID, bool success) { this.item = item; this.functionID = functionID; this.success = success; }
             public IEnvironmentWindow Window { get; set; }
 
             public void CloseRequest(bool forced)
@@ -463,7 +473,7 @@ namespace OEMFDTContainer.Runtime
                 item.OpenUserInterfaces.Remove(this);
                 lock (openGuis) openGuis.Remove(item.DTMID);
                 if (Window != null) Window.CloseWindow();
-                item.RaiseFunctionFinished(functionID, true);
+                item.RaiseFunctionFinished(functionID, success);
             }
         }
 
