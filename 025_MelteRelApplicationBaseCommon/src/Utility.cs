@@ -957,22 +957,22 @@ namespace MelteRel.ApplicationBase.Common
         /// <returns></returns>
         public static FileFormatType GetFileFormatType(int selectedFilterIndex)
         {
-            // Indexes follow the one-based order of the filter: 1 Binary, 2 CSV, 3 Excel. Any
-            // other value gives None.
+            // Indexes follow the one-based order of the filter: 1 project, 2 loader, 3 graphic
+            // display terminal file. Any other value gives None.
             FileFormatType fileFormatType=FileFormatType.None;
             switch (selectedFilterIndex)
             {
                 case 1:
-                    // Binary
-                    fileFormatType = FileFormatType.Binary;
+                    // Project
+                    fileFormatType = FileFormatType.SoMoveFile;
                     break;
                 case 2:
-                    // CSV
-                    fileFormatType = FileFormatType.Csv;
+                    // Loader
+                    fileFormatType = FileFormatType.Multi_LoaderFile;
                     break;
                 case 3:
-                    // Excel
-                    fileFormatType = FileFormatType.ExcelFile;
+                    // Graphic display terminal
+                    fileFormatType = FileFormatType.GraphicalDisplayTerminalFile;
                     break;
             }
             return fileFormatType;
@@ -985,15 +985,15 @@ namespace MelteRel.ApplicationBase.Common
         /// <returns></returns>
         public static FileFormatType GetFileFormatTypeForExcelMultiLoader(int selectedFilterIndex)
         {
-            // The filter order here is 1 Excel and 2 Excel 97-2003. Anything else gives None.
+            // The filter order here is 1 GDT and 2 MDT, both loader or graphic terminal files.
+            // Anything else gives None.
             switch (selectedFilterIndex)
             {
                 case 1:
-                    // Excel
-                    return FileFormatType.ExcelFile;
+                    // GDT
                 case 2:
-                    // Excel97-2003 
-                    return FileFormatType.Excel97;
+                    // MDT
+                    return FileFormatType.Multi_LoaderFile;
                 default:
                     break;
             }

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using MelteRel.Application.Helpers;
 using MelteRel.ApplicationBase.Common.Helpers;
 using MelteRel.ApplicationBase.Interface.Actions;
@@ -39,6 +40,26 @@ namespace Application.Tests
                 var args = new ActionEventArgs<string>(Export(host, @"SoMoveLite:\ExportLoaderFileAction"));
                 host.Execute(@"SoMoveLite:\ImportLoaderFileAction", args);
                 Assert.Equal(ActionState.Success, args.ActionState);
+                Assert.Equal("4.5", ConversionTests.Value(host.Get<IProjectService>().Project.Devices.Single(), "Acceleration"));
+            });
+        }
+
+        [Fact]
+        public void ImportLoaderFileCommandImportsTheLoaderFileChosenUnderItsEntry()
+        {
+            string file = LoaderFile("10003");
+            ProgramHost.Do(host =>
+            {
+                host.Dialogs = dialog =>
+                {
+                    var controls = DeviceTests.All(dialog).ToArray();
+                    // The filter's second entry (MDT files), then the loader file.
+                    controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDownList).SelectedIndex = 1;
+                    controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                    controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+                    return DialogResult.None;
+                };
+                host.WorkItem.Commands["SoMove::File::Loader::ImportLoaderFile"].Execute();
                 Assert.Equal("4.5", ConversionTests.Value(host.Get<IProjectService>().Project.Devices.Single(), "Acceleration"));
             });
         }

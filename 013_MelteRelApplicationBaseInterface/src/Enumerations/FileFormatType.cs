@@ -11,11 +11,7 @@ namespace MelteRel.ApplicationBase.Interface.Enumerations
         SoMoveFile,
         Multi_LoaderFile,
         GraphicalDisplayTerminalFile,
-        ExcelFile,
-        // The export file choices of 025 Utility.GetFileFormatType (binary, CSV) and the older Excel format.
-        Binary,
-        Csv,
-        Excel97
+        ExcelFile
     }
 
     /// <summary>
