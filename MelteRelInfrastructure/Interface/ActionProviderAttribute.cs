@@ -9,9 +9,14 @@ namespace MelteRel.Infrastructure.Interface
     {
         public ActionProviderAttribute(string actionId) { ActionId = actionId; }
 
-        /// <summary>Three actions pass a leading true; nothing in the program reads it.</summary>
-        public ActionProviderAttribute(bool flag, string actionId) : this(actionId) { }
+        /// <summary>
+        /// A leading true: the action is built only when it is executed, even if it hears events (it
+        /// tracks what its own run starts), not as its module loads.
+        /// </summary>
+        public ActionProviderAttribute(bool builtOnExecute, string actionId) : this(actionId) { BuiltOnExecute = builtOnExecute; }
 
         public string ActionId { get; private set; }
+
+        public bool BuiltOnExecute { get; private set; }
     }
 }

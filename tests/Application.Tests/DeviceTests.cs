@@ -138,6 +138,26 @@ namespace Application.Tests
         }
 
         [Fact]
+        public void FailedDeviceFunctionLeavesTheEditedProjectOpen()
+        {
+            ProgramHost.Do(host =>
+            {
+                var projects = host.Get<IProjectService>();
+                projects.CreateProject(FileHelper.CheckAndGetProjectTempPath(), host.Get<ICatalogService>().GetDeviceTypes(DTMType.Device).First(t => t.Name == "Compact Drive"));
+                ((IDeviceBase)projects.ActiveNode).WriteData("3002", "5.5", FdtDataType.@float, "NumberData");
+                projects.IsDirty = true;
+                var device = host.WorkItem.Commands["SoMove::File::Loader::DeviceFunctionsCommand"].Invokers.OfType<ToolStripMenuItem>().Single();
+                device.ShowDropDown();
+                device.HideDropDown();
+                // Offline, the drive's Identify information fails.
+                device.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Identify information").PerformClick();
+                ProgramHost.Until(() => projects.Project == null);
+                Assert.NotNull(projects.Project);
+                Assert.True(projects.IsDirty);
+            });
+        }
+
+        [Fact]
         public void DeviceFunctionsAreListedWhenTheDeviceMenuOpens()
         {
             ProgramHost.Do(host =>

@@ -17,7 +17,8 @@ namespace MelteRel.Infrastructure.Libraries.Services
     /// <summary>
     /// Finds the [ActionProvider] classes of the loaded assemblies (looking again at newly loaded
     /// ones when an id is unknown). Those of a loaded module that subscribe to events or handle
-    /// commands are built as the module loads; any other is built on its first Execute. An action
+    /// commands are built as the module loads, unless marked BuiltOnExecute; any other is built on
+    /// its first Execute. An action
     /// is built once per work item, kept in its Items under
     /// its id (so its services are injected), and run through its Execute(object, object).
     /// </summary>
@@ -173,7 +174,7 @@ namespace MelteRel.Infrastructure.Libraries.Services
             foreach (Type t in TypesOf(module))
             {
                 ActionProviderAttribute provider = (ActionProviderAttribute)Attribute.GetCustomAttribute(t, typeof(ActionProviderAttribute), false);
-                if (provider == null || WorkItem.Items.Get(provider.ActionId) != null) continue;
+                if (provider == null || provider.BuiltOnExecute || WorkItem.Items.Get(provider.ActionId) != null) continue;
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
                     if (m.IsDefined(typeof(EventSubscriptionAttribute), true) || m.IsDefined(typeof(CommandHandlerAttribute), true))
