@@ -72,11 +72,13 @@ namespace Application.Tests
                 var projects = host.Get<IProjectService>();
                 var drive = host.Get<ICatalogService>().GetDeviceTypes(DTMType.Device).First(t => t.Name == "ATV9xx");
                 Assert.True(projects.CreateProject(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "Project.psx"), drive));
+                ((MelteRel.ApplicationBase.Interface.ProjectManagement.IDeviceBase)projects.ActiveNode).WriteData("3002", "12.5", MelteRel.ApplicationBase.Interface.Data.FdtDataType.@float, "NumberData");
                 string file = Export(host, @"SoMoveLite:\ExportGraphicDisplayTerminalFileAction");
                 var args = new ActionEventArgs<string>(file);
                 host.Execute(@"SoMoveLite:\ImportGraphicDisplayTerminalFileAction", args);
                 Assert.Equal(ActionState.Success, args.ActionState);
                 Assert.Equal("ATV9xx", projects.Project.Devices.Single().DTMListItem.DTMDeviceTypeInfo.DTMProgID);
+                Assert.Equal("12.5", ConversionTests.Value(projects.Project.Devices.Single(), "Acceleration"));
                 host.CloseProject();
                 // 006 reads the same package as a PS2 file of the process drives: a project with the DTM's defaults.
                 Assert.Equal("10.0", ConversionTests.Value(ConversionTests.Converted(host, file, "ATV9xx"), "Acceleration"));

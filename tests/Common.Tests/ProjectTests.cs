@@ -114,6 +114,10 @@ namespace Common.Tests
             }));
             ShellApp.Execute("SoMove:\\Common\\PrintPreviewAction");
             Assert.True(pages > 0);
+            // The documentation style sheet lays the parameters out as a table: code, name, value, default.
+            string html = null;
+            ShellApp.Do(() => html = ShellApp.Root.Services.Get<IPrintManagementService>().HtmlData);
+            Assert.Contains("<tr><td>ACC</td><td>Acceleration</td><td>3.0</td><td>3.0</td></tr>", System.Text.RegularExpressions.Regex.Replace(html, @">\s+<", "><"));
         }
 
         [Fact]

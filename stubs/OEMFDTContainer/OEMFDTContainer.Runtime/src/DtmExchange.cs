@@ -1,10 +1,10 @@
 // Stands in for the FDT container's device DTMs' data exchange with the program (OEMFDTContainer.Runtime): the import
-// arguments 024 builds (ImportArg formatId ExcelData, PS2Import), the export in the format the frame's
+// arguments 024 builds (ImportArg formatId ExcelData, PS2Import, GraphicalTerminal), the export in the format the frame's
 // "ImportExportFormat" property names (a loader document, a GDT package; the frame is the one the DTM is given through
 // ICetDtmCore.SetFrameCallback, CetProperties.cs), and the FDT documentation 025's printing and text/Excel exports read.
 // The catalogue names each parameter's code and register address, a loader family's DeviceID and a GDT family's word
 // (DtmCatalog.xml). What the stand-in can't read keeps the DTM's defaults: 009's PC-soft text, a GDT package's binary
-// configuration.
+// configuration (a package it wrote also holds its parameters' values, which it reads back).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -88,9 +88,8 @@ namespace OEMFDTContainer.Runtime
         /// <summary>
         /// The DTM's FDT documentation in the form 025's TextExporter and ExcelExporter read: under the FDT root,
         /// TopologyInfo rows (descriptor, value) and a ParameterTable (a TableHeader of ColumnHeaders, then one Parameter
-        /// per parameter whose cells carry colId and value: code, name, value, default). Without a documentation style
-        /// sheet printing lays the document out as HTML text, so rows and cells also hold their text, cells as td and
-        /// each row ending in br: one line per row.
+        /// per parameter whose cells carry colId and value: code, name, value, default), which printing lays out as
+        /// tables through the documentation style sheet (007's DTMDocumentationStyle.xsl).
         /// </summary>
         internal static string Documentation(DTMListItem item, string functionID)
         {
@@ -102,10 +101,9 @@ namespace OEMFDTContainer.Runtime
             fdt.SetAttribute("functionId", functionID ?? string.Empty);
             foreach (var row in new[] { new[] { "Device type", type.Name }, new[] { "Device name", item.Tag ?? string.Empty }, new[] { "Vendor", type.Vendor }, new[] { "Version", type.Version } })
             {
-                var info = Row(fdt, "TopologyInfo");
+                var info = (XmlElement)fdt.AppendChild(doc.CreateElement("TopologyInfo"));
                 info.SetAttribute("descriptor", row[0]);
                 info.SetAttribute("value", row[1]);
-                info.InsertBefore(doc.CreateTextNode(row[0] + ": " + row[1]), info.FirstChild);
             }
             var table = (XmlElement)fdt.AppendChild(doc.CreateElement("ParameterTable"));
             table.SetAttribute("label", "Parameters");
@@ -122,23 +120,15 @@ namespace OEMFDTContainer.Runtime
                 var defaults = type.CatalogEntry.Parameters.FirstOrDefault(d => d.Id == p.Id);
                 string code = CatalogAttribute(entry, p, "code");
                 string[] cells = { code == string.Empty ? p.Id : code, p.Name, p.Value, defaults == null ? string.Empty : defaults.Value };
-                var parameter = Row(table, "Parameter");
+                var parameter = table.AppendChild(doc.CreateElement("Parameter"));
                 for (int i = 0; i < cells.Length; i++)
                 {
-                    var cell = (XmlElement)parameter.InsertBefore(doc.CreateElement("td"), parameter.LastChild);
+                    var cell = (XmlElement)parameter.AppendChild(doc.CreateElement("td"));
                     cell.SetAttribute("colId", columns[i]);
                     cell.SetAttribute("value", cells[i]);
-                    cell.InnerText = cells[i] + " ";
                 }
             }
             return doc.OuterXml;
-        }
-
-        private static XmlElement Row(XmlElement parent, string name)
-        {
-            var row = (XmlElement)parent.AppendChild(parent.OwnerDocument.CreateElement(name));
-            row.AppendChild(parent.OwnerDocument.CreateElement("br"));
-            return row;
         }
 
         /// <summary>The DTM's catalogue entry as XML (its Parameter, Loader and Package elements).</summary>
@@ -158,17 +148,29 @@ namespace OEMFDTContainer.Runtime
         /// <summary>
         /// Sets the parameters an import argument names: ExcelData by code (024 ImportExcelAction's payload), PS2Import
         /// by code (decypher's Parameter Code/Value) or by register address (the TeSys U decoder's Register
-        /// Address/LocalValue). Elements naming a parameter by id or name (a TeSys T document) are left to ApplyData.
+        /// Address/LocalValue), GraphicalTerminal by name (the Parameters.txt of a GDT package this stand-in wrote, the
+        /// package in Data as Base64; another package keeps the defaults). Elements naming a parameter by id or name (a
+        /// TeSys T document) are left to ApplyData.
         /// </summary>
         internal static void ApplyImportArg(DTMListItem item, XmlElement root)
         {
             if (root.Name != "ImportArg") return;
             var byCode = new Dictionary<string, string>();
             var byAddress = new Dictionary<string, string>();
+            var byName = new Dictionary<string, string>();
             switch (root.GetAttribute("formatId"))
             {
                 case "ExcelData":
                     foreach (var pair in ExcelPairs(root.SelectSingleNode("Data").InnerText)) Put(byCode, pair.Key, pair.Value);
+                    break;
+                case "GraphicalTerminal":
+                    using (var zip = ZipFile.Read(new MemoryStream(Convert.FromBase64String(root.SelectSingleNode("Data").InnerText.Trim()))))
+                    {
+                        if (!zip.ContainsEntry("Parameters.txt")) break;
+                        using (var reader = new StreamReader(zip["Parameters.txt"].OpenReader()))
+                            foreach (string line in reader.ReadToEnd().Split(new[] { "\r\n" }, StringSplitOptions.None))
+                                if (line.IndexOf('=') > 0) Put(byName, line.Substring(0, line.IndexOf('=')), line.Substring(line.IndexOf('=') + 1));
+                    }
                     break;
                 case "PS2Import":
                     foreach (XmlElement e in root.SelectNodes("//Parameter[@Code]")) Put(byCode, e.GetAttribute("Code"), e.GetAttribute("Value"));
@@ -180,7 +182,8 @@ namespace OEMFDTContainer.Runtime
             foreach (var p in item.Parameters)
             {
                 string v;
-                if (byCode.TryGetValue(CatalogAttribute(entry, p, "code"), out v) || byAddress.TryGetValue(CatalogAttribute(entry, p, "address"), out v))
+                if (byCode.TryGetValue(CatalogAttribute(entry, p, "code"), out v) || byAddress.TryGetValue(CatalogAttribute(entry, p, "address"), out v)
+                    || byName.TryGetValue(p.Name, out v))
                     p.Value = v;
             }
         }
