@@ -16,15 +16,10 @@ namespace Application.Tests
                 host.Execute(@"SoMoveLite:\AddVersionInfoAction", null);
                 var about = (AboutBox)((LookAndFeelService)host.Get<ILookAndFeel>()).WorkItem.Items["AboutBox"];
                 TabPage version = about.tabControlAboutBox.TabPages.Cast<TabPage>().Single(t => t.Text == "Version Information");
-                string shown = string.Join("|", All(version).Select(c => c.Text));
+                string shown = string.Join("|", ProgramHost.All(version).Select(c => c.Text));
                 Assert.Contains("Modbus Serial Communication DTM", shown);
                 Assert.Contains("Compact Drive", shown);
             });
-        }
-
-        static System.Collections.Generic.IEnumerable<Control> All(Control parent)
-        {
-            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
     }
 }

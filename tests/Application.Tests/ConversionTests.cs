@@ -88,12 +88,9 @@ namespace Application.Tests
                 bool browsed = false;
                 host.Dialogs = form =>
                 {
-                    var controls = DeviceTests.All(form).ToArray();
+                    var controls = ProgramHost.All(form).ToArray();
                     if (form.GetType().Name == "DialogForm")
-                    {   // the file dialog: the saved project
-                        controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                        controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
-                    }
+                        ProgramHost.OpenFile(form, file); // the file dialog: the saved project
                     else if (controls.OfType<ListBox>().Single().Items.Count == 0 && !browsed)
                     {
                         browsed = true;

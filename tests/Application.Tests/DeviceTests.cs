@@ -84,30 +84,17 @@ namespace Application.Tests
                 string[] shown = null;
                 host.Dialogs = form =>
                 {
-                    var controls = All(form).ToArray();
+                    var controls = ProgramHost.All(form).ToArray();
                     var grid = controls.OfType<System.Windows.Forms.DataGridView>().FirstOrDefault();
                     if (grid != null)
                         shown = grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().SelectMany(r => r.Cells.Cast<System.Windows.Forms.DataGridViewCell>().Select(c => (string)c.Value)).ToArray();
                     else
-                    {   // the file dialog: the saved project
-                        controls.OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = file;
-                        controls.OfType<System.Windows.Forms.Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
-                        return System.Windows.Forms.DialogResult.None;
-                    }
+                        return ProgramHost.OpenFile(form, file); // the file dialog: the saved project
                     return System.Windows.Forms.DialogResult.OK;
                 };
                 host.Execute(@"SoMove:\Common\ConfigCompareAction", null);
                 Assert.Equal(new[] { "Acceleration", "7.5", "3.0" }, shown);
             });
-        }
-
-        internal static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> All(System.Windows.Forms.Control parent)
-        {
-            foreach (System.Windows.Forms.Control c in parent.Controls)
-            {
-                yield return c;
-                foreach (var inner in All(c)) yield return inner;
-            }
         }
 
         [Fact]
@@ -151,7 +138,6 @@ namespace Application.Tests
                 device.HideDropDown();
                 // Offline, the drive's Identify information fails.
                 device.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Identify information").PerformClick();
-                ProgramHost.Until(() => projects.Project == null);
                 Assert.NotNull(projects.Project);
                 Assert.True(projects.IsDirty);
             });

@@ -52,12 +52,9 @@ namespace Application.Tests
             {
                 host.Dialogs = dialog =>
                 {
-                    var controls = DeviceTests.All(dialog).ToArray();
                     // The filter's second entry (MDT files), then the loader file.
-                    controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDownList).SelectedIndex = 1;
-                    controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                    controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
-                    return DialogResult.None;
+                    ProgramHost.All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDownList).SelectedIndex = 1;
+                    return ProgramHost.OpenFile(dialog, file);
                 };
                 host.WorkItem.Commands["SoMove::File::Loader::ImportLoaderFile"].Execute();
                 Assert.Equal("4.5", ConversionTests.Value(host.Get<IProjectService>().Project.Devices.Single(), "Acceleration"));

@@ -90,6 +90,21 @@ namespace Application.Tests
             return condition();
         }
 
+        /// <summary>A control and all the controls inside it, depth first.</summary>
+        public static IEnumerable<Control> All(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+        }
+
+        /// <summary>Answers a file dialog as a user would: the file's name typed in, then Open (the dialog closes itself).</summary>
+        public static DialogResult OpenFile(Form dialog, string file)
+        {
+            Control[] controls = All(dialog).ToArray();
+            controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+            controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+            return DialogResult.None;
+        }
+
         public WorkItem WorkItem { get { return RootWorkItem; } }
 
         public T Get<T>() { return RootWorkItem.Services.Get<T>(); }

@@ -61,13 +61,7 @@ namespace Application.Tests
             ProgramHost.Do(host =>
             {
                 string file = NewProjectFile(host);
-                host.Dialogs = dialog =>
-                {
-                    Control[] controls = All(dialog).ToArray();
-                    controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = note;
-                    controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
-                    return DialogResult.None;
-                };
+                host.Dialogs = dialog => ProgramHost.OpenFile(dialog, note);
                 host.WorkItem.Commands["AttachEmbeddedFile"].Execute();
                 var projects = host.Get<IProjectService>();
                 Assert.True(projects.IsDirty);
@@ -76,11 +70,6 @@ namespace Application.Tests
                 Assert.Equal("wiring", File.ReadAllText(projects.Project.Attachments.Single().Path));
                 Assert.Equal(Path.GetFileName(note), host.WorkItem.UIExtensionSites["AttachmentList"].OfType<ToolStripMenuItem>().Single().Text);
             });
-        }
-
-        static System.Collections.Generic.IEnumerable<Control> All(Control parent)
-        {
-            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
     }
 }
