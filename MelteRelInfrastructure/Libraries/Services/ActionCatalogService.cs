@@ -18,9 +18,8 @@ namespace MelteRel.Infrastructure.Libraries.Services
     /// Finds the [ActionProvider] classes of the loaded assemblies (looking again at newly loaded
     /// ones when an id is unknown). Those of a loaded module that subscribe to events or handle
     /// commands are built as the module loads, unless marked BuiltOnExecute; any other is built on
-    /// its first Execute. An action
-    /// is built once per work item, kept in its Items under
-    /// its id (so its services are injected), and run through its Execute(object, object).
+    /// its first Execute. An action is built once per work item, kept in its Items under its id (so
+    /// its services are injected), and run through its Execute(object, object).
     /// </summary>
     public class ActionCatalogService : IActionCatalogService
     {

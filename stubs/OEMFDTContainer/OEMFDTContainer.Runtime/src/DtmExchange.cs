@@ -168,8 +168,7 @@ namespace OEMFDTContainer.Runtime
                     {
                         if (!zip.ContainsEntry("Parameters.txt")) break;
                         using (var reader = new StreamReader(zip["Parameters.txt"].OpenReader()))
-                            foreach (string line in reader.ReadToEnd().Split(new[] { "\r\n" }, StringSplitOptions.None))
-                                if (line.IndexOf('=') > 0) Put(byName, line.Substring(0, line.IndexOf('=')), line.Substring(line.IndexOf('=') + 1));
+                            foreach (var pair in Pairs(reader.ReadToEnd().Split(new[] { "\r\n" }, StringSplitOptions.None), '=')) Put(byName, pair.Key, pair.Value);
                     }
                     break;
                 case "PS2Import":
@@ -204,10 +203,16 @@ namespace OEMFDTContainer.Runtime
             int at = 1;
             int headerLength = CountedNumber(payload, ref at);
             int dataLength = CountedNumber(payload, ref at);
-            foreach (string row in Encoding.ASCII.GetString(payload, at + headerLength, dataLength).Split('$'))
+            return Pairs(Encoding.ASCII.GetString(payload, at + headerLength, dataLength).Split('$'), '|');
+        }
+
+        /// <summary>The rows that hold the separator after a key, each as its key and the rest.</summary>
+        private static IEnumerable<KeyValuePair<string, string>> Pairs(IEnumerable<string> rows, char separator)
+        {
+            foreach (string row in rows)
             {
-                int bar = row.IndexOf('|');
-                if (bar > 0) yield return new KeyValuePair<string, string>(row.Substring(0, bar), row.Substring(bar + 1));
+                int at = row.IndexOf(separator);
+                if (at > 0) yield return new KeyValuePair<string, string>(row.Substring(0, at), row.Substring(at + 1));
             }
         }
 
