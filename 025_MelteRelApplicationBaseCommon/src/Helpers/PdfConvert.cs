@@ -49,7 +49,8 @@ namespace MelteRel.ApplicationBase.Common.Helpers
                 };
                 using (Process process = Process.Start(start))
                 {
-                    string errors = process.StandardError.ReadToEndAsync().Result;
+                    // Read while it runs, so that a converter that does not end is stopped at the timeout.
+                    var errors = process.StandardError.ReadToEndAsync();
                     if (!process.WaitForExit(Timeout))
                     {
                         process.Kill();
@@ -57,7 +58,7 @@ namespace MelteRel.ApplicationBase.Common.Helpers
                     }
                     if (process.ExitCode != 0 || !File.Exists(target))
                     {
-                        throw new PdfConvertException(string.Format("wkhtmltopdf exited with code {0}: {1}", process.ExitCode, errors));
+                        throw new PdfConvertException(string.Format("wkhtmltopdf exited with code {0}: {1}", process.ExitCode, errors.Result));
                     }
                 }
 
