@@ -130,6 +130,12 @@ namespace Application.Tests
             ProgramHost.Do(host =>
             {
                 var projects = host.Get<IProjectService>();
+                // An identification first, as 024's IdentifyPhysicalDeviceAction goes on with the drive (its body names the
+                // WPF scan view, so it doesn't run under Mono): its window, then its temporary project closes.
+                host.Dialogs = form => DialogResult.OK;
+                host.Execute(@"SoMoveLite:\IdentifyZallanexDeviceAction", new ActionEventArgs<ScanIdentificationInfo>(NewProjectAndScannedDrive(host)));
+                Assert.True(ProgramHost.Until(() => projects.Project == null));
+                Assert.Equal(new[] { "ActiveXHostWindow" }, host.Windows); // the DTM's identification table
                 projects.CreateProject(FileHelper.CheckAndGetProjectTempPath(), host.Get<ICatalogService>().GetDeviceTypes(DTMType.Device).First(t => t.Name == "Compact Drive"));
                 ((IDeviceBase)projects.ActiveNode).WriteData("3002", "5.5", FdtDataType.@float, "NumberData");
                 projects.IsDirty = true;

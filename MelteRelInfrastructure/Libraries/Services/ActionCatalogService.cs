@@ -19,7 +19,8 @@ namespace MelteRel.Infrastructure.Libraries.Services
     /// ones when an id is unknown). Those of a loaded module that subscribe to events or handle
     /// commands are built as the module loads, unless marked BuiltOnExecute; any other is built on
     /// its first Execute. An action is built once per work item, kept in its Items under its id (so
-    /// its services are injected), and run through its Execute(object, object).
+    /// its services are injected), and run through its Execute(object, object); one marked
+    /// BuiltOnExecute leaves the Items when its run ends, and the next Execute builds it again.
     /// </summary>
     public class ActionCatalogService : IActionCatalogService
     {
@@ -75,7 +76,14 @@ namespace MelteRel.Infrastructure.Libraries.Services
             }
             finally
             {
-                lock (sync) running[actionId] = Count(actionId) - 1;
+                bool ended;
+                lock (sync)
+                {
+                    running[actionId] = Count(actionId) - 1;
+                    ended = Count(actionId) == 0 && BuiltOnExecute(action.GetType(), actionId) && built[actionId].Remove(action);
+                }
+                // An action built on execute hears events only during its own run: it leaves the work item.
+                if (ended) context.Items.Remove(action);
             }
         }
 
@@ -106,6 +114,11 @@ namespace MelteRel.Infrastructure.Libraries.Services
         {
             int n;
             return running.TryGetValue(actionId, out n) ? n : 0;
+        }
+
+        static bool BuiltOnExecute(Type type, string actionId)
+        {
+            return type.GetCustomAttributes(typeof(ActionProviderAttribute), false).Cast<ActionProviderAttribute>().Any(p => p.ActionId == actionId && p.BuiltOnExecute);
         }
 
         object GetAction(string actionId, WorkItem context)
