@@ -66,7 +66,8 @@ namespace Syncfusion.Windows.Forms.HTMLUI
             base.OnPrintPage(e);
             string[] lines = document.Lines;
             using (Font font = new Font(FontFamily.GenericSansSerif, 9))
-            using (StringFormat format = new StringFormat())
+            // Unclipped: Mono's printer graphics clip away text laid out in a rectangle.
+            using (StringFormat format = new StringFormat(StringFormatFlags.NoClip))
             {
                 format.SetTabStops(0, new[] { 150f });
                 RectangleF area = e.MarginBounds;
