@@ -67,6 +67,12 @@ namespace ServiceController
                 ex.Message, EventLogEntryType.Error, 10003);
                 started = false;
             }
+            catch (InvalidOperationException ex)
+            {
+                EventLogManager.Write("SoMove.ServiceController", "IPV6ServiceLog",
+                ex.Message, EventLogEntryType.Error, 10003);
+                started = false;
+            }
             return started;
         }
         public bool IsServiceRunning()
