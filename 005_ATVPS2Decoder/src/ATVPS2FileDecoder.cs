@@ -92,13 +92,13 @@ namespace ATVPS2Decoder
 
             if (decycherProcess.HasExited)
             {
-                // Only exit code 0 leads to checking the model. Any nonzero code other than -1
-                // leaves the flag true from the start of the method.
+                // Only exit code 0 leads to checking the model. Any nonzero code
+                // clears the flag.
                 if (decycherProcess.ExitCode == 0)
                 {
                     fileCanBeDecoded = CheckForTheDeviceType(ps3FilePath, out deviceType);
                 }
-                else if (decycherProcess.ExitCode == -1)
+                else
                 {
                     fileCanBeDecoded = false;
                 }

@@ -97,8 +97,8 @@ namespace Decoders.Tests
             ATVPS2Decoder.ATVPS2FileDecoder decoder = new ATVPS2Decoder.ATVPS2FileDecoder();
             string path = Write(extension, text);
 
-            // decypher exits -1; Mono reads that as 255, which the decoder does not treat as a refusal,
-            // so the refusal shows as no device type and no output, as DecoderHelper checks.
+            // decypher exits -1 (255 under Mono); any nonzero exit is a refusal, so no device type
+            // and no output, as DecoderHelper checks.
             decoder.CanDecodePS2File(path, out string deviceType);
             Assert.True(string.IsNullOrEmpty(deviceType));
             Assert.Null(decoder.DecodePS2File(path));
