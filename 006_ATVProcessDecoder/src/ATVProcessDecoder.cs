@@ -120,7 +120,12 @@ namespace ATVProcessDecoder
                                 if (!_dictionaryOfUploadedFilesAndData.ContainsKey(fileName))
                                 {
                                     byte[] fileData = new byte[zippedFile.UncompressedSize];
-                                    zipInputStream.Read(fileData, 0, (int)zippedFile.UncompressedSize);
+                                    int totalRead = 0;
+                                    int bytesRead;
+                                    while (totalRead < fileData.Length && (bytesRead = zipInputStream.Read(fileData, totalRead, fileData.Length - totalRead)) > 0)
+                                    {
+                                        totalRead += bytesRead;
+                                    }
                                     _dictionaryOfUploadedFilesAndData.Add(fileName, fileData);
                                 }
                             }
