@@ -243,6 +243,7 @@ namespace SoMoveIPV6Service
                 exception.Details = ex.StackTrace;
                 exception.Id = 10001;
                 exception.Message = ex.Message;
+                throw new FaultException<IPV6ServiceException>(exception);
             }            
         }
 
@@ -464,7 +465,12 @@ namespace SoMoveIPV6Service
                         // is attached and notified.
                         if (IPAddress.TryParse(m_Ipv6to4Mapping[item.IPV6Address], out ipAddress) && ipAddress != null && m_DiscoveredDevices.ContainsKey(ipAddress.ToString()))
                         {
-                            IList<int> value = ipAddressToProcessIdMapping.First(itm => itm.Key.Equals(ipAddress.ToString())).Value;
+                            IList<int> value = ipAddressToProcessIdMapping.FirstOrDefault(itm => itm.Key.Equals(ipAddress.ToString())).Value;
+                            if (value == null)
+                            {
+                                value = new List<int>();
+                                ipAddressToProcessIdMapping.Add(new KeyValuePair<string, IList<int>>(ipAddress.ToString(), value));
+                            }
                             // A process is added only once to a device's list, even when discovery
                             // reports the device repeatedly.
                             if (value != null && !value.Contains(processId))
@@ -527,10 +533,10 @@ namespace SoMoveIPV6Service
                             {
                                 NotifyDeviceFoundDelegate del = new NotifyDeviceFoundDelegate(notificationClbk.OnDeviceFoundCallback);
                                 // The callback runs asynchronously, so a slow or dead client
-                                // cannot block discovery while the context lock is held. The
-                                // discovering processId travels as the async state, not the id of
-                                // the client being called.
-                                del.BeginInvoke(deviceInfo, new AsyncCallback(DeviceInfoReceivedCallback), processId);
+                                // cannot block discovery while the context lock is held. The id of
+                                // the client being called travels as the async state, so a dead
+                                // channel stops that client's discovery.
+                                del.BeginInvoke(deviceInfo, new AsyncCallback(DeviceInfoReceivedCallback), itm.Key);
                                 if (listofOperaionContextAndServers != null && listofOperaionContextAndServers.ContainsKey(itm.Value))
                                 {
                                     listofOperaionContextAndServers.Add(itm.Value, server);
@@ -563,22 +569,26 @@ namespace SoMoveIPV6Service
             if (ar != null)//Get Channel
             {
                 int processId = 0;
-                // The async state is the processId passed to BeginInvoke. If it fails to parse,
+                // The async state is the client's processId passed to BeginInvoke. If it fails to parse,
                 // the value stays 0.
                 int.TryParse(ar.AsyncState.ToString(), out processId);
                 NotifyDeviceFoundDelegate asyncDelegate = result.AsyncDelegate as NotifyDeviceFoundDelegate;
                 //Call back is valid for the same operation which register
-                if (asyncDelegate != null && OperationContext.Current != null)
+                if (asyncDelegate != null)
                 {
-                    // EndInvoke is called only while the channel is open. If the channel is
-                    // closed, discovery for that process is stopped instead.
-                    if (OperationContext.Current.Channel.State == CommunicationState.Opened)
+                    // EndInvoke is always called. If it fails and the channel is no longer
+                    // open, discovery for that process is stopped.
+                    try
                     {
                         asyncDelegate.EndInvoke(result);
                     }
-                    else if(OperationContext.Current.Channel.State == CommunicationState.Closed)
+                    catch (Exception)
                     {
-                          StopDiscovery(processId);
+                        ICommunicationObject channel = asyncDelegate.Target as ICommunicationObject;
+                        if (channel != null && channel.State != CommunicationState.Opened)
+                        {
+                            StopDiscovery(processId);
+                        }
                     }                   
                 }
             }

@@ -177,8 +177,9 @@ namespace MelteRel.Modbus.Views
         /// <returns>Status of discovery service started</returns>
         public bool StartIpv6Discovery()
         {
-            // Returns whether discovery is running. Only a missing endpoint is caught here; other
-            // exceptions reach the caller.
+            // Returns whether discovery is running. Only communication errors (a missing endpoint,
+            // or a fault when the service cannot start discovery) are caught here; other exceptions
+            // reach the caller.
             try
             {
                 if (this.configurationPresenter != null)
@@ -237,7 +238,7 @@ namespace MelteRel.Modbus.Views
                     }
                 }
             }
-            catch (EndpointNotFoundException)
+            catch (CommunicationException)
             {
                 MessageBox.Show(
                                 Modbus.Properties.Resources.Message_DiscoveryServiceNotStarted,
