@@ -143,9 +143,19 @@ namespace SoMoveIPV6Service
                         {
                             tcpClient.Client.ReceiveTimeout = 10000;
 
-                            // A single Receive is taken as the whole reply; a reply longer than
-                            // 1024 bytes or split across segments is not read in full.
+                            // The reply is read until the length given in its Modbus TCP header
+                            // has arrived, up to 1024 bytes.
                             received = tcpClient.Client.Receive(outBuffer);
+                            while (received > 0 && received < outBuffer.Length &&
+                                   (received < 6 || received < 6 + ((outBuffer[4] << 8) | outBuffer[5])))
+                            {
+                                int more = tcpClient.Client.Receive(outBuffer, received, outBuffer.Length - received, SocketFlags.None);
+                                if (more == 0)
+                                {
+                                    break;
+                                }
+                                received += more;
+                            }
                             if (received != 0)
                             {
                                 sent = m_tcpServer.Send(outBuffer, received, SocketFlags.None);
@@ -186,9 +196,8 @@ namespace SoMoveIPV6Service
                     catch (Exception e)
                     {
                         Console.WriteLine(e);
-                        // Rethrowing from the finally block skips the tool-socket cleanup and the
-                        // deletion mark below.
-                        throw;
+                        // The error is logged so that the tool-socket cleanup and the deletion
+                        // mark below still run.
                     }
                     finally
                     {

@@ -36,8 +36,8 @@ namespace ModbusHelper
 			// Starts as E_TIMEOUT, so that value is returned when there is no connection, on any
 			// socket error, and on any other exception.
 			ModbusRequest.EResult result = ModbusRequest.EResult.E_TIMEOUT;
-			// A single Receive into this 1024-byte buffer is taken as the whole reply; a reply
-			// split across TCP segments is not reassembled.
+			// The reply is read into this 1024-byte buffer until the length in its MBAP header
+			// has arrived.
 			byte[] buf = new byte[1024];
 			if(m_TCPClient != null)
             {
@@ -53,6 +53,13 @@ namespace ModbusHelper
 					isAvaialble = true;
                     m_TCPClient.Client.ReceiveTimeout = 1000;
                     int nb = m_TCPClient.Client.Receive(buf);
+                    while (nb > 0 && nb < buf.Length && (nb < MBAP_SIZE || nb < MBAP_SIZE + ((buf[4] << 8) | buf[5])))
+                    {
+                        int more = m_TCPClient.Client.Receive(buf, nb, buf.Length - nb, SocketFlags.None);
+                        if (more == 0)
+                            break;
+                        nb += more;
+                    }
                     // Fewer than six bytes cannot hold the MBAP header that RemoveMBAP strips.
                     if(nb < MBAP_SIZE)
                     {
