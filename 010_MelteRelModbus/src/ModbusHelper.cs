@@ -67,9 +67,18 @@ namespace MelteRel.Modbus
                     string.Format(strBuilder.ToString(), "x-schema:DTMItemListSchema.xml",
                     "x-schema:FDTDataTypesSchema.xml", parameterID));
 
-                // The result is cast straight to FDTXmlDocument with no null check. A null reply
-                // therefore throws here instead of returning null, unlike GetDeviceParameter2.
-                XmlDocument instanceXml = ((FDTXmlDocument)dtmProxy.ReadDTMInstanceData(itemSelections)).FDTXmlDOMDocument;
+                // The reply and its DOM are checked before use, so an empty reply gives null,
+                // as in GetDeviceParameter2.
+                DTMItemListXml dtmItemListXml = dtmProxy.ReadDTMInstanceData(itemSelections);
+                if (dtmItemListXml == null || dtmItemListXml.FDTXml == null)
+                {
+                    return null;
+                }
+                XmlDocument instanceXml = dtmItemListXml.FDTXmlDOMDocument;
+                if (instanceXml == null)
+                {
+                    return null;
+                }
 
                 XmlNamespaceManager nsmgr = new XmlNamespaceManager(instanceXml.NameTable);
                 nsmgr.AddNamespace("defaultNS", "x-schema:DTMItemListSchema.xml");

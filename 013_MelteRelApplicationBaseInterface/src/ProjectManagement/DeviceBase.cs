@@ -288,7 +288,12 @@ namespace MelteRel.ApplicationBase.Interface.ProjectManagement
                     dataItemId));
 
                 //contains the resulting xml data
-                System.Xml.XmlDocument doc = dtmProxy.ReadDTMInstanceData(readDtmItemList).FDTXmlDOMDocument;
+                DTMItemListXml instanceData = dtmProxy.ReadDTMInstanceData(readDtmItemList);
+                System.Xml.XmlDocument doc = instanceData == null ? null : instanceData.FDTXmlDOMDocument;
+                if (doc == null)
+                {
+                    return null;
+                }
 
                 // XPath 1.0 cannot address the default namespace without a prefix, so it is bound
                 // to "defaultNS" here.
