@@ -472,6 +472,7 @@ namespace MelteRel.Modbus.Views
             // Cleared before each test. ScanProgressHandler sets it on a successful progress
             // report, and ScanResultHandler then skips refreshing the device list a second time.
             isMultiPointConnection = false;
+            status = ConnectionStatus.ConnectionNOK;
             #endregion
 
             #region declarations
@@ -537,8 +538,8 @@ namespace MelteRel.Modbus.Views
                 }
             }
             connPoint = ProjectService.DefaultConnectionPoint;
-            // SetScanDeviceInformation sets scanInProgress only after Scan has returned without
-            // throwing, so a failed start skips the wait loop below.
+            // SetScanDeviceInformation sets scanInProgress before starting Scan and clears it
+            // when Scan throws, so a failed start skips the wait loop below.
             bool flag = SetScanDeviceInformation();
 
             // Must run after the default connection point has been re-chosen above, because IsIPV6
@@ -641,6 +642,9 @@ namespace MelteRel.Modbus.Views
             Cursor currentCursor = Cursor.Current;
             Cursor.Current = Cursors.WaitCursor;
             Application.DoEvents();
+            // Set before Scan starts, so a result callback raised before Scan returns clears it
+            // for good.
+            scanInProgress = true;
             try
             {
                 channel.Scan(scanRequest, new DTMScanResultHandler(ScanProgressHandler), new DTMScanResultHandler(ScanResultHandler));
@@ -667,10 +671,6 @@ namespace MelteRel.Modbus.Views
                 Cursor.Current = currentCursor;
                 Application.DoEvents();
             }
-            // Set after Scan returns. Scan may raise its result callback before returning, and in
-            // that case this line would set the flag back to true after ScanResultHandler had
-            // cleared it.
-            scanInProgress = true;
             return true;
         }
         private void ScanProgressHandler(Object sender, string dtmID, ScanResult result)
