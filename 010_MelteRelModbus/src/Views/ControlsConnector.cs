@@ -111,9 +111,8 @@ namespace MelteRel.Modbus.src.Views
 
                 
 
-                // Offset by this connector's own Width and half its Height, not by the source's
-                // size.
-                PointF sourcePoint = new PointF(sourceX + this.Width, sourceY + (this.Height / 2));
+                // Offset by the source's Width and half its Height.
+                PointF sourcePoint = new PointF(sourceX + this.SourceControl.Width, sourceY + (this.SourceControl.Height / 2));
 
                 float targetX = 0;
                 float targetY = 0;
@@ -194,6 +193,8 @@ namespace MelteRel.Modbus.src.Views
                         //Draw the target
                         graphics.DrawLine(pen,splitEndPoint, targetPoint);
                     }
+
+                    graphics.Dispose();
                     
                     
 
