@@ -49,9 +49,13 @@ namespace MelteRel.Modbus.Views
                 this.lbl_ScanDeviceTypeValue.Content = dtmInfo.DeviceType;
                 this.lbl_ScanFieldAddressvalue.Content = dtmInfo.Address;
                 this.lbl_ScanReferenceValue.Content = dtmInfo.DeviceReference;
-                // Unlike the quick settings screen, the image path is used unchecked, so a null or
-                // invalid path throws here.
-                ImageSource imageSource = new BitmapImage(new Uri(dtmInfo.DtmImage));
+                // A missing or malformed image path leaves the device without a picture.
+                ImageSource imageSource = null;
+                Uri imageUri;
+                if (Uri.TryCreate(dtmInfo.DtmImage, UriKind.Absolute, out imageUri))
+                {
+                    imageSource = new BitmapImage(imageUri);
+                }
                 this.img_device.Source = imageSource;
             }
         }
