@@ -425,7 +425,7 @@ namespace MelteRel.Modbus.Views
                     dtmInfoCollection.Add(device.MappedIP, dtmInfo);
                 }
                 // The device info has to be in dtmInfoCollection before SetDeviceInfo runs,
-                // because the IPv6 branch there stops at any entry whose bus address is missing
+                // because the IPv6 branch there skips any entry whose bus address is missing
                 // from the collection.
                 this.SetDeviceInfo(IPV6UIScanManager.PrepareScanIdentificationInfo(device), LastSelectedScanDevice);
                 result = true;
@@ -793,7 +793,7 @@ namespace MelteRel.Modbus.Views
                             //only add the device if the deviceInfo for the device is present
                             if (!dtmInfoCollection.ContainsKey(scanInfo.BusAddress))
                             {
-                                break;
+                                continue;
                             }
                             // A new IPv6 address is added. A known address whose IdType value
                             // changed is replaced. A known address with the same type only
