@@ -37,9 +37,10 @@ namespace IPV6HelperHost
             catch (Exception ex)
             {
 
-                // The exception is logged and not rethrown, so the service still reports as
+                // The exception is logged and rethrown, so the service does not report as
                 // started. Start failures use event ID 10001.
                 EventLogManager.Write(IPV6, IPV6EVENTLOGNAME, ex.Message, EventLogEntryType.Error, 10001);
+                throw;
             }
         }
 
