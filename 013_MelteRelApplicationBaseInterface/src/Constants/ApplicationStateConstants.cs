@@ -19,7 +19,7 @@ namespace MelteRel.ApplicationBase.Interface.Constants
       /// <summary>
       /// Defines Program is in Project Closed State
       /// </summary>
-      public const string ProjectClosed = "ProjectOpenState";
+      public const string ProjectClosed = "ProjectClosedState";
 
       /// <summary>
       /// Defines Program is in Project New State
