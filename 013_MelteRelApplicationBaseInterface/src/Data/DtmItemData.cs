@@ -90,13 +90,16 @@ namespace MelteRel.ApplicationBase.Interface.Data
             string dtmTimeStamp = System.DateTime.Now.ToString(@"yyyy-MM-ddThh:mm:ss");
 
             XmlAttribute dtmTimeStampAttribute = doc.CreateAttribute("fdt:time");
-            dtmTimeStampAttribute.Value = id;
+            dtmTimeStampAttribute.Value = dtmTimeStamp;
             timestampElement.Attributes.Append(dtmTimeStampAttribute);
 
             XmlElement qualityElement = doc.CreateElement("Quality");
             XmlAttribute qualityBitsAttribute = doc.CreateAttribute("qualityBits");
             qualityBitsAttribute.Value = qualityBits;
-            timestampElement.Attributes.Append(qualityBitsAttribute);
+            qualityElement.Attributes.Append(qualityBitsAttribute);
+
+            dtmItemElement.AppendChild(timestampElement);
+            dtmItemElement.AppendChild(qualityElement);
 
             return dtmItemElement;
         }
