@@ -128,7 +128,7 @@ namespace MelteRel.ApplicationBase.Interface.Helpers
                 case MelteRel.ApplicationBase.Interface.Data.FdtDataType.password:
                 case MelteRel.ApplicationBase.Interface.Data.FdtDataType.bitString:
                 case MelteRel.ApplicationBase.Interface.Data.FdtDataType.hexString:
-                    sb.Append(@"<fdt:StringData string = '" + value + @"'/>");
+                    sb.Append(@"<fdt:StringData string = '" + System.Security.SecurityElement.Escape(value) + @"'/>");
                     break;
                 case MelteRel.ApplicationBase.Interface.Data.FdtDataType.date:
                 case MelteRel.ApplicationBase.Interface.Data.FdtDataType.time:
