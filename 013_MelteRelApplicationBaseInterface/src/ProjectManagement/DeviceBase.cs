@@ -246,16 +246,17 @@ namespace MelteRel.ApplicationBase.Interface.ProjectManagement
                 xmlTemplate.Append(@"<DtmItemList><DtmItem fdt:id='{2}'><TimeStamp fdt:time='{3}'/>");
                 xmlTemplate.Append(@"<Quality  qualityBits='good'/>");
                 xmlTemplate.Append(@"<fdt:Variant xmlns:fdt='{1}' dataType='" + dataType.ToString() + "'>");
-                // The value is always written to a "number" attribute, whatever element name
-                // dataHolderType supplies.
-                xmlTemplate.Append(@"<" + dataHolderType + " number='{4}'/></fdt:Variant></DtmItem></DtmItemList></FDT>");
+                // The value is written to a "string" attribute for StringData, bare or fdt:, and to
+                // a "number" attribute for any other element name dataHolderType supplies.
+                string valueAttribute = dataHolderType == Data.FdtDataTypeHolders.StringData || dataHolderType == "StringData" ? "string" : "number";
+                xmlTemplate.Append(@"<" + dataHolderType + " " + valueAttribute + "='{4}'/></fdt:Variant></DtmItem></DtmItemList></FDT>");
                 
                 DTMItemListXml dtmInstanceData = new DTMItemListXml(String.Format(xmlTemplate.ToString(),
                     "x-schema:DTMItemListSchema.xml",
                     "x-schema:FDTDataTypesSchema.xml",
                     dataItemId,
                     timeStamp,
-                    data));
+                    System.Security.SecurityElement.Escape(data)));
 
                 dtmProxy.WriteDTMInstanceData(dtmInstanceData);
             }
