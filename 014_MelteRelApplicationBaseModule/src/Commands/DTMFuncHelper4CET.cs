@@ -96,9 +96,8 @@ namespace MelteRel.ApplicationBase.Module.Commands
                 }
             }
 
-            // Any failure while building the function list, including a malformed boolean or a
-            // missing ApplicationId, comes out as one exception type with the cause kept as the
-            // inner exception.
+            // Any failure while building the function list, such as a malformed boolean, comes
+            // out as one exception type with the cause kept as the inner exception.
             try
             {
                 this.functionDefinitions =

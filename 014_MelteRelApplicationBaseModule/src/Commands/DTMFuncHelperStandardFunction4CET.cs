@@ -71,9 +71,8 @@ namespace MelteRel.ApplicationBase.Module.Commands
             //get the AppID which supports the function
             XmlElement applicationIdElem = (XmlElement)xmlFunc.SelectSingleNode("appId:ApplicationId", nsMgr);
             // SelectSingleNode returns null when no appId:ApplicationId child exists, so the cast
-            // gives null and this line throws a NullReferenceException; the caller wraps it as a
-            // context menu analysis error.
-            attrib = applicationIdElem.GetAttributeNode("applicationId");
+            // gives null and appId then stays empty.
+            attrib = applicationIdElem != null ? applicationIdElem.GetAttributeNode("applicationId") : null;
             if (attrib != null)
             {
                 this.appId = attrib.Value;

@@ -1259,10 +1259,10 @@ namespace MelteRel.ApplicationBase.Module.Commands
                 Help = attribute.Value;
             }
 
-            // Requires an ApplicationId child under the "appId" prefix. Without one, appIdNode is
-            // null and the next line throws.
+            // Reads the ApplicationId child under the "appId" prefix. Without one, appIdNode is
+            // null and appId stays empty.
             XmlElement appIdNode = (XmlElement)xmlFunction.SelectSingleNode("appId:ApplicationId", nsMgr);
-            attribute = appIdNode.GetAttributeNode("applicationId");
+            attribute = appIdNode != null ? appIdNode.GetAttributeNode("applicationId") : null;
             if (attribute != null)
             {
                 appId = attribute.Value;
