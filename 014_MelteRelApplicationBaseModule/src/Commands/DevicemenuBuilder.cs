@@ -134,9 +134,10 @@ namespace MelteRel.ApplicationBase.Module.Commands
         #region operations
 
         /// <summary>
-        /// Order matters. Functions are inserted first, then template captions replace the
-        /// provisional texts, and separators are trimmed last so that separators left at the ends
-        /// after insertion are removed.
+        /// Order matters. The template skeleton is placed first so that functions merge into it,
+        /// then functions are inserted, template captions replace the provisional texts, and
+        /// separators are trimmed last so that separators left at the ends after insertion are
+        /// removed.
         /// </summary>
         void GenerateMenu()
         {
@@ -147,6 +148,7 @@ namespace MelteRel.ApplicationBase.Module.Commands
             if (functionDefinition == null)
                 return;
             DTMFuncHelperFunctions4CET topMenuFunctions = functionDefinition.Functions;
+            GenerateTemplateMenu();
             InsertFunctions(menu, topMenuFunctions, true);
             ReplaceTempAppEntries(menu);
             RemoveUnnecessarySeparators(menu);
@@ -479,8 +481,8 @@ namespace MelteRel.ApplicationBase.Module.Commands
             item.Enabled = status.Enabled;
 
             // A template submenu is enabled exactly when at least one of its children is enabled,
-            // re-evaluated each time a child's status changes. The cast assumes every child is a
-            // ToolStripMenuItem; a separator child would throw.
+            // re-evaluated each time a child's status changes. Only ToolStripMenuItem children are
+            // considered; separators are skipped.
             ToolStripMenuItem parentItem = (ToolStripMenuItem)item.OwnerItem;
             if (parentItem != null && typeof(DTMMenuItem4CET) == parentItem.GetType())
             {
@@ -488,9 +490,10 @@ namespace MelteRel.ApplicationBase.Module.Commands
                 if (parentToolMenuItem.TemplateSubmenu)
                 {
                     bool enabled = false;
-                    foreach (ToolStripMenuItem child in parentItem.DropDownItems)
+                    foreach (ToolStripItem child in parentItem.DropDownItems)
                     {
-                        enabled |= child.Enabled;
+                        if (child is ToolStripMenuItem)
+                            enabled |= child.Enabled;
                     }
                     parentToolMenuItem.Enabled = enabled;
                 }
