@@ -95,7 +95,7 @@ namespace MelteRel.ApplicationBase.Module.Constants
 		//Components\Dtms\<DeviceName>\Help\Languages\Supported	==> any value those name begines with "res"
 		//e.g. res\de_de, res\en_US etc.		
 		//are languages supported by the Help: which should expose too in the Dtms/ComponentsDatas/Component/FunctionDefinitions/.../*DocumentGroup/Document table
-		public const string DTM_PROPERTY_LANGUAGES = @"\Languages\";
+		public const string DTM_PROPERTY_LANGUAGES = @"\Languages";
 
 		#endregion DTM_PROPERTY_LANGUAGES
 
