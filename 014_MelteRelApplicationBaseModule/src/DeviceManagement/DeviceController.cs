@@ -36,6 +36,7 @@ namespace MelteRel.ApplicationBase.Module.DeviceManagement
             IDeviceView deviceView = WorkItem.SmartParts.AddNew<DeviceView>();
             SmartPartInfo deviceSmartPartInfo = new SmartPartInfo(caption, caption);
             WorkItem.Workspaces["LayoutWorkspace"].Show(deviceView, deviceSmartPartInfo);
+            WorkItem.Workspaces["LayoutWorkspace"].SmartPartClosing -= new EventHandler<WorkspaceCancelEventArgs>(WorkspaceSmartPartClosing);
             WorkItem.Workspaces["LayoutWorkspace"].SmartPartClosing += new EventHandler<WorkspaceCancelEventArgs>(WorkspaceSmartPartClosing);
             this.activeView = deviceView;
             return deviceView.Presenter;
@@ -45,6 +46,7 @@ namespace MelteRel.ApplicationBase.Module.DeviceManagement
             IDeviceView deviceView = WorkItem.SmartParts.AddNew<DeviceView>();
             SmartPartInfo deviceSmartPartInfo = new SmartPartInfo(caption, caption);
             WorkItem.Workspaces["LayoutWorkspace"].Show(deviceView, deviceSmartPartInfo);
+            WorkItem.Workspaces["LayoutWorkspace"].SmartPartClosing -= new EventHandler<WorkspaceCancelEventArgs>(WorkspaceSmartPartClosing);
             WorkItem.Workspaces["LayoutWorkspace"].SmartPartClosing += new EventHandler<WorkspaceCancelEventArgs>(WorkspaceSmartPartClosing);
             this.activeView = deviceView;
             return null;
