@@ -154,13 +154,16 @@ namespace MelteRel.ApplicationBase.Module.ProjectManagement
                 var newDeviceType = new DTMDeviceTypeInfo(deviceTypeInfo);
                
                 IDTMListItem dtmListItem = projectInternal.DTMs.AddDTM(newDeviceType);
-                // The connection point is placed in the frame topology before it is wrapped. The
-                // call runs even if AddDTM returned null.
-                projectInternal.Topology.AddDTM(dtmListItem.DTMID, null, null, true);
+                // The connection point is placed in the frame topology before it is wrapped. If
+                // AddDTM returned null, nothing is added and null is returned.
+                if (dtmListItem != null)
+                {
+                    projectInternal.Topology.AddDTM(dtmListItem.DTMID, null, null, true);
 
-                arg = new GenericConnectionPoint(dtmListItem);
-               
-                machine.ConnectionPoints.Add(arg);
+                    arg = new GenericConnectionPoint(dtmListItem);
+
+                    machine.ConnectionPoints.Add(arg);
+                }
             }
 
             return arg;
