@@ -319,9 +319,11 @@ namespace MelteRel.ApplicationBase.Module.Services
                     // CreateProject or OpenProject is not refused by the project != null check.
                     if (!success)
                     {
+                        UnRegisterEvents();
                         project.CloseProject(true);
                         project = null;
                         IsDirty = false;
+                        TransientMode = true;
                     }
                 }
             }
@@ -877,7 +879,11 @@ namespace MelteRel.ApplicationBase.Module.Services
         private void CheckAndUpdateDefaultConnection()
         {
             // Runs only after activeNode was set from the first machine device; if the project has
-            // no devices activeNode is still null here and this line throws.
+            // no devices activeNode is still null here and nothing is done.
+            if (activeNode == null)
+            {
+                return;
+            }
             string defaultParentId = GetParentNodeId(activeNode.DTMListItem.DTMID, project.DefaultConnection);
             if (string.IsNullOrEmpty(defaultParentId))
             {
