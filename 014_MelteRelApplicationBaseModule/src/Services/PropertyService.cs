@@ -128,7 +128,7 @@ namespace MelteRel.ApplicationBase.Module.Services
                 return ResultUuidExists;
             }
 
-            // The entry is stored before the publisher is asked to subscribe, so it stays even
+            // The entry is stored before the publisher is asked to subscribe, and is removed again
             // when that subscription fails and the method returns ResultUuidExists.
             this.subscriptions.Add(key, info);
 
@@ -144,6 +144,7 @@ namespace MelteRel.ApplicationBase.Module.Services
                 return (int)CET_RESULT.S_OK;
             }
 
+            this.subscriptions.Remove(key);
             return ResultUuidExists;
         }
 
