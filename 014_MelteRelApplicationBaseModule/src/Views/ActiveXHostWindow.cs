@@ -227,6 +227,12 @@ namespace MelteRel.ApplicationBase.Module.Views
 
             #endregion
 
+            if (m_activeXHost != null)
+            {
+                m_activeXHost.Dispose();
+                m_activeXHost = null;
+            }
+
             System.Guid guid = System.Type.GetTypeFromProgID(progID).GUID;
             m_activeXHost = new DTMActiveXHost(guid.ToString());
             ((ISupportInitialize)(m_activeXHost)).BeginInit();
