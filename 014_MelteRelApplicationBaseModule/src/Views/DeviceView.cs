@@ -113,6 +113,10 @@ namespace MelteRel.ApplicationBase.Module.Views
         public object AddActiveXControl(string progID)
         {
             string guid = System.Type.GetTypeFromProgID(progID).GUID.ToString();
+            if (activeXHost != null)
+            {
+                activeXHost.Dispose();
+            }
             activeXHost = new ActiveXHost(guid);
             ((System.ComponentModel.ISupportInitialize)(activeXHost)).BeginInit();
             try

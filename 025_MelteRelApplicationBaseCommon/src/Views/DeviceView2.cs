@@ -38,6 +38,8 @@ namespace MelteRel.ApplicationBase.Common.Views
             ((System.ComponentModel.ISupportInitialize)activeXHost).BeginInit();
             try
             {
+                for (int i = hostPanel.Controls.Count - 1; i >= 0; i--)
+                    if (hostPanel.Controls[i] is ActiveXHost) hostPanel.Controls[i].Dispose();
                 hostPanel.Controls.Clear();
                 activeXHost.Dock = DockStyle.Fill;
                 hostPanel.Controls.Add(activeXHost);
