@@ -448,8 +448,8 @@ namespace MelteRel.StorageManager
 
             packageCollection.Add(packageHelper);
 
-            // The result is always true; failures inside the packager are swallowed there and not
-            // reported.
+            // The result is always true; a part that fails to copy is dropped by the packager, and
+            // a refused write is thrown to the caller.
             StoragePackager.PackageProjectData(packageCollection, fileName);
             return true;
         }

@@ -66,6 +66,7 @@ namespace MelteRel.StorageManager
             catch (UnauthorizedAccessException )
             {
                 // Project is already open with shared read access.
+                throw;
             }
            
         }
