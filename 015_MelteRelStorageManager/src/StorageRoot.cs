@@ -27,9 +27,9 @@ namespace MelteRel.StorageManager
                 {
                     Directory.CreateDirectory(fileInfo.DirectoryName);
                 }
-                // Create returns an open FileStream that is not disposed here, so the file handle
-                // stays open until it is finalized.
-                fileInfo.Create();
+                // Create returns an open FileStream, which is disposed at once so the file handle
+                // is released.
+                fileInfo.Create().Dispose();
             }
             catch (IOException storageExn)
             {
