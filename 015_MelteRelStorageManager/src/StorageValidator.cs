@@ -104,12 +104,15 @@ namespace MelteRel.StorageManager
         }
 
         /// <summary>
-        /// Throws a NullReferenceException if no validation event has occurred yet, because the
+        /// Does nothing if no validation event has occurred yet, because the
         /// list is created only on the first event.
         /// </summary>
         internal static void ClearValidationEventArgs()
         {
-            _validationEventArgsList.Clear();
+            if (_validationEventArgsList != null)
+            {
+                _validationEventArgsList.Clear();
+            }
         }
     }
 }
