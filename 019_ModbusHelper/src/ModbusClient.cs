@@ -148,10 +148,12 @@ namespace ModbusHelper
         #endregion
 
         /// <summary>
-        /// Only drops the reference; the socket is not closed here.
+        /// Closes the socket and drops the reference.
         /// </summary>
         public void Dispose()
         {
+            if (m_TCPClient != null)
+                m_TCPClient.Close();
             m_TCPClient = null;
         }
     }
