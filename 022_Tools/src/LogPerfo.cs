@@ -19,7 +19,7 @@ namespace Tools
         private static string filePath;
         private static ushort perfoLevelSupported;
         private static string appId;
-        private static ushort initRamComsuption;
+        private static long initRamComsuption;
         private const string _APP_DATA_KEY = "Data";
         private const string _DEFAULT_VENDOR_NAME = "Zallanex Electric";
 
@@ -27,9 +27,8 @@ namespace Tools
         public static void InitializeLog(string dtmName)
         {
             appId = dtmName;
-            // Stored in KB as a ushort, so a working set above 65535 KB (about 64 MB) wraps; 100
-            // MB gives 102400 % 65536 = 36864 KB.
-            initRamComsuption = (ushort)(Environment.WorkingSet / 1024);
+            // Stored in KB.
+            initRamComsuption = Environment.WorkingSet / 1024;
             dicoLogInProcess = new List<Sequence>();
             LogIdInProgress = new Dictionary<string, Sequence>();
             XmlDocument xmlDoc = new XmlDocument();
