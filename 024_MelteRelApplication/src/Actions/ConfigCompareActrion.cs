@@ -41,6 +41,7 @@ namespace MelteRel.Application.Actions
         private bool isFinished;
         private bool isCompareProjectsIdentical;
         private bool isCompareProjectsDTMMismatch;
+        private bool isCompareFailed;
 
         [ServiceDependency(Required = true, Type = typeof(IProjectStorageService))]
         public IProjectStorageService StorageService
@@ -107,9 +108,9 @@ namespace MelteRel.Application.Actions
 
                     this.CloseProgress();
 
-                    // The generic completion message is shown only when neither the identical
-                    // result nor a mismatch has already shown its own message.
-                    if (!this.isCompareProjectsIdentical && !this.isCompareProjectsDTMMismatch)
+                    // The generic completion message is shown only when the compare did not fail
+                    // and neither the identical result nor a mismatch has already shown its own message.
+                    if (!this.isCompareFailed && !this.isCompareProjectsIdentical && !this.isCompareProjectsDTMMismatch)
                     {
                         this.MessageService.Show(Resources.Message_Compare_Config_Completed, Resources.Title_Compare_Config_Completed);
                     }
@@ -188,6 +189,8 @@ namespace MelteRel.Application.Actions
             // finishes.
             this.isCompareProjectsIdentical = false;
             this.isCompareProjectsDTMMismatch = false;
+            this.isCompareFailed = true;
+            this.tempItem = null;
             try
             {
                 if (compareProject != null)
@@ -234,12 +237,9 @@ namespace MelteRel.Application.Actions
                                 bret = dtmDiagnosis.Compare();
                             }
 
-                            // The compare is released, and the temporary DTM is removed and
-                            // disposed, whether or not InitCompare or Compare succeeded.
+                            // The compare is released whether or not InitCompare or Compare
+                            // succeeded.
                             dtmDiagnosis.ReleaseCompare();
-
-                            this.ProjectService.Project.ProjectInternal.DTMs.RemoveDTM(this.tempItem.DTMID, true);
-                            this.ProjectService.Project.ProjectInternal.DTMs.DisposeDTM(this.tempItem.DTMID, true);
 
                             if (bret)
                             {
@@ -250,12 +250,29 @@ namespace MelteRel.Application.Actions
                         }
                     }
                 }
+
+                this.isCompareFailed = false;
             }
             catch (Exception) 
             {            
             }
             finally
             {
+                // The temporary DTM is removed and disposed whether or not the compare succeeded.
+                try
+                {
+                    if (this.tempItem != null)
+                    {
+                        this.ProjectService.Project.ProjectInternal.DTMs.RemoveDTM(this.tempItem.DTMID, true);
+                        this.ProjectService.Project.ProjectInternal.DTMs.DisposeDTM(this.tempItem.DTMID, true);
+                        this.tempItem = null;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Trace.WriteLine("Configuration Compare cleanup failed --" + ex.Message);
+                }
+
                 this.isFinished = true;
             }
         }
