@@ -28,22 +28,26 @@ namespace MelteRel.Application.Actions
     {
         /// <summary>
         /// Creates a temporary project if none is open, configures the connection, then connects
-        /// and uploads; on cancel the project is dropped.
+        /// and uploads; on cancel a temporary project it created is dropped.
         /// </summary>
         public override bool Execute(object args)
         {
+            bool createdTemporary = ProjectService.Project == null;
             // The project was not created by the user yet, create a temporary project in default folder
-            if( ProjectService.Project == null )
+            if( createdTemporary )
             {
                 CreateTemporaryProject();
             }
 
             var cargs = new CancelEventArgs();
             ActionCatalog.Execute( "SoMoveLite:\\ConfigureDefaultConnectionPointAction", WorkItem, null, cargs );
-            // A cancelled connection setup closes the project that may have just been created.
+            // A cancelled connection setup closes the project only if it was just created here.
             if (cargs.Cancel)
             {
-                ProjectService.CloseProject(true);
+                if( createdTemporary )
+                {
+                    ProjectService.CloseProject(true);
+                }
                 return false;
             }
 
@@ -58,10 +62,14 @@ namespace MelteRel.Application.Actions
 
             // Connects and uploads
             ActionCatalog.Execute( "SoMove:\\Common\\ConnectUploadAction", WorkItem, null, cancelEventArgs );
-            // The flags are cleared first so closing the failed project does not prompt to save
-            // it.
+            // The flags are cleared first so closing the failed temporary project does not prompt
+            // to save it.
             if( cancelEventArgs.Cancel )
             {
+                if( !createdTemporary )
+                {
+                    return false;
+                }
                 ProjectService.IsDirty = false;
                 ProjectService.IsNew = false;
                 ActionCatalog.Execute( "SoMove:\\Common\\CloseProjectAction", WorkItem, null, null );
