@@ -96,10 +96,13 @@ namespace MelteRel.Application.Actions
             catch (DTMException e)
             {
                 Utility.LogException(ActionId, e);
+                ProjectService.DisconnectByUser = false;
                 return false;
             }
             catch (Exception)
             {
+                ProjectService.DisconnectByUser = false;
+                return false;
             }
             finally
             {
@@ -138,14 +141,14 @@ namespace MelteRel.Application.Actions
             // Set back so later channel-close events are treated as not user-initiated.
             ProjectService.DisconnectByUser = false;
 
-            if (ProjectService.Project == null)
-            {
-                MessageService.Show(Resources.Message_NoProjectOpen);
-                return;
-            }
-
             try
             {
+                if (ProjectService.Project == null)
+                {
+                    MessageService.Show(Resources.Message_NoProjectOpen);
+                    return;
+                }
+
                 if (ProjectService.DefaultConnectionPoint != null)
                 {
                     ProjectService.DefaultConnectionPoint.DisConnect(true);
