@@ -103,7 +103,13 @@ namespace MelteRel.Application.Actions
                         }
                     }
                 }
-
+            }
+            catch (Exception)
+            {
+                opStatus = false;
+            }
+            try
+            {
                 // A connection left online is disconnected before the temporary device is removed.
                 using (OEMFDTContainer.Runtime.IDTMProxy connectionPointDTM = ((IDeviceBase)ProjectService.DefaultConnectionPoint).DTMListItem.OpenDTM())
                 {
