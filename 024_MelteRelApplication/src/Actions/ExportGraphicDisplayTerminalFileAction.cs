@@ -94,12 +94,14 @@ namespace MelteRel.Application.Actions
                 }
               
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageService.Show(ex.Message, Resources.Title_Export_GDT, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
               
             }
-            // Any exception inside the try is swallowed, so true here means only that the user did
-            // not cancel and no support check failed.
+            // Any exception inside the try is shown and returns false, so true here means the user did
+            // not cancel, no support check failed and no exception occurred.
             return true;
 
         }
