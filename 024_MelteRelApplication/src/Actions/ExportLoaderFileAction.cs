@@ -80,18 +80,19 @@ namespace MelteRel.Application.Actions
                     // data instead would give a file without that checksum.
                     byte[] dataWithCheckSum = LoaderChecksumChecker.GetDataWithCheckSum(data);
                     // Create mode overwrites any existing file. This stream is not in a using
-                    // block, so a failed write skips Close and the exception is swallowed below.
+                    // block, so a failed write skips Close and the exception is reported below.
                     var stream = new FileStream(this.fileName, FileMode.Create, FileAccess.ReadWrite);
                     stream.Write(dataWithCheckSum, 0, dataWithCheckSum.Length);
                     stream.Close();
                     MessageService.Show(Resources.Message_MultiloaderExportSuccessful, Resources.Title_Export_MultiLoader_SoMoveMobile_GDT, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                MessageService.Show(ex.Message, Resources.Title_Export_MultiLoader_SoMoveMobile_GDT, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
             }
-            // Returns true even when an exception was swallowed or no data was exported.
+            // Returns true even when no data was exported.
             return true;
 
         }
