@@ -55,7 +55,13 @@ namespace MelteRel.Application.Actions
                         // it.
                         dtmproxy.GoOnline();
                         string deepIdentifyFunction = MelteRel.Application.Helpers.Utility.GetFunctionID("DeepIdentify", ProjectService.ActiveNode);
-                        if (string.IsNullOrEmpty(deepIdentifyFunction)) ProjectService.CloseProject(true);
+                        if (string.IsNullOrEmpty(deepIdentifyFunction))
+                        {
+                            ProjectService.CloseProject(true);
+                            return true;
+                        }
+                        // Clear any value left by a previous run's display callback before waiting.
+                        completed = false;
                         // Completion arrives through the DeviceFunctionFinished event; the return
                         // value only says whether the call started.
                         bool success = ProjectService.ActiveNode.ExecuteFunction(deepIdentifyFunction, true);
