@@ -186,7 +186,7 @@ namespace MelteRel.Application.Actions
             {
                 return null;
             }
-            helpFileName = string.Format(helpFileName, Thread.CurrentThread.CurrentUICulture.Name);
+            var localizedHelpFileName = string.Format(helpFileName, Thread.CurrentThread.CurrentUICulture.Name);
 
             string applicationPathName = string.Empty;
             string path = Assembly.GetExecutingAssembly().Location;
@@ -199,7 +199,7 @@ namespace MelteRel.Application.Actions
                     applicationPathName = applicationFileInfo.Directory.FullName;
                 }
             }
-            string pathToHelp = Path.Combine(applicationPathName, helpFileName);
+            string pathToHelp = Path.Combine(applicationPathName, localizedHelpFileName);
 
 
             // if there is no help in Specific CutlURE then go for default helpfile in english(en) culture.
