@@ -293,7 +293,7 @@ namespace MelteRel.Modbus.Views
         /// <summary>
         /// Restricts the types that may be read back from the persisted device information file.
         /// </summary>
-        private sealed class PersistedDeviceInfoBinder : SerializationBinder
+        public sealed class PersistedDeviceInfoBinder : SerializationBinder
         {
             /// <summary>
             /// Resolves each type named in the file and throws for any type that fails IsAllowed.

@@ -148,6 +148,7 @@ namespace MelteRel.Application.Actions
                 using (Stream SaveFileStream = System.IO.File.Open(commandLineArgs[1], FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     BinaryFormatter scanBinaryFormatter = new BinaryFormatter();
+                    scanBinaryFormatter.Binder = new ScanDevicePersistanceUtility.PersistedDeviceInfoBinder();
                     ScanDevicesPersistantInfo scanArgs = scanBinaryFormatter.Deserialize(SaveFileStream) as ScanDevicesPersistantInfo;
                     if (scanArgs != null)
                     {
