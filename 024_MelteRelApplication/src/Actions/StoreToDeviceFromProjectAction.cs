@@ -52,9 +52,8 @@ namespace MelteRel.Application.Actions
                     break;
                 case FileFormatType.GraphicalDisplayTerminalFile:
                     ActionCatalog.Execute("SoMoveLite:\\ImportGraphicDisplayTerminalSaveFileAction", WorkItem, null, actionEventArgsProject);
-                    // Unlike the branch above, success is taken directly from Cancel, so a
-                    // cancelled import carries on and a completed one stops here.
-                    executionStatus = actionEventArgsProject.Cancel;
+                    // As in the branch above, success means the import was not cancelled.
+                    executionStatus = !actionEventArgsProject.Cancel;
                     break;
                 // Any other filter index leaves executionStatus false, so the method returns false
                 // below.
