@@ -108,9 +108,19 @@ namespace MelteRel.Application.Actions
 
                             diagnostic.ReleaseCompare();
                         }
+                        else
+                        {
+                            _isSuccess = false;
+                        }
                     }
                 }
-
+            }
+            catch (Exception)
+            {
+                _isSuccess = false;
+            }
+            try
+            {
                 // disconnect
                 using (IDTMProxy _proxy1 = (ProjectService.DefaultConnectionPoint as IDeviceBase).DTMListItem.OpenDTM())
                 {
@@ -137,9 +147,10 @@ namespace MelteRel.Application.Actions
             }
             catch (Exception)
             {
+                _isSuccess = false;
             }
 
-            // Any exception in cleanup is swallowed; CompareMode is still reset here.
+            // A failed compare or cleanup makes the result false; CompareMode is still reset here.
             SetPropertyValue("CompareMode", "NONE");
             return executionStatus && _isSuccess;
         }
