@@ -65,6 +65,8 @@ namespace MelteRel.Application.Helpers
                     return foundInDecoder;
                 }
 
+                foundInDecoder = false;
+
                 // Dependencies of the decoder are resolved only while it loads. The handler is
                 // removed in finally.
                 AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
@@ -128,6 +130,7 @@ namespace MelteRel.Application.Helpers
             }
             catch (Exception)
             {
+                foundInDecoder = false;
             }
             finally
             {
@@ -136,7 +139,7 @@ namespace MelteRel.Application.Helpers
                 AppDomain.CurrentDomain.AssemblyResolve -= CurrentDomain_AssemblyResolve;
             }
 
-            // After a caught exception, whatever foundInDecoder held at that point is returned.
+            // After a caught exception, false is returned.
             return foundInDecoder;
         }
 
