@@ -126,7 +126,8 @@ namespace MelteRel.Application.Helpers
 			{
 				return false;
 			}
-			// From here on validated stays true, even when the family comes out as "Unknown".
+			// From here on validated stays true, even when the family comes out as "Unknown",
+			// unless family-3 compatibility data cannot be read.
 			validated = true;
 			deviceCompositeId = deviceId.ToString();
 			deviceId &= 0xF;
@@ -147,7 +148,15 @@ namespace MelteRel.Application.Helpers
 			// "30C03" is kept as 3 and named by servo code further down.
 			if (deviceId == 0x3 && !deviceName.Equals("30C03"))
 			{
-				deviceId = !string.IsNullOrEmpty(compatiblityData) ? ParseCompatiblityData(compatiblityData) : deviceId;
+				try
+				{
+					deviceId = !string.IsNullOrEmpty(compatiblityData) ? ParseCompatiblityData(compatiblityData) : deviceId;
+				}
+				catch (Exception)
+				{
+					validated = false;
+					return false;
+				}
 			}
 			
 			if (knownDevices.ContainsKey(deviceId.ToString()))
@@ -231,7 +240,7 @@ namespace MelteRel.Application.Helpers
 			}
 
 			// This throws if fewer than 56 characters remain, and Convert throws on non-hex text.
-			// Neither has a catch, so the exception reaches the caller of Validate.
+			// Validate catches either exception and returns false with validated false.
 			var str = compatiblityData.Substring(52, 4);
 			int value = 0;
 			if (!string.IsNullOrEmpty(str))
