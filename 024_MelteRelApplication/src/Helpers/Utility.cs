@@ -81,7 +81,7 @@ namespace MelteRel.Application.Helpers
 
 		/// <summary>
 		/// Writes the full address to the target network variable, then the last octet as the scan
-		/// configuration. All failures are swallowed, so a partial write can go unnoticed.
+		/// configuration. Failures are passed on to the caller.
 		/// </summary>
 		public static void UpdateCommSettings(IConnectionPoint connectionPoint,string ipAddress)
 		{
@@ -94,6 +94,9 @@ namespace MelteRel.Application.Helpers
 							"./ns:FDT/ns:DtmDevice/ns:ExportedVariables/fdt:DtmVariables/fdt:DtmVariable[@name='{0}']/fdt:Value/fdt:Display",
 							"P_TargetNetwork_ID");
 
+					// Built before the first write, so an address with fewer than three dots leaves
+					// the device unchanged.
+					var scanConfiguration = string.Format("S;{0};;", GetSingleAddress(ipAddress));
 					ModbusHelper.WriteDeviceParameterXML(connectionPoint, xpath,
 					                                     ipAddress, "string");
 
@@ -102,12 +105,12 @@ namespace MelteRel.Application.Helpers
 							"./ns:FDT/ns:DtmDevice/ns:ExportedVariables/fdt:DtmVariables/fdt:DtmVariable[@name='{0}']/fdt:Value/fdt:Display",
 							"P_ScanConfiguration_ID");
 					ModbusHelper.WriteDeviceParameterXML(connectionPoint, xpath,
-					                                     string.Format("S;{0};;", GetSingleAddress(ipAddress)), "string");
+					                                     scanConfiguration, "string");
 				}
 			}
 			catch (Exception)
 			{
-				
+				throw;
 			}
 		}
 
