@@ -88,6 +88,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
                 // without regard to case.
                 if (String.Compare(fileName, ProjectService.Project.Name, StringComparison.OrdinalIgnoreCase) == 0)
                 {
+                    fileName = string.Empty;
                     return false;
                 }
 
@@ -98,6 +99,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
 
                 if (eventArgs.Cancel)
                 {
+                    fileName = string.Empty;
                     if (args is ActionEventArgs<string>)
                     {
                         (args as ActionEventArgs<string>).Cancel = true;
