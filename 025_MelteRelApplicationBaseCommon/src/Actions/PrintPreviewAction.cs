@@ -96,7 +96,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
 																}
 															}
 														}
-												    catch (Exception){}
+												    catch (Exception){ throw; }
                         }
                     }
                 }
