@@ -116,7 +116,6 @@ namespace MelteRel.ApplicationBase.Common.Actions
                 tm.Tag = args;
                 // The timer is started before ShowDialog blocks; its tick runs Execute through
                 // Run, which closes the viewer when done.
-                tm.Start();
                 viewer = new ProgressViewer(this);
                 viewer.UserCancel += viewer_UserCancel;
                 viewer.Status = status;
@@ -125,10 +124,11 @@ namespace MelteRel.ApplicationBase.Common.Actions
 
                 if (ShellService.GetShellHandle().InvokeRequired == true)
                 {
-                    ShellService.GetShellHandle().Invoke((MethodInvoker)delegate { viewer.ShowDialog(ShellService.GetShellHandle()); });
+                    ShellService.GetShellHandle().Invoke((MethodInvoker)delegate { tm.Start(); viewer.ShowDialog(ShellService.GetShellHandle()); });
                 }
                 else
                 {
+                    tm.Start();
                     viewer.ShowDialog(ShellService.GetShellHandle());
                 }
 
@@ -150,15 +150,15 @@ namespace MelteRel.ApplicationBase.Common.Actions
             try
             {
                 tm.Tag = args;
-                tm.Start();
                 splashviewer = new PS2CoversionSplash();
 
                 if (ShellService.GetShellHandle().InvokeRequired == true)
                 {
-                    ShellService.GetShellHandle().Invoke((MethodInvoker)delegate { splashviewer.ShowDialog(ShellService.GetShellHandle()); });
+                    ShellService.GetShellHandle().Invoke((MethodInvoker)delegate { tm.Start(); splashviewer.ShowDialog(ShellService.GetShellHandle()); });
                 }
                 else
                 {
+                    tm.Start();
                     splashviewer.ShowDialog(ShellService.GetShellHandle());
                 }
 
@@ -188,7 +188,6 @@ namespace MelteRel.ApplicationBase.Common.Actions
                 if(!timerDisabled)
                 {
                     tm.Tag = args;
-                    tm.Start();
                 }
                 
                 viewer = new ProgressViewer(this);
@@ -199,10 +198,11 @@ namespace MelteRel.ApplicationBase.Common.Actions
 
                 if (ShellService.GetShellHandle().InvokeRequired == true)
                 {
-                    ShellService.GetShellHandle().Invoke((MethodInvoker)delegate { viewer.ShowDialog(ShellService.GetShellHandle()); });
+                    ShellService.GetShellHandle().Invoke((MethodInvoker)delegate { if (!timerDisabled) tm.Start(); viewer.ShowDialog(ShellService.GetShellHandle()); });
                 }
                 else
                 {
+                    if (!timerDisabled) tm.Start();
                     viewer.ShowDialog(ShellService.GetShellHandle());
                 }
             }
