@@ -104,13 +104,20 @@ namespace MelteRel.ApplicationBase.Common.Actions
                         MessageService.Show(String.Format(Properties.Resources.Message_ProjectFileInUseForSave, this.fileName), Properties.Resources.Title_Dialog_SaveAs, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return false;
                     }
+                    MessageService.Show(e.Message, Properties.Resources.Title_Dialog_SaveAs, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    return false;
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    MessageService.Show(Properties.Resources.Message_NoPermissionToSave, Properties.Resources.Title_Dialog_SaveAs, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    return false;
                 }
                 
             }
             else if (status == DialogResult.OK)
             {
                 this.fileName = string.Empty;
-                this.Execute(args);
+                return this.Execute(args);
             }
             return true;
         }
