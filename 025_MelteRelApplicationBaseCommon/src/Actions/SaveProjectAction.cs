@@ -75,7 +75,9 @@ namespace MelteRel.ApplicationBase.Common.Actions
             if ((System.IO.File.GetAttributes(ProjectService.Project.Name) & System.IO.FileAttributes.ReadOnly) == System.IO.FileAttributes.ReadOnly)
             {
                 // Save As runs without a path, so it prompts the user for a new location.
-                ActionCatalog.Execute("SoMove:\\Common\\SaveAsProjectAction", WorkItem);
+                var saveAsArgs = new CancelEventArgs(false);
+                ActionCatalog.Execute("SoMove:\\Common\\SaveAsProjectAction", WorkItem, null, saveAsArgs);
+                return !saveAsArgs.Cancel;
             }
             else
             {
@@ -86,6 +88,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
                 catch (UnauthorizedAccessException)
                 {
                     MessageService.Show(Properties.Resources.Message_NoPermissionToSave, Properties.Resources.Title_Dialog_SaveProject, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    return false;
                 }
             }
             return true;
