@@ -713,7 +713,8 @@ namespace MelteRel.ApplicationBase.Common.Commands
 				WorkItem.Commands["SoMove::File::ExportToPDF"].Status = CommandStatus.Enabled;
 				WorkItem.Commands["SoMove::File::ExportToTextFile"].Status = CommandStatus.Enabled;
 				WorkItem.Commands["SoMove::File::ExportToExcelFile"].Status = CommandStatus.Enabled;
-				UpdateCompareMenus();
+				if (ProjectService.ActiveNode != null)
+					UpdateCompareMenus();
 				// This takes the device offline only when the loss of sync was not started by the
 				// user.
 				if (ProjectService.ActiveNode != null && ProjectService.DisconnectByUser == false)
