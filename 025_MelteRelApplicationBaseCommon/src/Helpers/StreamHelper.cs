@@ -82,7 +82,7 @@ namespace MelteRel.ApplicationBase.Common.Helpers
 
 			// Flag 2 matches NATIVE_CONST_GMEM_MOVEABLE. With deleteOnRelease true, the global
 			// memory is freed when the stream is finally released.
-			StreamHelper.CreateStreamOnHGlobal(StreamHelper.GlobalAlloc(2, length), true, out unmanagedStream);
+			StreamHelper.CreateStreamOnHGlobalPtr(StreamHelper.GlobalAllocPtr(2, new IntPtr(length)), true, out unmanagedStream);
 		}
 
 		/// <summary>
@@ -253,6 +253,20 @@ namespace MelteRel.ApplicationBase.Common.Helpers
 		[System.Runtime.InteropServices.DllImport(NATIVE_LIB_KERNEL32)]
 		internal static extern int GlobalAlloc(
 			int flags, int requiredSize);
+
+		/// <summary>
+		/// Creates a memory stream on a pointer-sized global memory handle.
+		/// </summary>
+		[System.Runtime.InteropServices.DllImport(NATIVE_LIB_OLE32, EntryPoint = "CreateStreamOnHGlobal")]
+		private static extern int CreateStreamOnHGlobalPtr(IntPtr globalHandle, bool deleteOnRelease,
+			out System.Runtime.InteropServices.ComTypes.IStream streamAddress);
+
+		/// <summary>
+		/// Allocates memory and returns a pointer-sized global memory handle.
+		/// </summary>
+		[System.Runtime.InteropServices.DllImport(NATIVE_LIB_KERNEL32, EntryPoint = "GlobalAlloc")]
+		private static extern IntPtr GlobalAllocPtr(
+			int flags, IntPtr requiredSize);
 
 		/// <summary>
 		/// Defines values for GlobalAlloc
