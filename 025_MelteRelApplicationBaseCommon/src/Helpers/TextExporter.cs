@@ -490,11 +490,11 @@ namespace MelteRel.ApplicationBase.Common.Helpers
             // Indexing a SortedList with a missing key returns null, so an absent field prints as
             // an empty value. Only the version fields are printed here. The FDT attributes
             // gathered above are collected but never written.
-            writer.WriteLine(GetFixedLengthString("Vendor", fdtInfoLength) + fdtInfo["Vendor"] + formatterString);
-            writer.WriteLine(GetFixedLengthString("DTM Name", fdtInfoLength) + fdtInfo["Version's Version"] + formatterString);
-            writer.WriteLine(GetFixedLengthString("Version", fdtInfoLength) + fdtInfo["Version"] + formatterString);
-            writer.WriteLine(GetFixedLengthString("Date", fdtInfoLength) + fdtInfo["Version's Date"] + formatterString);
-            writer.WriteLine(GetFixedLengthString("DTM Descriptor", fdtInfoLength) + fdtInfo["Version's Descriptor"] + formatterString);
+            writer.WriteLine(GetFixedLengthString("Vendor", fdtInfoLength) + formatterString + fdtInfo["Vendor"]);
+            writer.WriteLine(GetFixedLengthString("DTM Name", fdtInfoLength) + formatterString + fdtInfo["Version's Version"]);
+            writer.WriteLine(GetFixedLengthString("Version", fdtInfoLength) + formatterString + fdtInfo["Version"]);
+            writer.WriteLine(GetFixedLengthString("Date", fdtInfoLength) + formatterString + fdtInfo["Version's Date"]);
+            writer.WriteLine(GetFixedLengthString("DTM Descriptor", fdtInfoLength) + formatterString + fdtInfo["Version's Descriptor"]);
 
             writer.WriteLine(lineSeparator);
             writer.WriteLine();
@@ -567,9 +567,8 @@ namespace MelteRel.ApplicationBase.Common.Helpers
                 }
             }
 
-            // These lists come from separate document-wide queries. They line up with nameList
-            // only if every variable has exactly one unit entry, one lower range, one upper range
-            // and one group entry, in document order.
+            // The range and group lists hold one entry per variable, in document order. The unit
+            // list lines up with nameList only if every variable has exactly one unit entry.
             List<string> unitList = GetUnitList(xDoc, nsmgr, out unitLength);
             List<string> lowerRangeList = GetLowerRangeList(xDoc, nsmgr, out lowerRangeLength);
             List<string> upperRangeList = GetUpperRangeList(xDoc, nsmgr, out upperRangeLength);
@@ -626,8 +625,8 @@ namespace MelteRel.ApplicationBase.Common.Helpers
             writer.WriteLine(lineSeparator);
             for (int i = 0; i < nameList.Count; i++)
             {
-                // Indexing parameterGroups, the range lists and the unit list with i throws
-                // ArgumentOutOfRangeException if any of them is shorter than nameList.
+                // Indexing the unit list with i throws ArgumentOutOfRangeException if it is
+                // shorter than nameList.
                 if (!string.IsNullOrEmpty(parameterGroups[i]))
                 {
                     writer.WriteLine();
@@ -790,16 +789,18 @@ namespace MelteRel.ApplicationBase.Common.Helpers
         private static List<string> GetLowerRangeList(System.Xml.XmlNode xmlDoc, System.Xml.XmlNamespaceManager xmlMngr, out int textLength)
         {
             List<string> returnValue = new List<string>();
-            XmlNodeList returnSelectNodes = xmlDoc.SelectNodes("//fdt:LowerRange", xmlMngr);
+            XmlNodeList returnSelectNodes = xmlDoc.SelectNodes("//dns:DocumentVariable", xmlMngr);
             int maxLength = LABEL_MINVALUE.Length;
 
             if (returnSelectNodes != null)
             {
-                foreach (XmlNode node1 in returnSelectNodes)
+                foreach (XmlNode variableNode in returnSelectNodes)
                 {
-                    // Only a NumberData child with a number attribute adds an entry. A LowerRange
-                    // without one adds nothing and shifts the later rows.
-                    if (node1.HasChildNodes)
+                    string rangeValue = string.Empty;
+                    XmlNode node1 = variableNode.SelectSingleNode(".//fdt:LowerRange", xmlMngr);
+                    // Each variable adds one entry. It stays empty unless a NumberData child
+                    // with a number attribute is found.
+                    if (node1 != null && node1.HasChildNodes)
                     {
                         foreach (XmlNode childNode in node1.ChildNodes)
                         {
@@ -810,12 +811,13 @@ namespace MelteRel.ApplicationBase.Common.Helpers
                                     if (attr.Name.Equals(ATTRIB_NUMBER))
                                     {
                                         maxLength = Math.Max(maxLength, attr.Value.Length);
-                                        returnValue.Add(attr.Value);
+                                        rangeValue = attr.Value;
                                     }
                                 }
                             }
                         }
                     }
+                    returnValue.Add(rangeValue);
                 }
 
             }
@@ -826,14 +828,16 @@ namespace MelteRel.ApplicationBase.Common.Helpers
         private static List<string> GetUpperRangeList(System.Xml.XmlNode xmlDoc, System.Xml.XmlNamespaceManager xmlMngr, out int textLength)
         {
             List<string> returnValue = new List<string>();
-            XmlNodeList returnSelectNodes = xmlDoc.SelectNodes("//fdt:UpperRange", xmlMngr);
+            XmlNodeList returnSelectNodes = xmlDoc.SelectNodes("//dns:DocumentVariable", xmlMngr);
             int maxLength = LABEL_MAXVALUE.Length;
 
             if (returnSelectNodes != null)
             {
-                foreach (XmlNode node1 in returnSelectNodes)
+                foreach (XmlNode variableNode in returnSelectNodes)
                 {
-                    if (node1.HasChildNodes)
+                    string rangeValue = string.Empty;
+                    XmlNode node1 = variableNode.SelectSingleNode(".//fdt:UpperRange", xmlMngr);
+                    if (node1 != null && node1.HasChildNodes)
                     {
                         foreach (XmlNode childNode in node1.ChildNodes)
                         {
@@ -844,13 +848,13 @@ namespace MelteRel.ApplicationBase.Common.Helpers
                                     if (attr.Name.Equals(ATTRIB_NUMBER))
                                     {
                                         maxLength = Math.Max(maxLength, attr.Value.Length);
-                                        returnValue.Add(attr.Value);
+                                        rangeValue = attr.Value;
                                     }
                                 }
                             }
                         }
                     }
-
+                    returnValue.Add(rangeValue);
                 }
 
             }
@@ -868,6 +872,7 @@ namespace MelteRel.ApplicationBase.Common.Helpers
                 foreach (var obj in returnSelectNodes)
                 {
                     XmlNode node = (XmlNode)obj;
+                    int countBefore = returnValue.Count;
                     // The group is taken from the parent element's name, not from the variable
                     // itself.
                     foreach (XmlAttribute nameAttr in node.ParentNode.Attributes)
@@ -887,6 +892,10 @@ namespace MelteRel.ApplicationBase.Common.Helpers
                                 returnValue.Add(nameAttr.Value);
                             }
                         }
+                    }
+                    if (returnValue.Count == countBefore)
+                    {
+                        returnValue.Add(null);
                     }
                 }
             }
