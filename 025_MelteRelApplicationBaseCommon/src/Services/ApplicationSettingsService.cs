@@ -240,7 +240,8 @@ namespace MelteRel.ApplicationBase.Common.Services
                 }
             }
 
-            // The menu is rebuilt from historyList, not from the lines just read.
+            // The lines just read become historyList, and the menu is rebuilt from it.
+            historyList = history;
             RefreshHistoryMenus();
         }
 
@@ -287,11 +288,11 @@ namespace MelteRel.ApplicationBase.Common.Services
                 }
 
                 // Move down the rest if current number of history items exceeding overall history items amount
-                if (historyList.Count > maxHistoryEntries)
+                if (historyList.Count >= maxHistoryEntries)
                 {
-                    // Trimming starts at index maxHistoryEntries - 2; with 12 entries this removes
-                    // 1 entry at index 8, and the insert then makes 12 again.
-                    historyList.RemoveRange(maxHistoryEntries - 2, (historyList.Count - maxHistoryEntries - 1));
+                    // Trimming starts at index maxHistoryEntries - 1, dropping the oldest entries so
+                    // the insert below leaves exactly maxHistoryEntries.
+                    historyList.RemoveRange(maxHistoryEntries - 1, (historyList.Count - maxHistoryEntries + 1));
                 }
 
                 // Add new history item to first position
