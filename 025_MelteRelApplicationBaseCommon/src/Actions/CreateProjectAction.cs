@@ -286,15 +286,13 @@ namespace MelteRel.ApplicationBase.Common.Actions
         public void ContextRemoving(object sender, MelteRel.ApplicationBase.Interface.PropertyManagement.ContextEventArgs e)
         {
             // The FDT context keeps its ButtonPressed callback registered, because the presenter
-            // raises OK through it.
-            if (e.Context != null && e.Context.ContextId == "FDT")
+            // raises OK through it. A null Context has nothing to unregister.
+            if (e.Context == null || e.Context.ContextId == "FDT")
             {
                 return;
             }
             try
             {
-                // A null Context throws a NullReferenceException here, because the guard above
-                // returns only for the FDT context.
                 this.PropertyService.UnRegisterCallback(e.Context.ContextId, "ButtonPressed");
             }
             catch (ContextNotRegisteredException)

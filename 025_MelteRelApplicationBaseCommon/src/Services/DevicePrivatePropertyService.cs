@@ -56,9 +56,9 @@ namespace MelteRel.ApplicationBase.Common.Services
         [EventSubscriptionAttribute("DeviceContextRemoving")]
         public void ContextRemoving(object sender, ContextEventArgs e)
         {
-            // Unlike ContextAdded, this checks for a null context, but a null context still
-            // reaches e.Context.ContextId below.
-            if (e.Context != null && e.Context.ContextId == "FDT")
+            // Unlike ContextAdded, this checks for a null context, and a null context returns
+            // before e.Context.ContextId is read below.
+            if (e.Context == null || e.Context.ContextId == "FDT")
             {
                 return;
             }
