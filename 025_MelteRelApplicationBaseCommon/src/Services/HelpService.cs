@@ -233,8 +233,8 @@ namespace MelteRel.ApplicationBase.Common.Services
             }
 
             List<object> foundHelpLinks = new List<object>();
-            // Only items with a Tag are removed; file items created by CreateToolStripMenu always
-            // carry one, while sub-menu headers have none and stay.
+            // Only items with a Tag are removed; file items and sub-menu headers created by
+            // CreateToolStripMenu always carry one.
             foreach (object item in workItem.UIExtensionSites["DeviceHelpMenuHolder"])
             {
                 ToolStripMenuItem menuItem = item as ToolStripMenuItem;
@@ -403,6 +403,7 @@ namespace MelteRel.ApplicationBase.Common.Services
             {
                 HelpItemTypeMenuItem localMenu = menuType as HelpItemTypeMenuItem;
                 newMenu.Text = localMenu.displayedMenuName;
+                newMenu.Tag = string.Empty;
             }
             else if (menuType is HelpItemTypeFileItem)
             {
