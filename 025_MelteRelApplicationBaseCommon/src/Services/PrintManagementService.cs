@@ -190,9 +190,9 @@ namespace MelteRel.ApplicationBase.Common.Services
 
                 foreach (KeyValuePair<string, string> pair in documentationList)
                 {
-                    // Only the first printable function's documentation becomes the output
-                    // document; later entries are parsed, which throws on malformed XML, but their
-                    // content is not kept.
+                    // The first printable function's documentation becomes the output document;
+                    // later entries are parsed, which throws on malformed XML, and the children of
+                    // their root element are appended to its root element.
                     if (!addedFirstDocument)
                     {
                         xmlDocument.LoadXml(pair.Value);
@@ -203,6 +203,10 @@ namespace MelteRel.ApplicationBase.Common.Services
                         XmlDocument xmlDocument1 = new XmlDocument();
                         xmlDocument1.XmlResolver = null;
                         xmlDocument1.LoadXml(pair.Value);
+                        foreach (XmlNode xnChild in xmlDocument1.DocumentElement.ChildNodes)
+                        {
+                            xmlDocument.DocumentElement.AppendChild(xmlDocument.ImportNode(xnChild, true));
+                        }
                     }
                 }
             }
