@@ -272,7 +272,8 @@ namespace MelteRel.ApplicationBase.Common
         public static string GetTruncatedPath(string path, int maxCharacters)
         {
             // Path.GetExtension of a null path returns null, which concatenates as nothing.
-            return GetTruncatedText(path, maxCharacters) + Path.GetExtension(path);
+            string truncated = GetTruncatedText(path, maxCharacters);
+            return truncated == path ? truncated : truncated + Path.GetExtension(path);
         }
 
         /// <summary>
