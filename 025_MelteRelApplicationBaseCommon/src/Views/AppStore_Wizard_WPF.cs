@@ -18,8 +18,8 @@ namespace MelteRel.ApplicationBase.Common.Views
         public ISmartPartInfo GetSmartPartInfo(Type smartPartInfoType)
         {
             FormSmartPartInfo smartPartInfo = null;
-            // Only a request for this view's own type gets settings; any other type gets null.
-            if (smartPartInfoType == this.GetType())
+            // Only a request for a form info type gets settings; any other type gets null.
+            if (smartPartInfoType != null && smartPartInfoType.IsAssignableFrom(typeof(FormSmartPartInfo)))
             {
                 smartPartInfo = FormSmartPartInfo.CreateModalDialog();
                 smartPartInfo.AllowResize = true;
