@@ -114,7 +114,7 @@ namespace MelteRel.ApplicationBase.Common.Views
 							imageList.Images.Add(icon);
 						}
 
-						this.attachmentTable.Rows.Add(imageList.Images[0], Path.GetFileName(item.Path), item.Path);
+						this.attachmentTable.Rows.Add(imageList.Images.Count > 0 ? imageList.Images[0] : Resources.Image_Command_ApplicationNotFound, Path.GetFileName(item.Path), item.Path);
 
 					}
 					else
@@ -507,7 +507,7 @@ namespace MelteRel.ApplicationBase.Common.Views
 						imageList.Images.Add(icon);
 					}
 
-					this.attachmentTable.Rows.Add(imageList.Images[0], Path.GetFileName(attachmentPath), attachmentPath);
+					this.attachmentTable.Rows.Add(imageList.Images.Count > 0 ? imageList.Images[0] : Resources.Image_Command_ApplicationNotFound, Path.GetFileName(attachmentPath), attachmentPath);
 				}
 				catch (Exception ex)
 				{
@@ -589,7 +589,7 @@ namespace MelteRel.ApplicationBase.Common.Views
 						imageList.Images.Add(icon);
 					}
 
-					this.attachmentTable.Rows.Add(imageList.Images[0], Path.GetFileName(singlefile), singlefile);
+					this.attachmentTable.Rows.Add(imageList.Images.Count > 0 ? imageList.Images[0] : Resources.Image_Command_ApplicationNotFound, Path.GetFileName(singlefile), singlefile);
 					this.dgvAttachment.DataSource = this.attachmentTable;
 					this.ShowDetails();
 				}

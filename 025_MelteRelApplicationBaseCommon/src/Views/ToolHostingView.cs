@@ -208,7 +208,10 @@ namespace MelteRel.ApplicationBase.Common.Views
                     {
                         // If application file is available extract it from the file
                         System.Drawing.Icon exeIcon = Utility.ExtractIconFromFile(toolHostingInfo.Path);
-                        this.imageList1.Images.Add(toolHostingInfo.Id, exeIcon);
+                        if (exeIcon != null)
+                            this.imageList1.Images.Add(toolHostingInfo.Id, exeIcon);
+                        else
+                            this.imageList1.Images.Add(toolHostingInfo.Id, Resources.Image_Command_ApplicationNotFound);
                     }
                     else
                     {
