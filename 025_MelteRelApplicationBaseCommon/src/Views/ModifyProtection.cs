@@ -27,7 +27,7 @@ namespace MelteRel.ApplicationBase.Common.Views
         #endregion
         #region Private Variables
 
-        private bool isCancel;
+        private bool isCancel = true;
         private bool isProtected;
         private string protectionHash;
         private ProtectionType protectionType;
@@ -117,8 +117,8 @@ namespace MelteRel.ApplicationBase.Common.Views
         }
 
         /// <summary>
-        /// True only after Cancel or Esc, and false after an accepted OK. Closing the window any
-        /// other way keeps the prior value.
+        /// True after Cancel or Esc, and false after an accepted OK. It starts true, so closing the
+        /// window any other way before an accepted OK counts as Cancel.
         /// </summary>
         public bool IsCancel
         {
