@@ -455,7 +455,17 @@ namespace MelteRel.ApplicationBase.Common.Views
             {
                 f.Activated += new EventHandler(PSMessageBoxView_Activated);
             }       
-            return ShowDialog(ctl);
+            try
+            {
+                return ShowDialog(ctl);
+            }
+            finally
+            {
+                if (f != null)
+                {
+                    f.Activated -= new EventHandler(PSMessageBoxView_Activated);
+                }
+            }
         }
 
         void PSMessageBoxView_Activated(object sender, EventArgs e)
