@@ -147,10 +147,11 @@ namespace MelteRel.ApplicationBase.Common.Views
                     // Name is the file name with its extension, for example "C:\Tools\calc.exe"
                     // gives "calc.exe".
                     toolHostingInfo.Name = Path.GetFileName(filePath);
-                    txtBoxParameter.Text = string.Empty;
                     // Add only tools which have valid extension and path
                     if (!GetPathList().Contains(filePath))
                     {
+                        this.selectedItemIndex = -1;
+                        txtBoxParameter.Text = string.Empty;
                         // The duplicate check uses List<string>.Contains, an exact, case-sensitive
                         // string comparison. The same file picked with different casing counts as
                         // a new tool.
@@ -279,6 +280,7 @@ namespace MelteRel.ApplicationBase.Common.Views
                     if (index > -1)
                     {
                         this.toolHostingData.ToolHostList.RemoveAt(index);
+                        this.selectedItemIndex = -1;
                         this.UpdateListView();
                     }
                 }
