@@ -41,7 +41,11 @@ namespace MelteRel.ApplicationBase.Common.WPFControls
         /// </summary>
         private void btnLearnMore_Click(object sender, RoutedEventArgs e)
         {
-            ButtonClicked(sender);
+            ButtonClickedEventHandler handler = ButtonClicked;
+            if (handler != null)
+            {
+                handler(sender);
+            }
         }
 
         #endregion
