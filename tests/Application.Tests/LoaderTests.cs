@@ -13,10 +13,10 @@ namespace Application.Tests
 {
     public class LoaderTests
     {
-        static string LoaderFile(string deviceId)
+        static string LoaderFile(string deviceId, string content = "<Parameter name=\"Acceleration\" value=\"4.5\"/>")
         {
             string xml = "<Configuration xmlns=\"http://schemas.zallanex-electric.com/ML/configuration/1.0\"><Device DeviceID=\"" + deviceId
-                + "\"><Parameter name=\"Acceleration\" value=\"4.5\"/></Device></Configuration>";
+                + "\">" + content + "</Device></Configuration>";
             string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".cfg");
             File.WriteAllBytes(path, LoaderChecksumChecker.GetDataWithCheckSum(Encoding.ASCII.GetBytes(xml)));
             return path;
@@ -112,6 +112,18 @@ namespace Application.Tests
                 var args = new ActionEventArgs<string>(file);
                 host.Execute(@"SoMoveLite:\ImportLoaderFileAction", args);
                 Assert.Contains("does not support", host.Messages.Single());
+                Assert.Null(host.Get<IProjectService>().Project);
+            });
+        }
+
+        [Fact]
+        public void LoaderFileWithUnreadableCompatibilityDataIsNotImported()
+        {
+            string file = LoaderFile("10003", "<DeviceCompatibilityData>0102</DeviceCompatibilityData>");
+            ProgramHost.Do(host =>
+            {
+                host.Execute(@"SoMoveLite:\ImportLoaderFileAction", new ActionEventArgs<string>(file));
+                Assert.Equal("MDT file import failed", host.Messages.Single());
                 Assert.Null(host.Get<IProjectService>().Project);
             });
         }

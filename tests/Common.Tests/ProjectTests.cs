@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using MelteRel.ApplicationBase.Common.Helpers;
+using MelteRel.ApplicationBase.Interface.Helpers;
 using MelteRel.ApplicationBase.Interface.Services;
 using Xunit;
 
@@ -49,6 +50,32 @@ namespace Common.Tests
         }
 
         [Fact]
+        public void OpenAfterReopeningTheOpenProjectAsksForTheFile()
+        {
+            string other = TempFile("other.psx"), current = TempFile("current.psx");
+            NewProject();
+            ShellApp.Execute("SoMove:\\Common\\SaveAsProjectAction", other);
+            NewProject();
+            ShellApp.Execute("SoMove:\\Common\\SaveAsProjectAction", current);
+            ShellApp.Execute("SoMove:\\Common\\OpenProjectAction", current); // already open: nothing to do
+            ShellApp.Do(() => ShellApp.AnswerFileDialog(other));
+            ShellApp.Execute("SoMove:\\Common\\OpenProjectAction"); // no path, as the start page's Open
+            Assert.Equal(other, Projects.Project.Name);
+        }
+
+        [Fact]
+        public void SaveAsWhereNoFileCanBeWrittenIsRefused()
+        {
+            string target = TempFile("drive.psx");
+            Directory.CreateDirectory(target); // a folder stands where the file should go
+            NewProject();
+            ShellApp.Boxes.Shown.Clear();
+            ShellApp.Execute("SoMove:\\Common\\SaveAsProjectAction", target);
+            Assert.True(Projects.IsNew);
+            Assert.Contains("permission", ShellApp.Boxes.Shown.Single());
+        }
+
+        [Fact]
         public void CloseWithUnsavedChangesCanBeCancelled()
         {
             NewProject();
@@ -78,6 +105,24 @@ namespace Common.Tests
             ShellApp.Do(() => ShellApp.Root.UIExtensionSites["AttachmentList"].OfType<ToolStripMenuItem>().Single().PerformClick());
             string opened = Directory.GetFiles(FileHelper.ProjectTempPath, "note.txt", SearchOption.AllDirectories).Last();
             Assert.Equal("wiring", File.ReadAllText(opened));
+        }
+
+        [Fact]
+        public void ProtectionDialogClosedByItsWindowChangesNothing()
+        {
+            NewProject();
+            ShellApp.Do(() => ShellApp.OnDialog(properties =>
+            {
+                ShellApp.OnDialog(protection =>
+                {
+                    ShellApp.All(protection).OfType<RadioButton>().Single(r => r.Name == "rdReadWrite").Checked = true;
+                    protection.Close();
+                });
+                ShellApp.All(properties).OfType<Button>().Single(b => b.Name == "btnModifyPassword").PerformClick();
+                properties.AcceptButton.PerformClick();
+            }));
+            ShellApp.Execute("SoMove:\\Common\\DisplayProjectPropertiesAction", 1);
+            Assert.Equal(ProtectionType.None, Projects.Project.ProtectionType);
         }
 
         [Fact]
