@@ -21,13 +21,13 @@ namespace SoMoveIPV6ServiceExecutor
                     // and the start still runs with that value.
                     int.TryParse(args[1].ToString(), out command);
 
-                    using (var apoolController = new ServiceController.ServiceController(serviceName))
+                    using (var serviceController = new ServiceController.ServiceController(serviceName))
                     {
-                        if (apoolController != null)
+                        if (serviceController != null)
                         {
-                            if (apoolController.IsServiceAvailable())
+                            if (serviceController.IsServiceAvailable())
                             {
-                                exitCode = apoolController.StartService(command) ? ExitCode.Success : ExitCode.Failed;
+                                exitCode = serviceController.StartService(command) ? ExitCode.Success : ExitCode.Failed;
                             }
                             else
                             {

@@ -58,8 +58,7 @@ namespace TeSysUPS2Decoder
           if (!GetSupportedControlUnitReferenceList().Contains(this.controlUnitReference))
           {
              // The 8 bytes taken as text start 12 bytes before the end of the file.
-             string controlUnitReference = Encoding.UTF8.GetString(data, data.Length - 12, 8);
-             this.controlUnitReference = controlUnitReference;
+             this.controlUnitReference = Encoding.UTF8.GetString(data, data.Length - 12, 8);
           }
           this.controlUnitReference = this.controlUnitReference.Replace("x", "X");
           return this.controlUnitReference.ToUpper(CultureInfo.InvariantCulture);

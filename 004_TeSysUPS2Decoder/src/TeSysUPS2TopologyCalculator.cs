@@ -154,8 +154,8 @@ namespace TeSysUPS2Decoder
       {
          byte mostSigByte;
          // Takes bits 8 to 15; the two high bytes of the 32-bit word are never used.
-         UInt16 magicCode = (UInt16)(code >> 8);
-         mostSigByte = (byte)((magicCode) & 0xFF);
+         UInt16 shiftedCode = (UInt16)(code >> 8);
+         mostSigByte = (byte)((shiftedCode) & 0xFF);
 
          return mostSigByte;
       }

@@ -154,8 +154,7 @@ namespace ATVProcessDecoder
                 byte[] manufactArray = new byte[2];
                 manufactArray[1] = importedCompatData[28];
                 manufactArray[0] = importedCompatData[27];
-                ushort manufactCome = BitConverter.ToUInt16(manufactArray, 0);
-                ushort manufactCodeNum = manufactCome;
+                ushort manufactCodeNum = BitConverter.ToUInt16(manufactArray, 0);
 
                 switch (manufactCodeNum)
                 {

@@ -108,8 +108,7 @@ namespace MelteRel.Launcher
         /// </summary>
         private static void WriteCrashLog(Exception ex, TextWriter stream)
         {
-            string crashLogThatILikeABoutALot = "This text file was created because SoMove crashed.";
-            stream.WriteLine(crashLogThatILikeABoutALot);
+            stream.WriteLine("This text file was created because SoMove crashed.");
 
             string applicationInfo = "err";
             string timeOfCrash = "err";

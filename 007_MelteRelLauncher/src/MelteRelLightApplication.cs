@@ -156,13 +156,13 @@ namespace MelteRel.Launcher
                     try
                     {
                         executing = true;
-                        EventTopic buildTopic = RootWorkItem.EventTopics["Project.ProjectOpenWithCurrentInstance"];
+                        EventTopic openTopic = RootWorkItem.EventTopics["Project.ProjectOpenWithCurrentInstance"];
 
-                        if (buildTopic != null)
+                        if (openTopic != null)
                         {
-                            EventArgs projectList = new EventArgs(filePath);
+                            EventArgs fileArgs = new EventArgs(filePath);
                             // Published globally with the file path as the event argument.
-                            buildTopic.Fire(this, projectList, RootWorkItem, PublicationScope.Global);
+                            openTopic.Fire(this, fileArgs, RootWorkItem, PublicationScope.Global);
                         }
                     }
                     finally

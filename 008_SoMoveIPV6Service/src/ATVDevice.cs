@@ -74,7 +74,7 @@ namespace SoMoveIPV6Service
 				{
 					// 502 is the standard Modbus TCP port; the host is the IPv6 address with its
 					// "%" zone suffix.
-					m_MdbClient = new ModbusClient(this.IPV6AdrIntID, (ushort)502);
+					m_MdbClient = new ModbusClient(this.IPV6AdrIntID, ModbusClient.MODBUS_PORT);
 				}
 				if (m_MdbClient.Open() < 0)
 				{
@@ -134,7 +134,7 @@ namespace SoMoveIPV6Service
 
 			lock (objectLock)
 			{
-				ModbusRequestReadIP request = new ModbusRequestReadIP((byte)MODBUS_UNIT_ID, (byte)0);
+				ModbusRequestReadIP request = new ModbusRequestReadIP(MODBUS_UNIT_ID, (byte)0);
 
 				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.E_OK)
 				{
@@ -162,7 +162,7 @@ namespace SoMoveIPV6Service
 
 			lock (objectLock)
 			{
-				ModbusRequestReadOptIP request = new ModbusRequestReadOptIP((byte)MODBUS_UNIT_ID, (byte)0);
+				ModbusRequestReadOptIP request = new ModbusRequestReadOptIP(MODBUS_UNIT_ID, (byte)0);
 
 				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.E_OK)
 				{
@@ -215,7 +215,7 @@ namespace SoMoveIPV6Service
 					}
 				}
 
-				ModbusRequestWriteNWords request = new ModbusRequestWriteNWords((byte)MODBUS_UNIT_ID, MODBUS_REGNO_DEVICE_NAME, (ushort)(DEVICE_NAME_MAX_LENGTH / 2), Wbuf);
+				ModbusRequestWriteNWords request = new ModbusRequestWriteNWords(MODBUS_UNIT_ID, MODBUS_REGNO_DEVICE_NAME, (ushort)(DEVICE_NAME_MAX_LENGTH / 2), Wbuf);
 				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.E_OK)
 				{
 					m_Status = EStatus.DISCONNECTED;
@@ -253,7 +253,7 @@ namespace SoMoveIPV6Service
 
 			lock (objectLock)
 			{
-				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte) MODBUS_UNIT_ID, (ushort) MODBUS_REGNO_STATUS, (ushort) MODBUS_REGNO_STATUS_SIZE);
+				ModbusRequestReadNWords request = new ModbusRequestReadNWords(MODBUS_UNIT_ID, MODBUS_REGNO_STATUS, MODBUS_REGNO_STATUS_SIZE);
 				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK)
 				{
 					// A firmware update in progress takes priority over the fault bit.
@@ -288,7 +288,7 @@ namespace SoMoveIPV6Service
 
 			lock (objectLock)
 			{
-				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_FW_VERSION, (ushort)MODBUS_REGNO_FW_VERSION_SIZE);
+				ModbusRequestReadNWords request = new ModbusRequestReadNWords(MODBUS_UNIT_ID, MODBUS_REGNO_FW_VERSION, MODBUS_REGNO_FW_VERSION_SIZE);
 				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK)
 				{
 					ushort v        = request.Values[0];
@@ -311,7 +311,7 @@ namespace SoMoveIPV6Service
 			lock (objectLock)
 			{
 				string serial_number = string.Empty;
-				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_OPT_SN, (ushort)MODBUS_REGNO_OPT_SN_SIZE);
+				ModbusRequestReadNWords request = new ModbusRequestReadNWords(MODBUS_UNIT_ID, MODBUS_REGNO_OPT_SN, MODBUS_REGNO_OPT_SN_SIZE);
 				// A serial number of zero, or a failed read, counts as no option board.
 				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK && request.Values[0] != 0x00)
 				{
@@ -331,7 +331,7 @@ namespace SoMoveIPV6Service
 			lock (objectLock)
 			{
 				System.Text.StringBuilder sb = new System.Text.StringBuilder();
-				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_DEVICE_NAME, (ushort)MODBUS_REGNO_DEVICE_NAME_SIZE);
+				ModbusRequestReadNWords request = new ModbusRequestReadNWords(MODBUS_UNIT_ID, MODBUS_REGNO_DEVICE_NAME, MODBUS_REGNO_DEVICE_NAME_SIZE);
 				// Read device name from the embeded Ethernet card.
 				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK)
 				{
@@ -370,7 +370,7 @@ namespace SoMoveIPV6Service
 			lock (objectLock)
 			{
 				string comRef = string.Empty;
-				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_COMM_REF, (ushort)MODBUS_REGNO_COMM_REF_SIZE);
+				ModbusRequestReadNWords request = new ModbusRequestReadNWords(MODBUS_UNIT_ID, MODBUS_REGNO_COMM_REF, MODBUS_REGNO_COMM_REF_SIZE);
 
 				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK)
 				{
@@ -403,7 +403,7 @@ namespace SoMoveIPV6Service
 			lock (objectLock)
 			{
 				// A successful write is the only check; the drive's restart is not waited for.
-				ModbusRequestWriteNWords request = new ModbusRequestWriteNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_P_NETWORK_OPT_RSTR, (ushort)MODBUS_REGNO_P_NETWORK_OPT_RSTR_SIZE, new ushort[] { 0x5250 });
+				ModbusRequestWriteNWords request = new ModbusRequestWriteNWords(MODBUS_UNIT_ID, MODBUS_REGNO_P_NETWORK_OPT_RSTR, MODBUS_REGNO_P_NETWORK_OPT_RSTR_SIZE, new ushort[] { 0x5250 });
 
 				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.E_OK)
 				{
@@ -432,7 +432,7 @@ namespace SoMoveIPV6Service
 			// holds it.
 			lock (objectLock)
 			{
-				ModbusRequestWriteNWords request = new ModbusRequestWriteNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_CMD_MEMO_EEPROM, (ushort)MODBUS_REGNO_CMD_MEMO_EEPROM_SIZE, new ushort[] { 0x0002});
+				ModbusRequestWriteNWords request = new ModbusRequestWriteNWords(MODBUS_UNIT_ID, MODBUS_REGNO_CMD_MEMO_EEPROM, MODBUS_REGNO_CMD_MEMO_EEPROM_SIZE, new ushort[] { 0x0002});
 
 				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.E_OK)
 				{
@@ -444,7 +444,7 @@ namespace SoMoveIPV6Service
 
 				while(loop ==2)
 				{
-					ModbusRequestReadNWords request_state = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_CMD_MEMO_EEPROM, (ushort)MODBUS_REGNO_CMD_MEMO_EEPROM_SIZE);
+					ModbusRequestReadNWords request_state = new ModbusRequestReadNWords(MODBUS_UNIT_ID, MODBUS_REGNO_CMD_MEMO_EEPROM, MODBUS_REGNO_CMD_MEMO_EEPROM_SIZE);
 
 					m_MdbClient.SendRequest(request_state);
 
@@ -468,7 +468,7 @@ namespace SoMoveIPV6Service
 
 			lock (objectLock)
 			{
-				ModbusRequestWriteIP request = new ModbusRequestWriteIP((byte)MODBUS_UNIT_ID, (byte)sIPMode, sIP, sMask, sGateway);
+				ModbusRequestWriteIP request = new ModbusRequestWriteIP(MODBUS_UNIT_ID, sIPMode, sIP, sMask, sGateway);
 				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.E_OK)
 				{
 					m_Status = EStatus.DISCONNECTED;
@@ -489,7 +489,7 @@ namespace SoMoveIPV6Service
 
 			lock (objectLock)
 			{
-				ModbusRequestWriteOptIP request = new ModbusRequestWriteOptIP((byte)MODBUS_UNIT_ID, (byte)sIPMode, sIP, sMask, sGateway);
+				ModbusRequestWriteOptIP request = new ModbusRequestWriteOptIP(MODBUS_UNIT_ID, sIPMode, sIP, sMask, sGateway);
 				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.E_OK)
 				{
 					m_Status = EStatus.DISCONNECTED;
@@ -516,7 +516,7 @@ namespace SoMoveIPV6Service
 			lock (objectLock)
 			{
 				string hmi = string.Empty; ;
-				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_HMIS, (ushort)MODBUS_REGNO_HMIS_SIZE);
+				ModbusRequestReadNWords request = new ModbusRequestReadNWords(MODBUS_UNIT_ID, MODBUS_REGNO_HMIS, MODBUS_REGNO_HMIS_SIZE);
 
 				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK)
 				{
@@ -565,7 +565,7 @@ namespace SoMoveIPV6Service
 			lock (objectLock)
 			{
 				string FWST = string.Empty; ;
-				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_FWST, (ushort)MODBUS_REGNO_FWST_SIZE);
+				ModbusRequestReadNWords request = new ModbusRequestReadNWords(MODBUS_UNIT_ID, MODBUS_REGNO_FWST, MODBUS_REGNO_FWST_SIZE);
 
 				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK)
 				{
@@ -603,7 +603,7 @@ namespace SoMoveIPV6Service
 			lock (objectLock)
 			{
 				string FWDB = string.Empty; ;
-				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_FWDB, (ushort)MODBUS_REGNO_FWDB_SIZE);
+				ModbusRequestReadNWords request = new ModbusRequestReadNWords(MODBUS_UNIT_ID, MODBUS_REGNO_FWDB, MODBUS_REGNO_FWDB_SIZE);
 
 				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK)
 				{
@@ -643,7 +643,7 @@ namespace SoMoveIPV6Service
 			lock (objectLock)
 			{
 				string type = string.Empty;
-				ModbusRequestReadNWords request = new ModbusRequestReadNWords((byte)MODBUS_UNIT_ID, (ushort)MODBUS_REGNO_PRODUCT_TYPE, (ushort)MODBUS_REGNO_PRODUCT_TYPE_SIZE);
+				ModbusRequestReadNWords request = new ModbusRequestReadNWords(MODBUS_UNIT_ID, MODBUS_REGNO_PRODUCT_TYPE, MODBUS_REGNO_PRODUCT_TYPE_SIZE);
 
 				if (m_MdbClient.SendRequest(request) == ModbusRequest.EResult.E_OK)
 				{
@@ -684,7 +684,7 @@ namespace SoMoveIPV6Service
 
 			lock (objectLock)
 			{
-				ModbusRequestLocalize request = new ModbusRequestLocalize((byte)MODBUS_UNIT_ID);
+				ModbusRequestLocalize request = new ModbusRequestLocalize(MODBUS_UNIT_ID);
 
 				if (m_MdbClient.SendRequest(request) != ModbusRequest.EResult.E_OK)
 				{

@@ -127,7 +127,7 @@ namespace SoMoveIPV6Service
 		}
 
 		// Virtual Methods
-		public virtual int WriteDeviceName(string p)
+		public virtual int WriteDeviceName(string deviceName)
 		{
 			return -1;
 		}
@@ -147,12 +147,12 @@ namespace SoMoveIPV6Service
 			return -1;
 		}
 
-		public virtual int WriteEmbIPSettings(byte p, string p_2, string p_3, string p_4)
+		public virtual int WriteEmbIPSettings(byte sIPMode, string sIP, string sMask, string sGateway)
 		{
 			return -1;
 		}
 
-		public virtual int WriteOptIPSettings(byte p, string p_2, string p_3, string p_4)
+		public virtual int WriteOptIPSettings(byte sIPMode, string sIP, string sMask, string sGateway)
 		{
 			return -1;
 		}

@@ -617,20 +617,20 @@ namespace SoMoveIPV6Service
                 // the order of the index constants. A null array means the read failed.
                 if (embedInfo != null && embedInfo.Length > 3)
                 {
-                    deviceInfo.Emb_IPMode = ParseIpMode(embedInfo[0]);
-                    deviceInfo.Emb_IP = embedInfo[1];
-                    deviceInfo.Emb_Mask = embedInfo[2];
-                    deviceInfo.Emb_Gateway = embedInfo[3];
+                    deviceInfo.Emb_IPMode = ParseIpMode(embedInfo[IP_MODE_INDX]);
+                    deviceInfo.Emb_IP = embedInfo[IP_ADDRESS_INDX];
+                    deviceInfo.Emb_Mask = embedInfo[SUBNET_MASK_INDX];
+                    deviceInfo.Emb_Gateway = embedInfo[GATEWAY_INDX];
                 }
 
                 //Option IP
                 string[] optionInfo = GetOptDeviceInfo(mappedIP);
                 if (optionInfo != null && optionInfo.Length > 3)
                 {
-                    deviceInfo.Opt_IPMode = ParseIpMode(optionInfo[0]);
-                    deviceInfo.Opt_IP = optionInfo[1];
-                    deviceInfo.Opt_Mask = optionInfo[2];
-                    deviceInfo.Opt_Gateway = optionInfo[3];
+                    deviceInfo.Opt_IPMode = ParseIpMode(optionInfo[IP_MODE_INDX]);
+                    deviceInfo.Opt_IP = optionInfo[IP_ADDRESS_INDX];
+                    deviceInfo.Opt_Mask = optionInfo[SUBNET_MASK_INDX];
+                    deviceInfo.Opt_Gateway = optionInfo[GATEWAY_INDX];
                     // The option board counts as present whenever a four-entry array comes back.
                     // That includes an address that is not in the device table, where all four
                     // entries are null.
@@ -1207,10 +1207,10 @@ namespace SoMoveIPV6Service
                             // gets null instead of an array.
                             if (deviceObj.ReadEmbIPSettings() > -1)
                             {
-                                embArrInformation[0] = deviceObj.IPMode.ToString();
-                                embArrInformation[1] = deviceObj.IP;
-                                embArrInformation[2] = deviceObj.Mask;
-                                embArrInformation[3] = deviceObj.Gateway;
+                                embArrInformation[IP_MODE_INDX] = deviceObj.IPMode.ToString();
+                                embArrInformation[IP_ADDRESS_INDX] = deviceObj.IP;
+                                embArrInformation[SUBNET_MASK_INDX] = deviceObj.Mask;
+                                embArrInformation[GATEWAY_INDX] = deviceObj.Gateway;
                             }
                             else
                             {
@@ -1258,10 +1258,10 @@ namespace SoMoveIPV6Service
                             // recent read.
                             if (deviceObj.ReadOptIPSettings() > -1)
                             {
-                                optArrInformation[0] = deviceObj.IPMode.ToString();
-                                optArrInformation[1] = deviceObj.IP;
-                                optArrInformation[2] = deviceObj.Mask;
-                                optArrInformation[3] = deviceObj.Gateway;
+                                optArrInformation[IP_MODE_INDX] = deviceObj.IPMode.ToString();
+                                optArrInformation[IP_ADDRESS_INDX] = deviceObj.IP;
+                                optArrInformation[SUBNET_MASK_INDX] = deviceObj.Mask;
+                                optArrInformation[GATEWAY_INDX] = deviceObj.Gateway;
                             }
                             else
                             {

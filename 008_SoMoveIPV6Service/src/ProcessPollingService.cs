@@ -28,9 +28,9 @@ namespace SoMoveIPV6Service
         #endregion
 
         #region Constructor
-        public ProcessPollingService(int m_processId)
+        public ProcessPollingService(int processId)
         {
-            this.m_processId = m_processId;
+            this.m_processId = processId;
         }
         #endregion
 

@@ -29,26 +29,26 @@ namespace PermissionProvider
 
             // A fresh DirectorySecurity is built so that writing it replaces the folder's explicit
             // rules with exactly this set.
-            DirectorySecurity dyn = new DirectorySecurity();
+            DirectorySecurity rebuiltSecurity = new DirectorySecurity();
             foreach (AuthorizationRule r in rules)
             {
                 // Each rule is cast to FileSystemAccessRule, the type directory security returns.
-                dyn.AddAccessRule((FileSystemAccessRule)r);        
+                rebuiltSecurity.AddAccessRule((FileSystemAccessRule)r);        
             }
             
             //
             // Define the new access rule to add:
             // "The ObjectInherit and ContainerInherit flags specify inheritance of the acl by child objects and containers, respectively."
-            FileSystemAccessRule fslen = new FileSystemAccessRule(
+            FileSystemAccessRule worldReadRule = new FileSystemAccessRule(
                     new SecurityIdentifier(WellKnownSidType.WorldSid, null),
                     FileSystemRights.ReadAndExecute,
                     InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
                     PropagationFlags.None,
                     AccessControlType.Allow);
-            dyn.AddAccessRule(fslen);
+            rebuiltSecurity.AddAccessRule(worldReadRule);
             
             // Writes the rebuilt rules back to the folder.
-            dInfo.SetAccessControl(dyn);
+            dInfo.SetAccessControl(rebuiltSecurity);
         }
     }
 }

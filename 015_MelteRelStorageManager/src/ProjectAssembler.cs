@@ -309,7 +309,7 @@ namespace MelteRel.StorageManager
                 }
             }
 
-            PackageHelper package1 =
+            PackageHelper projectDataPackage =
                 new PackageHelper
                     {
                         RelationID = Utility.GenerateUniqueRelationshipId(),
@@ -320,8 +320,8 @@ namespace MelteRel.StorageManager
                         Relation = StorageConstants.ProjectData
                     };
             // store the relation id
-            projectRecord.FlattenedEngineeringDataId = package1.RelationID;
-            packageCollection.Add(package1);
+            projectRecord.FlattenedEngineeringDataId = projectDataPackage.RelationID;
+            packageCollection.Add(projectDataPackage);
 
             // Project XML
             XmlSerializer serializer = new XmlSerializer(typeof(ProjectRecord));

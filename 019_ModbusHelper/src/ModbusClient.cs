@@ -143,7 +143,7 @@ namespace ModbusHelper
         }
         private void RemoveMBAP(ref List<byte> rxData)
         {
-            rxData.RemoveRange(0, 6);
+            rxData.RemoveRange(0, MBAP_SIZE);
         }
         #endregion
 
