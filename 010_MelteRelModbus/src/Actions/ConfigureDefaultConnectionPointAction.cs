@@ -29,7 +29,7 @@ namespace MelteRel.Modbus.Actions
         #region "Fields"
 
         IPropertyService propertyService;
-        private string exeDirectory = Utility.ProgramDataDirectory;
+        private string programDataDirectory = Utility.ProgramDataDirectory;
         #endregion "Fields"
 
         #region "Service Dependency"
@@ -57,7 +57,7 @@ namespace MelteRel.Modbus.Actions
         {
            bool isValidProtocol=false;
             ExtDtmImportExportData data = null;
-            string fileForDefaultConnPoint = Path.Combine(exeDirectory, "DefaultConnectSettings.xml");
+            string fileForDefaultConnPoint = Path.Combine(programDataDirectory, "DefaultConnectSettings.xml");
             DTMImportExportData defaultConnetionData = null;
 
             //The default connection point will be set only if there is no default conenction point
@@ -335,16 +335,16 @@ namespace MelteRel.Modbus.Actions
         {
             ExtDtmImportExportData defCPointData = new ExtDtmImportExportData();
 
-            string fileForDefConnPointAd = Path.Combine(exeDirectory, "AdditionalConnectionSettings.xml");
+            string fileForDefConnPointAd = Path.Combine(programDataDirectory, "AdditionalConnectionSettings.xml");
             if (File.Exists(fileForDefConnPointAd))
             {
                 try
                 {
-                    using (Stream stream1 = System.IO.File.Open(fileForDefConnPointAd, System.IO.FileMode.Open))
+                    using (Stream stream = System.IO.File.Open(fileForDefConnPointAd, System.IO.FileMode.Open))
                     {
                         System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                         bFormatter.AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
-                        defCPointData = (ExtDtmImportExportData)bFormatter.Deserialize(stream1);
+                        defCPointData = (ExtDtmImportExportData)bFormatter.Deserialize(stream);
                     }
                 }
                 catch (Exception)

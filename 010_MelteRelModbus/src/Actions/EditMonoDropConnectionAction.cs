@@ -226,15 +226,15 @@ namespace MelteRel.Modbus.Actions
             // passed to the following actions.
             if ((dlgResult == DialogResult.OK) && (identificationInfo != null))
             {
-                ActionEventArgs<ScanIdentificationInfo> args1 = new ActionEventArgs<ScanIdentificationInfo>(identificationInfo);
+                ActionEventArgs<ScanIdentificationInfo> actionArgs = new ActionEventArgs<ScanIdentificationInfo>(identificationInfo);
 
                 if (identificationRequestCall)
                 {
-                    ActionCatalog.Execute("SoMoveLite:\\IdentifyPhysicalDeviceAction", WorkItem, null, args1);
+                    ActionCatalog.Execute("SoMoveLite:\\IdentifyPhysicalDeviceAction", WorkItem, null, actionArgs);
                 }
                 else
                 {
-                    //Bugfix : 49881 - Do Not go connected when ConnectDownloadAction or StoreToDevice is running on background
+                    //Do Not go connected when ConnectDownloadAction or StoreToDevice is running on background
                     if (ActionCatalog.IsActionRunning("SoMove:\\Common\\ConnectDownloadAction") || 
                         ActionCatalog.IsActionRunning("SoMove::Device::StoreValuesToDevice") || 
                         ActionCatalog.IsActionRunning("SoMoveLite:\\StoreToDeviceFromProjectAction") ||
@@ -248,18 +248,18 @@ namespace MelteRel.Modbus.Actions
                     // the device.
                     if (ProjectService.Project != null)
                     {
-                        ActionCatalog.Execute("SoMove:\\Common\\ConnectUploadAction", WorkItem, null, args1);
+                        ActionCatalog.Execute("SoMove:\\Common\\ConnectUploadAction", WorkItem, null, actionArgs);
                     }
                     else
                     {
                         ActionCatalog.Execute("SoMoveLite:\\CloseStartPageAction", WorkItem);
-                        ActionCatalog.Execute("SoMove:\\Common\\CreateProjectOnlineAction", WorkItem, null, args1);
+                        ActionCatalog.Execute("SoMove:\\Common\\CreateProjectOnlineAction", WorkItem, null, actionArgs);
                     }
                     // Cancel is set by the connect or create action; on cancel any open connection
                     // is dropped so the application does not stay half-connected.
-                    if (!args1.Cancel)
+                    if (!actionArgs.Cancel)
                     {
-                        //Bugfix: 47408,47851 :to eliminate authorization popup during connection
+                        //to eliminate authorization popup during connection
                         System.Windows.Forms.Application.DoEvents();
 
                         ActionCatalog.Execute("DisplayDefaultFunctionAction", WorkItem);
@@ -292,14 +292,14 @@ namespace MelteRel.Modbus.Actions
                 if ((dlgResult == DialogResult.OK) && (deviceTypeInfo != null))
                 {
                     matchedDtm = matchedDtmInfo;
-                    ActionEventArgs<DtmInfo> args1 = new ActionEventArgs<DtmInfo>(matchedDtm);
+                    ActionEventArgs<DtmInfo> actionArgs = new ActionEventArgs<DtmInfo>(matchedDtm);
                     if (identificationRequestCall)
                     {
-                        ActionCatalog.Execute("SoMoveLite:\\IdentifyPhysicalDeviceAction", WorkItem, null, args1);
+                        ActionCatalog.Execute("SoMoveLite:\\IdentifyPhysicalDeviceAction", WorkItem, null, actionArgs);
                     }
                     else
                     {
-                        //Bugfix : 49881 - Do Not go connected when ConnectDownloadAction or StoreToDevice is running on background
+                        //Do Not go connected when ConnectDownloadAction or StoreToDevice is running on background
                         if (ActionCatalog.IsActionRunning("SoMove:\\Common\\ConnectDownloadAction") ||
                             ActionCatalog.IsActionRunning("SoMove::Device::StoreValuesToDevice") ||
                             ActionCatalog.IsActionRunning("SoMoveLite:\\StoreToDeviceFromProjectAction") ||
@@ -317,11 +317,11 @@ namespace MelteRel.Modbus.Actions
                         else
                         {
                             ActionCatalog.Execute("SoMoveLite:\\CloseStartPageAction", WorkItem);
-                            ActionCatalog.Execute("SoMove:\\Common\\CreateProjectOnlineAction", WorkItem, null, args1);
+                            ActionCatalog.Execute("SoMove:\\Common\\CreateProjectOnlineAction", WorkItem, null, actionArgs);
                         }
-                        if (!args1.Cancel)
+                        if (!actionArgs.Cancel)
                         {
-                            //Bugfix: 47408,47851 :to eliminate authorization popup during connection
+                            //to eliminate authorization popup during connection
                             System.Windows.Forms.Application.DoEvents();
 
                             ActionCatalog.Execute("DisplayDefaultFunctionAction", WorkItem);
@@ -442,7 +442,7 @@ namespace MelteRel.Modbus.Actions
             // source is initialised, which otherwise only happens on connection.
             if (connectionPoint != null && connectionPoint.Name == "CANopen CommunicationDTM")
             {
-                //fix for bug 1579, inorder to initialize DTM_dataSource, it is authomatically initialized on connection, for transient project it should be done always
+                //inorder to initialize DTM_dataSource, it is authomatically initialized on connection, for transient project it should be done always
                 connectionPoint.IsDefault = false;
                 using (IDTMProxy dtmProxy = connectionPoint.DTMListItem.OpenDTM())
                 {

@@ -540,7 +540,7 @@ namespace MelteRel.Modbus.Views
             connPoint = ProjectService.DefaultConnectionPoint;
             // SetScanDeviceInformation sets scanInProgress before starting Scan and clears it
             // when Scan throws, so a failed start skips the wait loop below.
-            bool flag = SetScanDeviceInformation();
+            bool scanStarted = SetScanDeviceInformation();
 
             // Must run after the default connection point has been re-chosen above, because IsIPV6
             // is read from the new default.
@@ -564,7 +564,7 @@ namespace MelteRel.Modbus.Views
             // The channel is cleared here, so CancelTest called after this point throws on the
             // null channel. That exception is swallowed by its empty catch.
             channel = null;
-            return flag;
+            return scanStarted;
         }
 
         public bool IsAutoAdaptationChecked()
@@ -892,8 +892,7 @@ namespace MelteRel.Modbus.Views
                     activeMonoDropType = MonoDropType.Canopen;
                 else
                 {
-                    MonoDropType monoDropType = ModbusHelper.GetCommunicationMode(ProjectService.DefaultConnectionPoint);
-                    activeMonoDropType = monoDropType;
+                    activeMonoDropType = ModbusHelper.GetCommunicationMode(ProjectService.DefaultConnectionPoint);
                 }
                 initialConnectionPoint = ProjectService.DefaultConnectionPoint;
             }
@@ -1115,12 +1114,12 @@ namespace MelteRel.Modbus.Views
                     foreach (IConnectionPoint connectionPoint in ProjectService.ActiveProject.ConnectionPoints)
                     {
                         if (connectionPoint.Name == "Modbus Serial Communication DTM")
-                            connectionPoint.ExecuteFunction("10102", true);
+                            connectionPoint.ExecuteFunction(ModuleConstants.CUSTOM_MODBUS_FUNC_BLUETOOTH, true);
                     }
                 }
                 else
                 {
-                    ProjectService.DefaultConnectionPoint.ExecuteFunction("10102", true);
+                    ProjectService.DefaultConnectionPoint.ExecuteFunction(ModuleConstants.CUSTOM_MODBUS_FUNC_BLUETOOTH, true);
                 }
 
             }
@@ -1163,12 +1162,12 @@ namespace MelteRel.Modbus.Views
                     foreach (IConnectionPoint connectionPoint in ProjectService.ActiveProject.ConnectionPoints)
                     {
                         if (connectionPoint.Name == "CANopen CommunicationDTM")
-                            connectionPoint.ExecuteFunction("1231", true);
+                            connectionPoint.ExecuteFunction(ModuleConstants.CUSTOM_CANOPEN_FUNC, true);
                     }
                 }
                 else
                 {
-                    ProjectService.DefaultConnectionPoint.ExecuteFunction("1231", true);
+                    ProjectService.DefaultConnectionPoint.ExecuteFunction(ModuleConstants.CUSTOM_CANOPEN_FUNC, true);
                 }
             }
         }

@@ -855,12 +855,12 @@ namespace MelteRel.Modbus.Views
                             foundExactMatch |= result.ResultRating == ResultRatingEnum.ExactMatch;
                         }
 
-                        WPFThumbNail deviceThumbNail1 = new WPFThumbNail();
+                        WPFThumbNail resultThumbNail = new WPFThumbNail();
                         foreach (MatchingDeviceResult matchResult in matchResults)
                         {
                             // Reset on every result so that a result producing no thumbnail cannot
                             // re-register or re-flag the previous result's thumbnail below.
-                            deviceThumbNail1 = null;
+                            resultThumbNail = null;
                             CatalogDeviceIdentificationInfo result = null;
                             result = matchResult.IdentificationFromCatalog;
 
@@ -873,7 +873,7 @@ namespace MelteRel.Modbus.Views
                                 // device.
                                 deviceThumbNail.SetMatchDTMMenuState(!foundExactMatch);
                                 this.scanDevice_WPF_UC1.deviceHostPnl.UpdateControl(deviceThumbNail);
-                                deviceThumbNail1 = deviceThumbNail;
+                                resultThumbNail = deviceThumbNail;
                                 this.ShowScanDeviceView = true;
                             }
                             else if (!foundExactMatch || result == null)
@@ -882,18 +882,18 @@ namespace MelteRel.Modbus.Views
                                 deviceThumbNail.SetLocateDeviceMenuState(CanLocateDevice(scanInfo.IdType));
                                 deviceThumbNail.SetMatchDTMMenuState(!foundExactMatch);
                                 this.scanDevice_WPF_UC1.deviceHostPnl.UpdateControl(deviceThumbNail);
-                                deviceThumbNail1 = deviceThumbNail;
+                                resultThumbNail = deviceThumbNail;
                             }
                             // In IPv6 mode the thumbnail is registered with the scan manager under
                             // its address, which lets the status timer find it later. The TeSys
                             // menu state is applied only outside IPv6 mode.
-                            if (this.scanDevice_WPF_UC1.IsIPV6Selected && deviceThumbNail1 != null)
+                            if (this.scanDevice_WPF_UC1.IsIPV6Selected && resultThumbNail != null)
                             {
-                                this.IPV6UIScanManager.AddDeviceThumbNail(scanInfo.IdAddress.ToString(), deviceThumbNail1);
+                                this.IPV6UIScanManager.AddDeviceThumbNail(scanInfo.IdAddress.ToString(), resultThumbNail);
                             }
-                            else if (deviceThumbNail1 != null && IsTeSysDevice(scanInfo.IdType))
+                            else if (resultThumbNail != null && IsTeSysDevice(scanInfo.IdType))
                             {
-                                deviceThumbNail1.SetMenuStateForTeSysDevice();
+                                resultThumbNail.SetMenuStateForTeSysDevice();
                             }
                         }
                     }
@@ -972,9 +972,9 @@ namespace MelteRel.Modbus.Views
                 dtmInfo.DeviceName = dtmInfo.DeviceName.Remove(4, 2).Insert(4, "xx");
             }
 
-            // Outside IPv6 mode, or before loading, dtmInfo1 stays null, so the dummy thumbnail
+            // Outside IPv6 mode, or before loading, updatedDtmInfo stays null, so the dummy thumbnail
             // carries no DtmInfo and clicks on it select nothing.
-            DtmInfo dtmInfo1 = null;
+            DtmInfo updatedDtmInfo = null;
             if (scanDevice_WPF_UC1.IsIPV6Selected && isLoaded)
             {
                 //This call does not work if executed asynchronously.
@@ -986,7 +986,7 @@ namespace MelteRel.Modbus.Views
                     scanDevice_WPF_UC1.ScanProgressImage.Visibility = Visibility.Visible;
                     Thread.Sleep(1000);
                 }
-                dtmInfo1 = updateDtmInfo.EndInvoke(updateResult);
+                updatedDtmInfo = updateDtmInfo.EndInvoke(updateResult);
                 scanDevice_WPF_UC1.ScanProgressImage.Visibility = Visibility.Hidden;
             }
 
@@ -994,8 +994,8 @@ namespace MelteRel.Modbus.Views
             {
                 Image = Resources.DTM_NotFound,
                 ToolTip = tooltip.ToString(),
-                DtmInfo = dtmInfo1,
-                DataContext = dtmInfo1
+                DtmInfo = updatedDtmInfo,
+                DataContext = updatedDtmInfo
             };
             if (scanDevice_WPF_UC1.IsIPV6Selected)
             {

@@ -382,11 +382,11 @@ namespace MelteRel.Modbus.Views
         /// <summary>
         /// Update Device Info Panel
         /// </summary>
-        /// <param name="dtmInfo1"></param>
-        public void UpdateDeviceInformation(DtmInfo dtmInfo1)
+        /// <param name="selectedDtmInfo"></param>
+        public void UpdateDeviceInformation(DtmInfo selectedDtmInfo)
         {
-            deviceInfoPnl.DtmInfo = dtmInfo1;
-            dtmInfo = dtmInfo1;
+            deviceInfoPnl.DtmInfo = selectedDtmInfo;
+            dtmInfo = selectedDtmInfo;
         }
 
         /// <summary>
