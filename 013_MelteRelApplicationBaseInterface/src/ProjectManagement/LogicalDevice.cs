@@ -250,8 +250,7 @@ namespace MelteRel.ApplicationBase.Interface.ProjectManagement
 
                     if ( 0 == string.Compare(menuCommand.Name, functionName, StringComparison.OrdinalIgnoreCase))
                     {
-                        int functionID = menuCommand.FunctionID;
-                        return functionID.ToString();
+                        return menuCommand.FunctionID.ToString();
                     }
                 }
             }

@@ -60,7 +60,7 @@ namespace MelteRel.ApplicationBase.Module.Commands
             XmlNamespaceManager nsMgr;
             // Validation also produces the namespace manager, and the prefixes added below are
             // layered on top of it.
-            XmlDocument xmldoc1 = this.validator.ValidateXmlDataDocument(
+            XmlDocument xmlDoc = this.validator.ValidateXmlDataDocument(
                 FDTXmlFunctions, out nsMgr);
 
             // These prefixes are the ones the helper classes use in their queries, so renaming one
@@ -73,7 +73,7 @@ namespace MelteRel.ApplicationBase.Module.Commands
             // "ns" changes.
             string functionsNode = "ns:FDT/ns:Functions";
             XmlElement xmlFunctions =
-                (XmlElement)xmldoc1.SelectSingleNode(functionsNode, nsMgr);
+                (XmlElement)xmlDoc.SelectSingleNode(functionsNode, nsMgr);
 
             //FIX:As DTMFuncHelper4CET expects DTMFunctions always have their own namespace definition
             //we must change this namespace if xmlns:"x-schema:DTMFunctionsSchema.xml" is not found
@@ -82,12 +82,12 @@ namespace MelteRel.ApplicationBase.Module.Commands
                 // A fresh manager on the document's name table drops the "ns" binding added above,
                 // which could not be rebound cleanly otherwise, and binds "ns" to the channel
                 // functions schema instead.
-                nsMgr = new XmlNamespaceManager(xmldoc1.NameTable);
+                nsMgr = new XmlNamespaceManager(xmlDoc.NameTable);
                 nsMgr.AddNamespace("ns", "x-schema:DTMChannelFunctionsSchema.xml");
                 nsMgr.AddNamespace("fdt", "x-schema:FDTDataTypesSchema.xml");
                 nsMgr.AddNamespace("appId", "x-schema:FDTApplicationIdSchema.xml");
                 xmlFunctions =
-                    (XmlElement)xmldoc1.SelectSingleNode(functionsNode, nsMgr);
+                    (XmlElement)xmlDoc.SelectSingleNode(functionsNode, nsMgr);
                 if (xmlFunctions == null)
                 {
                     // Neither schema namespace matched, so no functions element was found and

@@ -392,10 +392,10 @@ namespace MelteRel.ApplicationBase.Module.Commands
                 case standardMenu:
                     {
                         string appId = string.Empty;
-                        XmlAttribute standardmenuAttributeAttribute = xmlElm.GetAttributeNode("appID");
-                        if (standardmenuAttributeAttribute != null)
+                        XmlAttribute standardMenuAppIDAttribute = xmlElm.GetAttributeNode("appID");
+                        if (standardMenuAppIDAttribute != null)
                         {
-                            appId = standardmenuAttributeAttribute.Value;
+                            appId = standardMenuAppIDAttribute.Value;
                         }
 
                         // Until ReplaceTempAppEntries runs, the appID is used as both caption and
@@ -1017,10 +1017,10 @@ namespace MelteRel.ApplicationBase.Module.Commands
 
         internal bool GenerateIconData(XmlElement xmlData, XmlNamespaceManager nsMgr)
         {
-            XmlElement statusXml = (XmlElement)xmlData.SelectSingleNode("ns:Icon", nsMgr);
-            if (statusXml == null)
+            XmlElement iconXml = (XmlElement)xmlData.SelectSingleNode("ns:Icon", nsMgr);
+            if (iconXml == null)
                 return false;
-            XmlAttribute attr = statusXml.GetAttributeNode("path");
+            XmlAttribute attr = iconXml.GetAttributeNode("path");
             // A missing path leaves an empty string, so the File.Exists check fails and no image
             // is loaded.
             iconPath = attr != null ? attr.Value : string.Empty;

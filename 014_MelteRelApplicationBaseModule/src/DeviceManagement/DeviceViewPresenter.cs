@@ -52,7 +52,7 @@ namespace MelteRel.ApplicationBase.Module.DeviceManagement
             set
             {
                 workSpace = value;                
-                workSpace.SmartPartClosing += new EventHandler<Microsoft.Practices.CompositeUI.SmartParts.WorkspaceCancelEventArgs>(workSpacewks_SmartPartClosing);
+                workSpace.SmartPartClosing += new EventHandler<Microsoft.Practices.CompositeUI.SmartParts.WorkspaceCancelEventArgs>(workSpace_SmartPartClosing);
             }
         }
 
@@ -68,7 +68,7 @@ namespace MelteRel.ApplicationBase.Module.DeviceManagement
         /// When the user closes this view in the workspace, the DTM is told through the callback;
         /// closes started by CloseWindow are not reported.
         /// </summary>
-        private void workSpacewks_SmartPartClosing(object sender, WorkspaceCancelEventArgs e)
+        private void workSpace_SmartPartClosing(object sender, WorkspaceCancelEventArgs e)
         {
             if (e.SmartPart == View && closeRequestfromDTM == false)
                 CloseView();

@@ -17,11 +17,11 @@ namespace MelteRel.ApplicationBase.Module.FDT
         /// </summary>
         public static MessageInformation GetTranslatedMessage(string message, MessageButtonsEnum buttons, MessageTypeEnum messageType, DefaultMessageButtonsEnum defaultButton)
         {
-            MessageBoxButtons trnslButtons = TranslateButtonsType(buttons);
-            MessageBoxIcon trnslMessageType = TranslateMessageType(messageType);
-            MessageBoxDefaultButton trnslDefaultButton = TranslateDefaultButton(defaultButton);
+            MessageBoxButtons translatedButtons = TranslateButtonsType(buttons);
+            MessageBoxIcon translatedMessageType = TranslateMessageType(messageType);
+            MessageBoxDefaultButton translatedDefaultButton = TranslateDefaultButton(defaultButton);
 
-            return new MessageInformation(message,trnslButtons,trnslMessageType,trnslDefaultButton);
+            return new MessageInformation(message,translatedButtons,translatedMessageType,translatedDefaultButton);
         }
 
         private static MessageBoxButtons TranslateButtonsType(MessageButtonsEnum buttons)

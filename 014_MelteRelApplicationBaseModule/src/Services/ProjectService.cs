@@ -192,7 +192,7 @@ namespace MelteRel.ApplicationBase.Module.Services
             get { return requiredProtocol; }
         }
 
-        private DTMStateEnum dtmStateEnum;
+        private DTMStateEnum lastDtmState;
 
         public bool CreateProject( string projectName )
         {
@@ -1026,7 +1026,7 @@ namespace MelteRel.ApplicationBase.Module.Services
         {
             // The last reported state is kept and reused as the state in download-finished events,
             // which carry no state of their own.
-            dtmStateEnum = dtmState;
+            lastDtmState = dtmState;
             events.InvokeDeviceStateChanged(new DeviceEventArgs(dtmID, true, dtmState));
         }
 
@@ -1046,7 +1046,7 @@ namespace MelteRel.ApplicationBase.Module.Services
 
         private void OnDTMDownloadFinished(object sender, string dtmID, bool success)
         {
-            DeviceEventArgs evt = new DeviceEventArgs(dtmID, success, dtmStateEnum);
+            DeviceEventArgs evt = new DeviceEventArgs(dtmID, success, lastDtmState);
             events.InvokeDeviceDownloadFinished(evt);
         }
 

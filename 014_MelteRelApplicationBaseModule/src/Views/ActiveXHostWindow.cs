@@ -214,7 +214,6 @@ namespace MelteRel.ApplicationBase.Module.Views
 
         object IEnvironmentWindow.AddActiveXControl(string progID)
         {
-            //Test8501575: OEM Wizard - user cannot select an other vendor
             //This Method can be called more than once if user selects another vendor  
             this.SuspendLayout();
 
@@ -251,11 +250,6 @@ namespace MelteRel.ApplicationBase.Module.Views
 
             #endregion
 
-            // Test7611509 (WIZ-FTPIP3)
-            // Test7612499 (WIZ-FTPIP8)
-            // Test7663307 (UC1-FDTDTMUI)
-            // Test7666344 (UC1-FDTDTMUP-Header)
-            // Test8101416 (Multiple Catalog installations)
             if (m_sizable)
             {
                 this.SetStyle(
@@ -273,10 +267,7 @@ namespace MelteRel.ApplicationBase.Module.Views
                 this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.Fixed3D;
             }
 
-            //Hide maximize and minimize button if modalDialog: 
-            //Test8500925: OEM wizard - Verify Data
-            //Test8500939: OEM wizard - Verify Device Type Selection
-            //Test8500945: OEM wizard - Adapt catalogue
+            //Hide maximize and minimize button if modalDialog
             if (m_modalDialog) 
             {
                 this.MaximizeBox = false;
@@ -423,7 +414,7 @@ namespace MelteRel.ApplicationBase.Module.Views
                 }
                 else
                 {
-                    //Test8508307: Licence Window - no Maximize, Minimize buttons should be shown [Vista - RadioButtons not fullyvisible] 
+                    //Licence Window - no Maximize, Minimize buttons should be shown [Vista - RadioButtons not fullyvisible]
                     //This should be set "None" here. Otherwise if sizable it will show buttons [Minimize, Maximize, Close]
                     this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
                 }
