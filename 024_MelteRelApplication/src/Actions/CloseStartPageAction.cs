@@ -34,7 +34,7 @@ namespace MelteRel.Application.Actions
                 shellService = value;
                 // The key handler is attached each time the service is injected; a second
                 // injection attaches it again.
-                shellService.GetShellHandle().KeyDown += ShowStartPageAction_KeyDown;
+                shellService.GetShellHandle().KeyDown += CloseStartPageAction_KeyDown;
             }
         }
 
@@ -43,7 +43,7 @@ namespace MelteRel.Application.Actions
         /// </summary>
         /// <param name="sender">sender object</param>
         /// <param name="e">An object containing the event data</param>
-        private void ShowStartPageAction_KeyDown(object sender, KeyEventArgs e)
+        private void CloseStartPageAction_KeyDown(object sender, KeyEventArgs e)
         {
             // Ctrl+Alt+Q runs the same close logic as the action.
             if (e.Control && e.Alt && e.KeyCode == Keys.Q)

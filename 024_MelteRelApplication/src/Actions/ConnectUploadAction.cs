@@ -178,11 +178,11 @@ namespace MelteRel.Application.Actions
 
                 ExecuteWithProgress(args, Resources.Message_UploadInProgress, Resources.Title_Upload,false);
 
-                var cErgs = args as CancelEventArgs;
-                if (cErgs != null)
+                var cancelEventArgs = args as CancelEventArgs;
+                if (cancelEventArgs != null)
                 {
                     // Tells the caller to cancel when the upload did not report success.
-                    cErgs.Cancel = !lastExecutionStatus;
+                    cancelEventArgs.Cancel = !lastExecutionStatus;
                 }
             }
             finally

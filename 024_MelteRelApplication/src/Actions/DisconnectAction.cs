@@ -55,7 +55,7 @@ namespace MelteRel.Application.Actions
             {
                 // Assumes every ActionEventArgs<string> here is a CancelEventArgs<string>; any
                 // other subtype throws on this cast.
-                if (String.Equals("FORCE", (string)((CancelEventArgs<string>)actionArgs).Data))
+                if (String.Equals("FORCE", ((CancelEventArgs<string>)actionArgs).Data))
                 {
                     isForce = true;
                 }

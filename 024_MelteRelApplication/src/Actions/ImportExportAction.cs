@@ -53,7 +53,7 @@ namespace MelteRel.Application.Actions
                 using (FileDialogPreview fileDialog = new FileDialogPreview() { })
                 {
 
-                    fileDialog.FileSelected += new EventHandler<EventArgs>(fileDialog_EventFileNameChanged1);
+                    fileDialog.FileSelected += new EventHandler<EventArgs>(fileDialog_EventFileNameChanged);
                     fileDialog.Title = Resources.Title_Import_Export;
 
                     DialogResult result = fileDialog.ShowDialog(this.ShellService.GetShellHandle());
@@ -64,7 +64,7 @@ namespace MelteRel.Application.Actions
                     // filename.
                     filePath = fileDialog.FileName;
 
-                    fileDialog.FileSelected -= new EventHandler<EventArgs>(fileDialog_EventFileNameChanged1);
+                    fileDialog.FileSelected -= new EventHandler<EventArgs>(fileDialog_EventFileNameChanged);
                     fileDialog.Dispose();
 
                     if (result == DialogResult.OK) {
@@ -186,7 +186,7 @@ namespace MelteRel.Application.Actions
         /// Execute uses later to route the import, and enables only the operations valid for this
         /// kind of file.
         /// </summary>
-        private void fileDialog_EventFileNameChanged1(object sender, EventArgs e) {
+        private void fileDialog_EventFileNameChanged(object sender, EventArgs e) {
 
             FileDialogPreview fileDialog = sender as FileDialogPreview;
             if (fileDialog == null)
@@ -296,13 +296,13 @@ namespace MelteRel.Application.Actions
         /// Resets every preview field, including the creation date, so nothing from a previously
         /// selected file is left showing.
         /// </summary>
-        private static void SetNotSupported(FileDialogPreview fileDialog1) {
-            fileDialog1.DeviceName = "---";
-            fileDialog1.CreatedOn = "---";
-            fileDialog1.Supported = "---";
-            fileDialog1.EnableImport = false;
-            fileDialog1.EnableExport = false;
-            fileDialog1.ValidFile = false;
+        private static void SetNotSupported(FileDialogPreview fileDialog) {
+            fileDialog.DeviceName = "---";
+            fileDialog.CreatedOn = "---";
+            fileDialog.Supported = "---";
+            fileDialog.EnableImport = false;
+            fileDialog.EnableExport = false;
+            fileDialog.ValidFile = false;
         }
 
         private string ExcelDeviceType(string fileName)

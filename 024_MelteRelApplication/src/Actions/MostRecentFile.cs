@@ -97,8 +97,7 @@ namespace MelteRel.Application.Actions
             }
             foreach (MostRecentFile file in _files)
             {
-                string s = file.FilePath; 
-                if (String.Compare(s, filePath, StringComparison.OrdinalIgnoreCase) == 0)
+                if (String.Compare(file.FilePath, filePath, StringComparison.OrdinalIgnoreCase) == 0)
                 {
                     return true;
                 }

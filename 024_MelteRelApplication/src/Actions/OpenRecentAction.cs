@@ -96,11 +96,11 @@ namespace MelteRel.Application.Actions
 
             int loopcount = 0;
             // iterate to all recent project 
-            foreach (object de in recentProjectSite)
+            foreach (object item in recentProjectSite)
             {
-                if (de is ToolStripMenuItem)
+                if (item is ToolStripMenuItem)
                 {
-                    (de as ToolStripMenuItem).Enabled = state;
+                    (item as ToolStripMenuItem).Enabled = state;
                 }
                 loopcount++;
                 // The loop stops before the separator and the clear entry, so the last two items
@@ -138,18 +138,18 @@ namespace MelteRel.Application.Actions
             recentProjectSite.Clear();
 
             // Add as many menu as MRU ...
-            int i2 = 0;
+            int menuIndex = 0;
             foreach (MostRecentFile currentFile in mnuListReversed)
             {
                 // Only the first nine entries get an accelerator; for example, "&1 a.psx" can be
                 // picked with the 1 key, while entry 10 has none.
-                System.Windows.Forms.ToolStripMenuItem newMenu = new ToolStripMenuItem((i2<9?"&":"")+(1 + i2).ToString() + " " + Path.GetFileName(currentFile.FilePath));
+                System.Windows.Forms.ToolStripMenuItem newMenu = new ToolStripMenuItem((menuIndex<9?"&":"")+(1 + menuIndex).ToString() + " " + Path.GetFileName(currentFile.FilePath));
 
                 newMenu.Tag = currentFile.FilePath;
 
                 newMenu.Click += MenuFileOpenRecentFileClick;
                 recentProjectSite.Add(newMenu);
-                i2++;
+                menuIndex++;
             }
 
             if (recentProjectSite.Count == 0)

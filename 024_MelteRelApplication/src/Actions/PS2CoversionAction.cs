@@ -56,13 +56,13 @@ namespace MelteRel.Application.Actions
             string pS3ProjectXml;
             string errorMessage;
 
-            string file = Path.GetExtension(this.ps2FileName);
+            string extension = Path.GetExtension(this.ps2FileName);
             this.ActionCatalog.Execute("SoMoveLite:\\CloseStartPageAction", this.WorkItem);
             bool returnResult = false;
             try 
             {
                 this.StorageService.UnLockProject(ps2FileName);
-                returnResult = decoderHelper.GetDeviceInfo(ps2FileName, file, out dTMProgID, out pS3ProjectXml,out errorMessage);
+                returnResult = decoderHelper.GetDeviceInfo(ps2FileName, extension, out dTMProgID, out pS3ProjectXml,out errorMessage);
             }              
             finally
             {

@@ -258,14 +258,14 @@ namespace MelteRel.Application.Actions
             {
               if(catalogInfo == null)
               {
-                DeviceMessage2 deviceMsg1 = new DeviceMessage2 (string.Format (Resources.Message_DeviceNoMatchFound, ProtocolHelper.GetProductReference (scanInfo)));
-                deviceMsg1.ShowDialog (ShellService.GetShellHandle());
+                DeviceMessage2 deviceMsg = new DeviceMessage2 (string.Format (Resources.Message_DeviceNoMatchFound, ProtocolHelper.GetProductReference (scanInfo)));
+                deviceMsg.ShowDialog (ShellService.GetShellHandle());
                
               }
               else
               {
-                DeviceMessage2 deviceMsg1 = new DeviceMessage2(string.Format(Resources.Message_Reference_Mismatch, ProtocolHelper.GetProductReference(scanInfo)));
-                deviceMsg1.ShowDialog(ShellService.GetShellHandle());
+                DeviceMessage2 deviceMsg = new DeviceMessage2(string.Format(Resources.Message_Reference_Mismatch, ProtocolHelper.GetProductReference(scanInfo)));
+                deviceMsg.ShowDialog(ShellService.GetShellHandle());
               }
 
               return false;
@@ -600,8 +600,7 @@ namespace MelteRel.Application.Actions
     {
       foreach (var item in ScannerService.ScanIdentificationInfos)
       {
-        string busAddress = item.BusAddress;
-        if (ProjectService.ActiveNode.FieldBusAddress == busAddress)
+        if (ProjectService.ActiveNode.FieldBusAddress == item.BusAddress)
         {
           return item;
         }
@@ -622,13 +621,11 @@ namespace MelteRel.Application.Actions
       if (!cancelEventArgs.Cancel && dtmInfo == null)
       {
         //connection page may have changed
-        bool status = ExecuteActionWithStatus ("SoMoveLite:\\PairCompatibleDevicesAction");
-        lastExecutionStatus = status;
+        lastExecutionStatus = ExecuteActionWithStatus ("SoMoveLite:\\PairCompatibleDevicesAction");
       }
       else if (!cancelEventArgs.Cancel && dtmInfo != null)
       {
-        bool status = ExecuteActionWithStatus ("SoMoveLite:\\PairCompatibleDevicesAction", cancelEventArgs);
-        lastExecutionStatus = status;
+        lastExecutionStatus = ExecuteActionWithStatus ("SoMoveLite:\\PairCompatibleDevicesAction", cancelEventArgs);
       }
       else
       {

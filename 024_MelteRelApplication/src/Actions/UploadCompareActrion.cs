@@ -122,10 +122,10 @@ namespace MelteRel.Application.Actions
             try
             {
                 // disconnect
-                using (IDTMProxy _proxy1 = (ProjectService.DefaultConnectionPoint as IDeviceBase).DTMListItem.OpenDTM())
+                using (IDTMProxy connectionPointProxy = (ProjectService.DefaultConnectionPoint as IDeviceBase).DTMListItem.OpenDTM())
                 {
                     // Disconnects only when the connection point is actually online.
-                    if (_proxy1.DTMState == DTMStateEnum.DTMStateOnline)
+                    if (connectionPointProxy.DTMState == DTMStateEnum.DTMStateOnline)
                     {
                         ProjectService.DefaultConnectionPoint.DisConnect(true);
                     }

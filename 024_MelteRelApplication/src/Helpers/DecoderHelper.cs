@@ -76,8 +76,8 @@ namespace MelteRel.Application.Helpers
                 {
                     // Matched by exact interface name, without case folding. Every implementing
                     // type in the assembly is tried in turn.
-                    Type iEditor = type.GetInterface("IPS2FileDecoder", false);
-                    if (iEditor != null)
+                    Type decoderInterface = type.GetInterface("IPS2FileDecoder", false);
+                    if (decoderInterface != null)
                     {
                         // The decoder type needs a public parameterless constructor.
                         object o = Activator.CreateInstance(type);

@@ -511,12 +511,12 @@ namespace MelteRel.Application.Views
         private void pbQRCode_Click(object sender, EventArgs e)
         {
             // The Tag text is launched as given, including any trailing blank.
-            var linkLabel = sender as PictureBox;
-            if (linkLabel != null && linkLabel.Tag is string)
+            var pictureBox = sender as PictureBox;
+            if (pictureBox != null && pictureBox.Tag is string)
             {
                 try
                 {
-                    System.Diagnostics.Process.Start(linkLabel.Tag.ToString());
+                    System.Diagnostics.Process.Start(pictureBox.Tag.ToString());
                 }
                 catch (Exception) { }
             }

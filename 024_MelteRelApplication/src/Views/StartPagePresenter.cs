@@ -201,7 +201,6 @@ namespace MelteRel.Application.Views
 			// Show start page again, if action is canceled
 			if (args.Cancel == false)
 			{
-				// Fix MR00305386
 				System.Windows.Forms.Application.DoEvents();
 				this.ActionCatalog.Execute("DisplayDefaultFunctionAction", this.WorkItem);
 				this.ActionCatalog.Execute("SoMove:\\Common\\SwitchToConnectedModeAction", this.WorkItem);
@@ -314,18 +313,18 @@ namespace MelteRel.Application.Views
 				{
 					if (languageSupportedKey.Contains("Value"))
 					{
-						string depString = (string)languageRegKey.GetValue(languageSupportedKey);
+						string cultureName = (string)languageRegKey.GetValue(languageSupportedKey);
 						try
 						{
 							// A culture name that does not resolve makes the constructor throw.
 							// The catch below skips that entry, and duplicate names are added only
 							// once.
-							CultureInfo deputyCulture = new CultureInfo(depString);
-							if (!supportedLanguages.ContainsKey(depString))
+							CultureInfo culture = new CultureInfo(cultureName);
+							if (!supportedLanguages.ContainsKey(cultureName))
 							{
 								// Maps the culture name to its native name in title case, for
 								// example "de-DE" to "Deutsch (Deutschland)".
-								supportedLanguages.Add(depString, deputyCulture.TextInfo.ToTitleCase(deputyCulture.NativeName));
+								supportedLanguages.Add(cultureName, culture.TextInfo.ToTitleCase(culture.NativeName));
 							}
 						}
 						catch
@@ -581,7 +580,6 @@ namespace MelteRel.Application.Views
 
 		/// <summary>
 		/// On project closed
-        /// Fixes SS00167764
 		/// </summary>
 		/// <param name="sender">sender object</param>
 		/// <param name="args">event argument</param>
@@ -612,7 +610,6 @@ namespace MelteRel.Application.Views
 
 		/// <summary>
 		/// This event handler will be called when the Catalog will notify the end of the Catalog update process
-		/// Fixes SS00031530
 		/// </summary>
 		/// <param name="sender">Indicates the sender of the event </param>
 		/// <param name="args">Indicates the arguments of the event</param>
