@@ -65,9 +65,9 @@ namespace MelteRel.ApplicationBase.Common
             WorkItem.RootWorkItem.Workspaces["ShellWorkspace"].Show(mainShell);
 
             // Reports progress value 10 with the user-interface message to the splash screen.
-            SplashProgressEventArgs splashScreenEvaluate = new SplashProgressEventArgs(Properties.Resources.Message_InitializingUserInterface, 10, false);
+            SplashProgressEventArgs splashProgress = new SplashProgressEventArgs(Properties.Resources.Message_InitializingUserInterface, 10, false);
             // Global scope lets a splash screen subscribed in any work item receive the progress.
-            WorkItem.EventTopics["topic://SplashScreenProgress"].Fire(this, splashScreenEvaluate, WorkItem, PublicationScope.Global);
+            WorkItem.EventTopics["topic://SplashScreenProgress"].Fire(this, splashProgress, WorkItem, PublicationScope.Global);
             Initialize();
             // The handler is attached only after Initialize, so a failure during set-up never
             // saves the UI layout.

@@ -62,8 +62,8 @@ namespace MelteRel.ApplicationBase.Common
                 // no owner workspace.
                 if (shellUIService.GetShellHandle() != null)
                 {
-                    FormWorkspace fromWorkspace = new FormWorkspace(shellUIService.GetShellHandle());
-                    rootWorkItem.Workspaces.Add(fromWorkspace, "ModalWindows");
+                    FormWorkspace formWorkspace = new FormWorkspace(shellUIService.GetShellHandle());
+                    rootWorkItem.Workspaces.Add(formWorkspace, "ModalWindows");
                 }
 
             }

@@ -52,16 +52,16 @@ namespace MelteRel.ApplicationBase.Common
         {
             Image.GetThumbnailImageAbort callback = new Image.GetThumbnailImageAbort(ThumbnailCallback);
 
-            Size sztmpThumb = Utility.thumbSizeSmall;
+            Size thumbSize = Utility.thumbSizeSmall;
             // Only images wider than 48 pixels are scaled to width 48 with the aspect ratio kept.
             // Example: 200x100 gives 48x24. Smaller images get a fixed 48x48 thumbnail.
             if ((img.Size.Width > minImageWidth) && (img.Width > 0) && (img.Height > 0))
             {
                 // The float division keeps the ratio exact; the cast to int truncates the height.
                 int iHeight = (int)((float)minImageWidth * ((float)img.Height / (float)img.Width));
-                sztmpThumb = new Size(minImageWidth, iHeight);
+                thumbSize = new Size(minImageWidth, iHeight);
             }
-            return img.GetThumbnailImage(sztmpThumb.Width, sztmpThumb.Height, callback, IntPtr.Zero);
+            return img.GetThumbnailImage(thumbSize.Width, thumbSize.Height, callback, IntPtr.Zero);
         }
 
         /// <summary>
@@ -354,7 +354,7 @@ namespace MelteRel.ApplicationBase.Common
         /// <returns>File Choose</returns>
         public static string GetFileTypes(string Filename)
         {
-            string exe = UNKNOWN_MIMETYPE;
+            string fileType = UNKNOWN_MIMETYPE;
             try
             {
                 string ext = Path.GetExtension(Filename).ToLower();
@@ -364,11 +364,11 @@ namespace MelteRel.ApplicationBase.Common
                 {
                     if (key != null)
                     {
-                        using (RegistryKey key1 = Registry.LocalMachine.OpenSubKey(REGISTRY_CLASSPATH + key.GetValue("")))
+                        using (RegistryKey classKey = Registry.LocalMachine.OpenSubKey(REGISTRY_CLASSPATH + key.GetValue("")))
                         {
-                            if (key1 != null)
+                            if (classKey != null)
                             {
-                                exe = key1.GetValue("").ToString();
+                                fileType = classKey.GetValue("").ToString();
                             }
                         }
                     }
@@ -377,7 +377,7 @@ namespace MelteRel.ApplicationBase.Common
             catch
             {
             }
-            return exe;
+            return fileType;
         }
 
 
@@ -873,8 +873,7 @@ namespace MelteRel.ApplicationBase.Common
                     // Names are matched without regard to case. The first match wins.
                     if (string.Equals(functionDef.Name, functionName, StringComparison.OrdinalIgnoreCase))
                     {
-                        int functionId = functionDef.FunctionID;
-                        return functionId.ToString();
+                        return functionDef.FunctionID.ToString();
                     }
                 }         
             }

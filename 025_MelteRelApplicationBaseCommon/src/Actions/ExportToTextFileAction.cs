@@ -66,7 +66,7 @@ namespace MelteRel.ApplicationBase.Common.Actions
             {
                 strPath = Utility.RequestForSaveLocation((IWin32Window)ShellService.GetShellHandle(), Resources.DT_Setting_CsvTextFilter,
                     new string[] { ".csv", ".txt"}, String.Empty);
-                //BUG: 7197  Shell Refresh after Saveas dialog
+                // Shell Refresh after Saveas dialog
                 ShellService.RefreshMainClientArea();
                 // An empty path means the dialog was cancelled.
                 if (String.IsNullOrEmpty(strPath))

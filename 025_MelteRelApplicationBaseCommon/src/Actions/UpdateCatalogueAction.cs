@@ -116,16 +116,16 @@ namespace MelteRel.ApplicationBase.Common.Actions
                 }
                 else if (args is object[])
                 {
-                    object[] arg1 = args as object[];
-                    if (arg1 != null && arg1.Length >= 2)
+                    object[] argArray = args as object[];
+                    if (argArray != null && argArray.Length >= 2)
                     {
-                        if (arg1[0] is bool)
+                        if (argArray[0] is bool)
                         {
-                            this.forceUpdate = (bool)arg1[0];
+                            this.forceUpdate = (bool)argArray[0];
                         }
-                        if (arg1[1] is bool)
+                        if (argArray[1] is bool)
                         {
-                            this.topMost = (bool)arg1[1];
+                            this.topMost = (bool)argArray[1];
                         }
                     }
                 }

@@ -526,11 +526,11 @@ namespace MelteRel.ApplicationBase.Common.Commands
 				{
 					// Enum.ToObject accepts bits that have no named member. Only the three flags
 					// tested below have any effect.
-					SupportsCompareEx mask2 = ((SupportsCompareEx)Enum.ToObject(typeof(SupportsCompareEx), intMask));
+					SupportsCompareEx supportFlags = ((SupportsCompareEx)Enum.ToObject(typeof(SupportsCompareEx), intMask));
 					// Each command is enabled only when all bits of its flag are set in the mask.
-					WorkItem.Commands["SoMove::File::ConfigurationCompare"].Status = (mask2 & SupportsCompareEx.ProjectCompare) == SupportsCompareEx.ProjectCompare ? CommandStatus.Enabled : CommandStatus.Disabled;
-					WorkItem.Commands["SoMove::Device::DownloadCompare"].Status = (mask2 & SupportsCompareEx.DownloadCompare) == SupportsCompareEx.DownloadCompare ? CommandStatus.Enabled : CommandStatus.Disabled;
-					WorkItem.Commands["SoMove::Device::UploadCompare"].Status = (mask2 & SupportsCompareEx.UploadCompare) == SupportsCompareEx.UploadCompare ? CommandStatus.Enabled : CommandStatus.Disabled;
+					WorkItem.Commands["SoMove::File::ConfigurationCompare"].Status = (supportFlags & SupportsCompareEx.ProjectCompare) == SupportsCompareEx.ProjectCompare ? CommandStatus.Enabled : CommandStatus.Disabled;
+					WorkItem.Commands["SoMove::Device::DownloadCompare"].Status = (supportFlags & SupportsCompareEx.DownloadCompare) == SupportsCompareEx.DownloadCompare ? CommandStatus.Enabled : CommandStatus.Disabled;
+					WorkItem.Commands["SoMove::Device::UploadCompare"].Status = (supportFlags & SupportsCompareEx.UploadCompare) == SupportsCompareEx.UploadCompare ? CommandStatus.Enabled : CommandStatus.Disabled;
 				}
 			}
 			else

@@ -173,7 +173,7 @@ namespace MelteRel.ApplicationBase.Common.Helpers {
                     // Both lists live across all tables. A table name or nested group name that
                     // appears again gets its header row only the first time it is seen.
                     List<string> paramGroups = new List<string>();
-                    List<string> extraText = new List<string>();
+                    List<string> writtenGroups = new List<string>();
 
                     // Populate all the tables
                     foreach (ParameterTable paramTable in paramTables)
@@ -226,9 +226,9 @@ namespace MelteRel.ApplicationBase.Common.Helpers {
                             // Parameters without a group go straight under the column headers. A
                             // group row is added before the first parameter of each new group
                             // name.
-                            if (!extraText.Contains(param.Group) && !string.IsNullOrEmpty(param.Group))
+                            if (!writtenGroups.Contains(param.Group) && !string.IsNullOrEmpty(param.Group))
                             {
-                                extraText.Add(param.Group);
+                                writtenGroups.Add(param.Group);
                                 ++nRow;
 
                                 currentSheet.Range[nRow, nCol].Text = param.Group;

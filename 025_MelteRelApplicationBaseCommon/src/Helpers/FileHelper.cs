@@ -69,8 +69,7 @@ namespace MelteRel.ApplicationBase.Common.Helpers
 		{
 			// Each call returns a new GUID folder, so two calls never share a path. The folder
 			// itself is not created here.
-			string tempPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-			return tempPath;
+			return Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 		}
 
 		/// <summary>

@@ -50,12 +50,12 @@ namespace MelteRel.ApplicationBase.Common.Helpers
             PdfUnitConvertor converter = new PdfUnitConvertor();
             // 16 inches is 16 × 72 = 1152 points. This becomes the page width, while the height
             // keeps the current page setting.
-            float cmWidth = converter.ConvertUnits(
+            float pageWidth = converter.ConvertUnits(
                                         16/*inch*/, 
                                         PdfGraphicsUnit.Inch, 
                                         PdfGraphicsUnit.Point);
 
-            SizeF size = new SizeF(cmWidth, doc.PageSettings.Height);
+            SizeF size = new SizeF(pageWidth, doc.PageSettings.Height);
             doc.PageSettings.Size = size;
 
             // Header and footer are document templates, so every page produced by pagination

@@ -39,7 +39,7 @@ namespace MelteRel.ApplicationBase.Common.Helpers
                 // Only images wider than the target are rescaled; height then follows the aspect
                 // ratio, e.g. 800x600 into width 200 gives 200x150. The target height is ignored
                 // in this branch. Images no wider than the target get exactly the requested size.
-                if (img.Size.Width > (int)thumbnailSize.Width)
+                if (img.Size.Width > thumbnailSize.Width)
                 {
                     // Guards the division against a zero width.
                     if ((img.Width > 0) && (img.Height > 0))

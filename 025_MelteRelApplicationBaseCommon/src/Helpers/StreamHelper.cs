@@ -21,11 +21,11 @@ namespace MelteRel.ApplicationBase.Common.Helpers
 			// the null field.
 			unmanagedStream = null;
 			this.CreateStream(bytes.Length);
-			int read = 0;
+			int written = 0;
 			if (unmanagedStream != null)
 			{
 				unmanagedStream.Write(bytes, bytes.Length, new IntPtr(
-					(void*)&read));
+					(void*)&written));
 				// Rewinds so the first read starts at byte 0; otherwise reads would begin at the
 				// end and return nothing.
 				unmanagedStream.Seek(0, 0, new IntPtr());
@@ -63,10 +63,10 @@ namespace MelteRel.ApplicationBase.Common.Helpers
 			stream.Read(bytes, outSize, new IntPtr((void*)&read));
 
 			CreateStream(bytes.Length);
-			int read1 = 0;
+			int written = 0;
 			if (unmanagedStream != null)
 			{
-				unmanagedStream.Write(bytes, bytes.Length, new IntPtr((void*)&read1));
+				unmanagedStream.Write(bytes, bytes.Length, new IntPtr((void*)&written));
 				unmanagedStream.Seek(0, 0, new IntPtr());
 			}
 		}
@@ -82,7 +82,7 @@ namespace MelteRel.ApplicationBase.Common.Helpers
 
 			// Flag 2 matches NATIVE_CONST_GMEM_MOVEABLE. With deleteOnRelease true, the global
 			// memory is freed when the stream is finally released.
-			StreamHelper.CreateStreamOnHGlobalPtr(StreamHelper.GlobalAllocPtr(2, new IntPtr(length)), true, out unmanagedStream);
+			StreamHelper.CreateStreamOnHGlobalPtr(StreamHelper.GlobalAllocPtr(NATIVE_CONST_GMEM_MOVEABLE, new IntPtr(length)), true, out unmanagedStream);
 		}
 
 		/// <summary>

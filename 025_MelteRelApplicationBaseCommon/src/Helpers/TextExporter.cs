@@ -768,8 +768,8 @@ namespace MelteRel.ApplicationBase.Common.Helpers
             {
                 foreach (var obj in returnSelectNodes)
                 {
-                    XmlNode node1 = (XmlNode)obj;
-                    foreach (XmlAttribute attr in node1.Attributes)
+                    XmlNode entryNode = (XmlNode)obj;
+                    foreach (XmlAttribute attr in entryNode.Attributes)
                     {
                         // Every name attribute of every EnumeratorEntry in the document is
                         // collected, one list entry per match.
@@ -797,12 +797,12 @@ namespace MelteRel.ApplicationBase.Common.Helpers
                 foreach (XmlNode variableNode in returnSelectNodes)
                 {
                     string rangeValue = string.Empty;
-                    XmlNode node1 = variableNode.SelectSingleNode(".//fdt:LowerRange", xmlMngr);
+                    XmlNode rangeNode = variableNode.SelectSingleNode(".//fdt:LowerRange", xmlMngr);
                     // Each variable adds one entry. It stays empty unless a NumberData child
                     // with a number attribute is found.
-                    if (node1 != null && node1.HasChildNodes)
+                    if (rangeNode != null && rangeNode.HasChildNodes)
                     {
-                        foreach (XmlNode childNode in node1.ChildNodes)
+                        foreach (XmlNode childNode in rangeNode.ChildNodes)
                         {
                             if (childNode.Name.Equals(XMLNODE_FDT_NUMBERDATA))
                             {
@@ -836,10 +836,10 @@ namespace MelteRel.ApplicationBase.Common.Helpers
                 foreach (XmlNode variableNode in returnSelectNodes)
                 {
                     string rangeValue = string.Empty;
-                    XmlNode node1 = variableNode.SelectSingleNode(".//fdt:UpperRange", xmlMngr);
-                    if (node1 != null && node1.HasChildNodes)
+                    XmlNode rangeNode = variableNode.SelectSingleNode(".//fdt:UpperRange", xmlMngr);
+                    if (rangeNode != null && rangeNode.HasChildNodes)
                     {
-                        foreach (XmlNode childNode in node1.ChildNodes)
+                        foreach (XmlNode childNode in rangeNode.ChildNodes)
                         {
                             if (childNode.Name.Equals(XMLNODE_FDT_NUMBERDATA))
                             {

@@ -200,10 +200,10 @@ namespace MelteRel.ApplicationBase.Common.Services
                     }
                     else
                     {
-                        XmlDocument xmlDocument1 = new XmlDocument();
-                        xmlDocument1.XmlResolver = null;
-                        xmlDocument1.LoadXml(pair.Value);
-                        foreach (XmlNode xnChild in xmlDocument1.DocumentElement.ChildNodes)
+                        XmlDocument functionDocument = new XmlDocument();
+                        functionDocument.XmlResolver = null;
+                        functionDocument.LoadXml(pair.Value);
+                        foreach (XmlNode xnChild in functionDocument.DocumentElement.ChildNodes)
                         {
                             xmlDocument.DocumentElement.AppendChild(xmlDocument.ImportNode(xnChild, true));
                         }
@@ -322,10 +322,10 @@ namespace MelteRel.ApplicationBase.Common.Services
                 {
                     // If the document holds an embedded DTM style element, its first child is used
                     // as the stylesheet instead of the loaded file.
-                    IXMLDOMNode xnlMembers = xmlDOM.selectSingleNode(PrintManagementService.QUERY_STRING_DTM);
-                    if (xnlMembers != null)
+                    IXMLDOMNode xnDtmStyle = xmlDOM.selectSingleNode(PrintManagementService.QUERY_STRING_DTM);
+                    if (xnDtmStyle != null)
                     {
-                        strReturn = xmlDOM.transformNode(xnlMembers);
+                        strReturn = xmlDOM.transformNode(xnDtmStyle);
                     }
                     else
                     {

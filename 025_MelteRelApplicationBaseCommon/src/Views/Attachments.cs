@@ -522,7 +522,7 @@ namespace MelteRel.ApplicationBase.Common.Views
 		}
 
 		/// <summary>
-		/// Check and get path to protect from FileAlreadyExists exception (FDT 240456)
+		/// Check and get path to protect from FileAlreadyExists exception
 		/// </summary>
 		/// <param name="originalName">Original file name to use</param>
 		/// <param name="path">Complete source path name</param>

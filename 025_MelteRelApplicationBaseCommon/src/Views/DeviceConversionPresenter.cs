@@ -115,8 +115,7 @@ namespace MelteRel.ApplicationBase.Common.Views
             {
                 foreach (var subpair in pair.Value)
                 {
-                    MyObject obj = new MyObject(pair.Key, subpair.Value, subpair.Key);
-                    results.Add(obj);
+                    results.Add(new MyObject(pair.Key, subpair.Value, subpair.Key));
                 }
             }
             return results;

@@ -32,9 +32,9 @@ namespace MelteRel.ApplicationBase.Common.Views
             }
         }
 
-        public object AddActiveXControl(string GUID)
+        public object AddActiveXControl(string progID)
         {
-            ActiveXHost activeXHost = new ActiveXHost(System.Type.GetTypeFromProgID(GUID).GUID.ToString());
+            ActiveXHost activeXHost = new ActiveXHost(System.Type.GetTypeFromProgID(progID).GUID.ToString());
             ((System.ComponentModel.ISupportInitialize)activeXHost).BeginInit();
             try
             {

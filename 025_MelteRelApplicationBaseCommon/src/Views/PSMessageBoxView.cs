@@ -76,12 +76,12 @@ namespace MelteRel.ApplicationBase.Common.Views
                 // null until its own setter runs.
                 using (Graphics grfx = this.CreateGraphics())
                 {
-                    SizeF height = grfx.MeasureString(value, MessageFont, this.Width);
-                    size = height.ToSize();
+                    SizeF measuredSize = grfx.MeasureString(value, MessageFont, this.Width);
+                    size = measuredSize.ToSize();
                 }
                 // The panel height is read before the new text is applied, so the growth below is
                 // measured against the old layout.
-                int height1 = this.flowLayoutPanel1.Height;
+                int oldPanelHeight = this.flowLayoutPanel1.Height;
                 if (string.IsNullOrEmpty(value))
                 {
                     this.lblMessage.Text = string.Empty;
@@ -107,7 +107,7 @@ namespace MelteRel.ApplicationBase.Common.Views
                 // 120, padding 30, old panel 100 give 200 + 120 + 30 − 100 + 10 = 260.
                 if ((this.lblHeader.Height + this.lblMessage.Height) > this.flowLayoutPanel1.Height)
                 {
-                    this.Size = new Size(this.Width, this.Height + this.lblMessage.Height + totalFixPadding - height1+10);
+                    this.Size = new Size(this.Width, this.Height + this.lblMessage.Height + totalFixPadding - oldPanelHeight+10);
                 }
             }
         }
@@ -276,8 +276,7 @@ namespace MelteRel.ApplicationBase.Common.Views
         {
             // This uses integer division. For example, left panel 100, bottom panel 300 and
             // buttons 150 give 100 + 150 + 75 − 50 = 275.
-            int w = (this.pnlLeftBottom.Width + this.pnlBottom.Width / 2) + totalButtonWidth / 2 - (this.pnlLeftBottom.Width / 2);
-            this.flowPanelButton.Width = w;
+            this.flowPanelButton.Width = (this.pnlLeftBottom.Width + this.pnlBottom.Width / 2) + totalButtonWidth / 2 - (this.pnlLeftBottom.Width / 2);
         }
 
         /// <summary>

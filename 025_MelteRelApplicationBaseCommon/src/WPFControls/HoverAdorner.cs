@@ -42,8 +42,7 @@ namespace MelteRel.ApplicationBase.Common.WPFControls
         {
             // Places the content 20 units in from the right and bottom edges of the adorned
             // element.
-            double displacement = this.AdornedElement.RenderSize.Width - 20;
-            double xPosition = displacement;
+            double xPosition = this.AdornedElement.RenderSize.Width - 20;
             double yposition = this.AdornedElement.RenderSize.Height - 20;
 
             // The content gets the full final size from that offset, so it may extend past the

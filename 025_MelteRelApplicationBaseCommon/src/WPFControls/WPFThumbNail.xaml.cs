@@ -64,8 +64,7 @@ namespace MelteRel.ApplicationBase.Common.WPFControls
                     {
                         // new Uri needs an absolute URI or full file path; a relative string
                         // throws UriFormatException.
-                        ImageSource ims = new BitmapImage(new Uri(dtmImagePath));
-                        dtmImage.Source = ims;
+                        dtmImage.Source = new BitmapImage(new Uri(dtmImagePath));
                     }
                 
             
@@ -125,8 +124,7 @@ namespace MelteRel.ApplicationBase.Common.WPFControls
                 if (image != null)
                 {
                     // Converts the GDI+ bitmap into a WPF BitmapSource through an HBITMAP.
-                    var bmpSrc = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(image.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-                    dtmImage.Source = bmpSrc;
+                    dtmImage.Source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(image.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
                 }
             }
         }
