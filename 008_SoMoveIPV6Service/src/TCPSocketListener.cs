@@ -1,4 +1,5 @@
 using System;
+using ModbusHelper;
 using System.Text;
 using System.IO;
 using System.Collections.Generic;
@@ -145,17 +146,7 @@ namespace SoMoveIPV6Service
 
                             // The reply is read until the length given in its Modbus TCP header
                             // has arrived, up to 1024 bytes.
-                            received = tcpClient.Client.Receive(outBuffer);
-                            while (received > 0 && received < outBuffer.Length &&
-                                   (received < 6 || received < 6 + ((outBuffer[4] << 8) | outBuffer[5])))
-                            {
-                                int more = tcpClient.Client.Receive(outBuffer, received, outBuffer.Length - received, SocketFlags.None);
-                                if (more == 0)
-                                {
-                                    break;
-                                }
-                                received += more;
-                            }
+                            received = ModbusClient.ReceiveFrame(tcpClient.Client, outBuffer);
                             if (received != 0)
                             {
                                 sent = m_tcpServer.Send(outBuffer, received, SocketFlags.None);

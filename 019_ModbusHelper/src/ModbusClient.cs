@@ -52,14 +52,7 @@ namespace ModbusHelper
 					// Set once the send succeeds, before any reply arrives.
 					isAvaialble = true;
                     m_TCPClient.Client.ReceiveTimeout = 1000;
-                    int nb = m_TCPClient.Client.Receive(buf);
-                    while (nb > 0 && nb < buf.Length && (nb < MBAP_SIZE || nb < MBAP_SIZE + ((buf[4] << 8) | buf[5])))
-                    {
-                        int more = m_TCPClient.Client.Receive(buf, nb, buf.Length - nb, SocketFlags.None);
-                        if (more == 0)
-                            break;
-                        nb += more;
-                    }
+                    int nb = ReceiveFrame(m_TCPClient.Client, buf);
                     // Fewer than six bytes cannot hold the MBAP header that RemoveMBAP strips.
                     if(nb < MBAP_SIZE)
                     {
@@ -125,6 +118,24 @@ namespace ModbusHelper
                 }
             }
         }
+		/// <summary>
+		/// Reads one Modbus TCP frame into buffer: after the first Receive it reads on until the
+		/// length given in the MBAP header has arrived, the buffer is full or the peer closes.
+		/// Returns the number of bytes read.
+		/// </summary>
+		public static int ReceiveFrame(Socket socket, byte[] buffer)
+		{
+			int received = socket.Receive(buffer);
+			while (received > 0 && received < buffer.Length &&
+			       (received < MBAP_SIZE || received < MBAP_SIZE + ((buffer[4] << 8) | buffer[5])))
+			{
+				int more = socket.Receive(buffer, received, buffer.Length - received, SocketFlags.None);
+				if (more == 0)
+					break;
+				received += more;
+			}
+			return received;
+		}
 		public int ReOpen()
 		{
 			Close();
