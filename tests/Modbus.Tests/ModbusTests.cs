@@ -95,6 +95,35 @@ public sealed class ModbusTests : IDisposable, IMessageBoxService
         Assert.Empty(messages);
     }
 
+    /// <summary>An object of another kind than the settings; it notes whether it was read back.</summary>
+    [Serializable]
+    public sealed class OtherObject : System.Runtime.Serialization.ISerializable
+    {
+        public static bool Read;
+        public OtherObject() { }
+        OtherObject(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) { Read = true; }
+        public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) { }
+    }
+
+    [Fact]
+    public void AdditionalConnectionSettingsFileOfAnotherKindIsNotRead()
+    {
+        string file = Path.Combine(Utility.ProgramDataDirectory, ModuleConstants.ADDL_CONNECTION_SETTINGS_FILE);
+        using (Stream stream = File.Create(file))
+            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, new OtherObject());
+        try
+        {
+            Projects.CreateShadowProject();
+            Assert.True(ConfigureDefaultConnection("Modbus TCP"));
+            Assert.False(OtherObject.Read);
+            Assert.False(Projects.DefaultConnectionPoint.IsIPV6);
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
+
     [Fact]
     public void ScanFindsTheDevicesOnTheDefaultConnection()
     {

@@ -344,6 +344,7 @@ namespace MelteRel.Modbus.Actions
                     {
                         System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                         bFormatter.AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple;
+                        bFormatter.Binder = new MelteRel.Modbus.Views.ScanDevicePersistanceUtility.PersistedDeviceInfoBinder();
                         defCPointData = (ExtDtmImportExportData)bFormatter.Deserialize(stream);
                     }
                 }

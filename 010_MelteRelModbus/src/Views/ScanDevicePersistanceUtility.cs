@@ -291,14 +291,15 @@ namespace MelteRel.Modbus.Views
         }
 
         /// <summary>
-        /// Restricts the types that may be read back from the persisted device information file.
+        /// Restricts the types that may be read back from the persisted device information file
+        /// and from the additional connection settings file.
         /// </summary>
         public sealed class PersistedDeviceInfoBinder : SerializationBinder
         {
             /// <summary>
             /// Resolves each type named in the file and throws for any type that fails IsAllowed.
-            /// The exception escapes Deserialize and is caught in LoadLastScanDeviceInformation,
-            /// which then returns false and keeps the in-memory list unchanged.
+            /// The exception escapes Deserialize and is caught by the reader: for example,
+            /// LoadLastScanDeviceInformation then returns false and keeps the in-memory list unchanged.
             /// </summary>
             public override Type BindToType(string assemblyName, string typeName)
             {

@@ -111,10 +111,11 @@ namespace MelteRel.Application.Actions
                 }
 
                 DTMDeviceTypeInfo dTMDeviceTypeForStorage = new DTMDeviceTypeInfo(matchingDevice);
-                XmlDocument pS3XmlDoc = new XmlDocument();
+                // No resolver: a document type that outlasts the strip below reads no outside file.
+                XmlDocument pS3XmlDoc = new XmlDocument { XmlResolver = null };
                 if (!string.IsNullOrWhiteSpace(pS3ProjectXml))
                 {
-                    pS3XmlDoc.LoadXml(Regex.Replace(pS3ProjectXml, "<!DOCTYPE.+?>", string.Empty));
+                    pS3XmlDoc.LoadXml(Regex.Replace(pS3ProjectXml, "<!DOCTYPE.+?>", string.Empty, RegexOptions.Singleline));
                 }
 
                 string argsXML = "<ImportArg formatId=\"PS2Import\">" + pS3XmlDoc.OuterXml + "</ImportArg>";

@@ -2,6 +2,8 @@ using System.IO;
 using MelteRel.ApplicationBase.Common.src.Views;
 using MelteRel.ApplicationBase.Infrastructure;
 using System;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace MelteRel.ApplicationBase.Common.Views
@@ -57,6 +59,7 @@ namespace MelteRel.ApplicationBase.Common.Views
                 {
                     mystream = File.Open(myPath, FileMode.Open, FileAccess.Read, FileShare.Read);
                     BinaryFormatter bMap = new BinaryFormatter();                    
+                    bMap.Binder = new DeviceCatalogInfoBinder();
                     DeviceCatalogDataList = (DeviceCatalogDataInfoList)bMap.Deserialize(mystream);
                     successFlag = true;
                 }
@@ -73,6 +76,34 @@ namespace MelteRel.ApplicationBase.Common.Views
                 }
             }
             return successFlag;
+        }
+
+        /// <summary>
+        /// Reads back only this assembly's types and, from the core library, the System and
+        /// System.Collections.Generic types that are no delegates; any other type named in the
+        /// file throws, and LoadDeviceCatalogInformation then returns false.
+        /// </summary>
+        private sealed class DeviceCatalogInfoBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type == null || !IsAllowed(type))
+                    throw new SerializationException("Unexpected type in device catalog information: " + typeName);
+                return type;
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                    return IsAllowed(type.GetElementType());
+                if (type.IsGenericType && !type.GetGenericArguments().All(IsAllowed))
+                    return false;
+                return type.Assembly == typeof(DeviceCatalogDataInfoList).Assembly ||
+                       (type.Assembly == typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type) &&
+                        type.Name != "DelegateSerializationHolder" &&
+                        (type.Namespace == "System" || type.Namespace == "System.Collections.Generic"));
+            }
         }
     }
 }
