@@ -229,17 +229,17 @@ namespace MelteRel.Launcher
                 }
                 melteRelLightApplication = new MelteRelLightApplication();
                 melteRelLightApplication.SingleInstanceManager = singleInstanceManager;
+                // Blocks until the shell closes.
+                melteRelLightApplication.Run();
+                melteRelLightApplication = null;
             }
             finally
             {
-                // This runs on the early returns too, so the manager is disposed before Run is
-                // reached and also when this copy exits.
+                // This runs on the early returns too, so the manager is disposed when this copy
+                // exits, and the first copy holds it until its shell has closed.
                 if (singleInstanceManager != null)
                     singleInstanceManager.Dispose();
             }
-            // Blocks until the shell closes.
-            melteRelLightApplication.Run();
-            melteRelLightApplication = null;
         }
 
         /// <summary>

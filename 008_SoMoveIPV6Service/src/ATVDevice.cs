@@ -48,6 +48,7 @@ namespace SoMoveIPV6Service
 		private const ushort	MODBUS_REGNO_FWDB_SIZE = 1;
 		private const ushort	MODBUS_REGNO_PRODUCT_TYPE = 2031;
 		private const ushort	MODBUS_REGNO_PRODUCT_TYPE_SIZE = 1;
+		private const int		MEMO_EEPROM_TIMEOUT_MS = 5000;
 
 		private System.Threading.Thread m_Thread;
 		private bool m_EndThread = false;
@@ -415,9 +416,9 @@ namespace SoMoveIPV6Service
 		}
 
 		/// <summary>
-		/// Writes 2 to the command register, then polls until the register no longer reads 2. There
-		/// is no timeout or delay, so a drive that stays at 2 keeps this loop running, and the
-		/// result of each poll is not checked.
+		/// Writes 2 to the command register, then polls until the register no longer reads 2. A
+		/// failed poll disconnects, and a drive still at 2 after MEMO_EEPROM_TIMEOUT_MS ends the
+		/// wait; both return -1.
 		/// </summary>
 		public int MemoEEPROM()
 		{
@@ -441,14 +442,23 @@ namespace SoMoveIPV6Service
 				}
 
 				int loop = 2;
+				System.DateTime giveUp = System.DateTime.Now.AddMilliseconds(MEMO_EEPROM_TIMEOUT_MS);
 
 				while(loop ==2)
 				{
 					ModbusRequestReadNWords request_state = new ModbusRequestReadNWords(MODBUS_UNIT_ID, MODBUS_REGNO_CMD_MEMO_EEPROM, MODBUS_REGNO_CMD_MEMO_EEPROM_SIZE);
 
-					m_MdbClient.SendRequest(request_state);
+					if (m_MdbClient.SendRequest(request_state) != ModbusRequest.EResult.E_OK)
+					{
+						m_Status = EStatus.DISCONNECTED;
+						return -1;
+					}
 
 					loop = request_state.Values[0];
+					if (loop == 2 && System.DateTime.Now > giveUp)
+					{
+						return -1;
+					}
 				}
 			}
 

@@ -23,6 +23,8 @@ namespace ModbusDevice
 
         public int Restarts { get; private set; }
         public int EepromSaves { get; private set; }
+        /// <summary>False: an EEPROM-save command stays in its register, as on a drive whose save never ends.</summary>
+        public bool SavesEeprom { get; set; } = true;
 
         /// <summary>A drive of the given family and reference listening on address:port (502 as drives do).</summary>
         public DriveDevice(IPAddress address, string family = "ATV320", string reference = "ATV320U07N4C", int port = 502)
@@ -62,7 +64,7 @@ namespace ModbusDevice
                 Registers[RestartRegister] = 0;
                 Restarts++;
             }
-            if (Registers[EepromRegister] == EepromSaveCommand)
+            if (SavesEeprom && Registers[EepromRegister] == EepromSaveCommand)
             {
                 Registers[EepromRegister] = 0;
                 EepromSaves++;

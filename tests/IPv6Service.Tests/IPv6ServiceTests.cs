@@ -96,6 +96,10 @@ public class IPv6ServiceTests : INotifyDeviceFoundCallback, IDisposable
             Assert.True(gateway.SetDeviceName(at, "Pump 7"));
             Assert.Equal("Pump 7", gateway.GetDeviceName(at));
             Assert.Equal(1, drive.EepromSaves);
+            drive.SavesEeprom = false; // a save that never ends: the rename still comes back
+            Assert.True(gateway.SetDeviceName(at, "Pump 8"));
+            Assert.Equal("Pump 8", gateway.GetDeviceName(at));
+            drive.SavesEeprom = true;
 
             Assert.True(gateway.SetEmbIPAddress(at, EIPMode.FIXED, "127.0.0.5", "255.255.255.0", "127.0.0.1"));
             Assert.True(gateway.SetOptIPAddress(at, EIPMode.DHCP, "127.0.0.9", "255.255.0.0", "127.0.0.2"));

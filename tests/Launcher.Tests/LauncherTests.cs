@@ -37,8 +37,11 @@ public class LauncherTests
             };
             program.BeginOutputReadLine();
             bool seen = refused.WaitOne(180000);
+            bool held; // the running program keeps its single-instance name, so a later copy finds it
+            using (var later = new SingleInstanceManager("LAUNCHERINSTANCE")) held = !later.IsFirstInstance;
             if (!program.HasExited) { program.Kill(); program.WaitForExit(); }
             lock (lines) Assert.True(seen && lines.Contains("Modules loaded"), string.Join("\n", lines));
+            Assert.True(held);
         }
     }
 
@@ -69,8 +72,9 @@ public class LauncherTests
     [Fact]
     public void SecondCopyHandsItsFileToTheRunningOne()
     {
-        var running = new RunningCopy { SingleInstanceManager = new SingleInstanceManager("LAUNCHERINSTANCE") };
-        running.Run();
+        var running = new RunningCopy();
+        using (running.SingleInstanceManager = new SingleInstanceManager("LAUNCHERINSTANCE"))
+            running.Run();
         Assert.True(File.Exists(running.Received), running.Received);
     }
 

@@ -25,6 +25,7 @@ namespace MelteRel.Infrastructure.Libraries.Helpers
         readonly Queue<string> pending = new Queue<string>();
         readonly TcpListener listener;
         Form window;
+        volatile bool disposed;
 
         public SingleInstanceManager(string name)
         {
@@ -76,12 +77,11 @@ namespace MelteRel.Infrastructure.Libraries.Helpers
             this.window = window;
         }
 
-        /// <summary>
-        /// Keeps the first copy listening: the launcher disposes the manager before Run and attaches
-        /// the shell to it afterwards, so the port stays held until the process ends.
-        /// </summary>
+        /// <summary>Gives the name up: the port is freed, so a later copy is the first instance again.</summary>
         public void Dispose()
         {
+            disposed = true;
+            if (listener != null) listener.Stop();
         }
 
         bool Send(string request)
@@ -131,6 +131,10 @@ namespace MelteRel.Infrastructure.Libraries.Helpers
                         byte[] answer = Encoding.UTF8.GetBytes(Answer);
                         stream.Write(answer, 0, answer.Length);
                     }
+                }
+                catch (Exception) when (disposed)
+                {
+                    return;
                 }
                 catch (IOException)
                 {
