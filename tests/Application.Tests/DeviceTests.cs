@@ -8,6 +8,8 @@ using MelteRel.ApplicationBase.Interface.ProjectManagement;
 using MelteRel.ApplicationBase.Interface.Services;
 using MelteRel.Interface.Services;
 using OEMFDTContainer.Runtime;
+using OEMFDTContainer.Runtime.Callbacks;
+using OEMFDTContainer.Runtime.Callbacks.DTMDialog;
 using Xunit;
 
 namespace Application.Tests
@@ -20,6 +22,20 @@ namespace Application.Tests
         {
             host.Get<IProjectService>().CreateProject(FileHelper.CheckAndGetProjectTempPath());
             return host.Get<IScannerService>().GetCompatibleDeviceInfo().First(s => s.BusAddress == "1");
+        }
+
+        [Fact]
+        public void DtmMessageIsShownWithItsSeverityAndDefaultButtonAndAnswered()
+        {
+            ProgramHost.Do(host =>
+            {
+                IEnvironmentGui gui = host.Get<IProjectService>().Environment.EnvironmentGui; // the program's callbacks for the DTMs
+                host.Answer = DialogResult.No;
+                Assert.Equal(ResultMessageEnum.RMNo, gui.ShowDialog("dtm", "Overwrite?", "Drive", MessageButtonsEnum.MBYesNo, MessageTypeEnum.IMGError, DefaultMessageButtonsEnum.DMbutton1, null, null));
+                Assert.Equal(new object[] { MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1 }, new object[] { host.Icon, host.DefaultButton });
+                gui.ShowDialog("dtm", "Low voltage", "Drive", MessageButtonsEnum.MBOKCancel, MessageTypeEnum.IMGWarning, DefaultMessageButtonsEnum.DMbutton2, null, null);
+                Assert.Equal(new object[] { MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2 }, new object[] { host.Icon, host.DefaultButton });
+            });
         }
 
         [Fact]

@@ -24,6 +24,10 @@ namespace Application.Tests
     public sealed class ProgramHost : SmartClientApplication<MelteRelRootWorkItem, ShellForm>, IMessageBoxService
     {
         public readonly List<string> Messages = new List<string>();
+        /// <summary>How the last message was shown.</summary>
+        public MessageBoxButtons Buttons;
+        public MessageBoxIcon Icon;
+        public MessageBoxDefaultButton DefaultButton;
         public DialogResult Answer = DialogResult.OK;
         /// <summary>Answer for a modal window the program shows (None leaves it open).</summary>
         public Func<Form, DialogResult> Dialogs;
@@ -171,6 +175,9 @@ namespace Application.Tests
             MessageBoxIcon icon = MessageBoxIcon.None, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1)
         {
             Messages.Add(text);
+            Buttons = buttons;
+            Icon = icon;
+            DefaultButton = defaultButton;
             return Answer;
         }
 

@@ -8,6 +8,7 @@ using OEMFDTContainer.Runtime.Callbacks;
 using DTMDialog = OEMFDTContainer.Runtime.Callbacks.DTMDialog;
 using System.Windows.Forms;
 using MelteRel.Infrastructure.Interface;
+using MelteRel.ApplicationBase.Module.FDT;
 using MelteRel.ApplicationBase.Module.Views;
 
 namespace MelteRel.ApplicationBase.Module.DeviceManagement
@@ -87,13 +88,15 @@ namespace MelteRel.ApplicationBase.Module.DeviceManagement
         }
 
         /// <summary>
-        /// Shows only the text and caption. Buttons, icon, default button and help settings are not
-        /// used, and the result is always RESULT_OK whichever way the box is closed.
+        /// Shows the text and caption with the buttons, icon and default button asked for, and
+        /// returns the button chosen. Help settings are not used.
         /// </summary>
         OFDTContainer.Callbacks.DTMDialog.ResultMessageEnum IEnvironmentGui.ShowDialog(string dtmID, string text, string caption, OFDTContainer.Callbacks.DTMDialog.MessageButtonsEnum buttons, OFDTContainer.Callbacks.DTMDialog.MessageTypeEnum icon, OFDTContainer.Callbacks.DTMDialog.DefaultMessageButtonsEnum defaultButton, string helpFile, string helpContext)
         {
-            MessageBox.Show(text, caption);
-            return DTMDialog.ResultMessageEnum.RMOK;
+            MessageInformation message = MessageTranslator.GetTranslatedMessage(text, buttons, icon, defaultButton);
+            DialogResult result = MessageBox.Show(text, caption, message.Buttons, message.Icon, message.DefaultButton);
+            // Each answer is named as the dialog result with "RM" before it, for example RMNo.
+            return (DTMDialog.ResultMessageEnum)Enum.Parse(typeof(DTMDialog.ResultMessageEnum), "RM" + result);
 
         }
 

@@ -207,9 +207,9 @@ namespace MelteRel.ApplicationBase.Module.FDT
             switch (icon)
             {
                 case MessageTypeEnum.IMGError:
-                    // Errors use Exclamation and warnings use Hand, the reverse of the names.
-                    // MessageTranslator uses the same mapping, so change both together.
-                    fdticon = MessageBoxIcon.Exclamation;
+                    // Errors use Hand and warnings use Exclamation. MessageTranslator uses the
+                    // same mapping, so change both together.
+                    fdticon = MessageBoxIcon.Hand;
                     break;
                 case MessageTypeEnum.IMGInfo:
                     fdticon = MessageBoxIcon.Asterisk;
@@ -218,7 +218,7 @@ namespace MelteRel.ApplicationBase.Module.FDT
                     fdticon = MessageBoxIcon.Question;
                     break;
                 case MessageTypeEnum.IMGWarning:
-                    fdticon = MessageBoxIcon.Hand;
+                    fdticon = MessageBoxIcon.Exclamation;
                     break;
 
                 default:
@@ -251,16 +251,16 @@ namespace MelteRel.ApplicationBase.Module.FDT
 
                     break;
                 }
-                // The DMbutton cases map to different positions than DMfirst through DMthird. For
-                // example, DMbutton1 gives Button2 and DMbutton2 gives Button1.
+                // DMbutton1 and DMbutton2 give Button1 and Button2; DMbutton3 and DMbutton4 map
+                // to other positions than DMthird.
                 case DefaultMessageButtonsEnum.DMbutton1:
                     {
-                        fdtDefButton = MessageBoxDefaultButton.Button2;                               
+                        fdtDefButton = MessageBoxDefaultButton.Button1;                               
                         break;
                     }
                 case DefaultMessageButtonsEnum.DMbutton2:
                    {                       
-                        fdtDefButton = MessageBoxDefaultButton.Button1;
+                        fdtDefButton = MessageBoxDefaultButton.Button2;
                         break;
                     }
                 case DefaultMessageButtonsEnum.DMbutton3:

@@ -60,9 +60,8 @@ namespace MelteRel.ApplicationBase.Module.FDT
             switch (messageType)
             {
                 case MessageTypeEnum.IMGError:
-                    // The same swapped error and warning icons as in ShowDialog are kept here for
-                    // matching output.
-                    msgIcon = MessageBoxIcon.Exclamation;
+                    // The same error and warning icons as in ShowDialog, for matching output.
+                    msgIcon = MessageBoxIcon.Hand;
                     break;
                 case MessageTypeEnum.IMGInfo:
                     msgIcon = MessageBoxIcon.Asterisk;
@@ -71,7 +70,7 @@ namespace MelteRel.ApplicationBase.Module.FDT
                     msgIcon = MessageBoxIcon.Question;
                     break;
                 case MessageTypeEnum.IMGWarning:
-                    msgIcon = MessageBoxIcon.Hand;
+                    msgIcon = MessageBoxIcon.Exclamation;
                     break;               
             }
             return msgIcon;
@@ -101,13 +100,13 @@ namespace MelteRel.ApplicationBase.Module.FDT
                     }
                 case DefaultMessageButtonsEnum.DMbutton1:
                     {
-                        msgDefaultButton = MessageBoxDefaultButton.Button2;                        
+                        msgDefaultButton = MessageBoxDefaultButton.Button1;                        
                         break;
                     }
                 case DefaultMessageButtonsEnum.DMbutton2:
                     {
                         
-                            msgDefaultButton = MessageBoxDefaultButton.Button1;                        
+                            msgDefaultButton = MessageBoxDefaultButton.Button2;                        
 
                         break;
                     }

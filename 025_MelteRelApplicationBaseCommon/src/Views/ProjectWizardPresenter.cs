@@ -15,6 +15,7 @@ using MelteRel.ApplicationBase.Interface;
 using MelteRel.ApplicationBase.Interface.DeviceManagement;
 using MelteRel.ApplicationBase.Interface.ProjectManagement;
 using MelteRel.ApplicationBase.Interface.Services;
+using MelteRel.ApplicationBase.Module.FDT;
 using MelteRel.ApplicationBase.Module.Views;
 using MelteRel.Infrastructure.Interface;
 using MelteRel.Infrastructure.Interface.Services;
@@ -256,13 +257,15 @@ namespace MelteRel.ApplicationBase.Common.Views
         }
 
         /// <summary>
-        /// Every DTM message is shown with only an OK button and always reports OK, whatever
-        /// buttons or icon were asked for.
+        /// Every DTM message is shown with the buttons, icon and default button it asked for, and
+        /// the button the user chose is reported back.
         /// </summary>
         public DTMDialog.ResultMessageEnum ShowDialog(string dtmID, string text, string caption, DTMDialog.MessageButtonsEnum buttons, DTMDialog.MessageTypeEnum icon, DTMDialog.DefaultMessageButtonsEnum defaultButton, string helpFile, string helpContext)
         {
-            MessageService.Show(text, caption, MessageBoxButtons.OK);
-            return DTMDialog.ResultMessageEnum.RMOK;
+            MessageInformation message = MessageTranslator.GetTranslatedMessage(text, buttons, icon, defaultButton);
+            DialogResult result = MessageService.Show(text, caption, message.Buttons, message.Icon, message.DefaultButton);
+            // Each answer is named as the dialog result with "RM" before it, for example RMNo.
+            return (DTMDialog.ResultMessageEnum)Enum.Parse(typeof(DTMDialog.ResultMessageEnum), "RM" + result);
         }
 
         /// <summary>
