@@ -43,8 +43,8 @@ namespace TeSysTPS2Decoder {
 					ValidationEventHandler eventHandler = new ValidationEventHandler(TeSysTPS2FileValidationCallback);
 					// Document.Validate reports problems through the callback, which clears the
 					// flag, so it must run after isValidTeSysTPS2File is set true.
-					document.Validate(eventHandler);
 					isValidTeSysTPS2File = true;
+					document.Validate(eventHandler);
 				}
 			}
 			catch (XmlSchemaValidationException)

@@ -40,9 +40,6 @@ namespace MelteRel.ApplicationBase.Common.Helpers
         public PdfDocument GetDocument()
         {
             PdfDocument doc = new PdfDocument();
-            // The page is added first because the header, the footer and the render width all read
-            // the first page's client size.
-            PdfPage page = doc.Pages.Add();
 
             doc.PageSettings.Orientation = _pdfSettings.PageSettings.Landscape ? 
                 PdfPageOrientation.Landscape : PdfPageOrientation.Portrait;
@@ -57,6 +54,10 @@ namespace MelteRel.ApplicationBase.Common.Helpers
 
             SizeF size = new SizeF(pageWidth, doc.PageSettings.Height);
             doc.PageSettings.Size = size;
+
+            // The page is added once orientation and size are set, so it takes them, and before the
+            // header, the footer and the render width, which all read the first page's client size.
+            PdfPage page = doc.Pages.Add();
 
             // Header and footer are document templates, so every page produced by pagination
             // repeats them.

@@ -28,10 +28,10 @@ namespace MelteRel.ApplicationBase.Common.Services
 
         private List<string> historyList;
         /// <summary>
-        /// The history file lives at a fixed absolute path, so every user and instance on the
-        /// machine shares one recent-projects list.
+        /// The history file lives in the user's own application data folder, which that user can
+        /// write, so each user keeps one recent-projects list.
         /// </summary>
-        private const string historyPath = @"c:\History.txt";
+        private readonly string historyPath = Path.Combine(Application.LocalUserAppDataPath, "History.txt");
         private const int maxHistoryEntries = 10;
         private readonly Dictionary<string, string> customInformationList;
 
