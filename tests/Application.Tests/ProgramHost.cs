@@ -25,7 +25,6 @@ namespace Application.Tests
     {
         public readonly List<string> Messages = new List<string>();
         /// <summary>How the last message was shown.</summary>
-        public MessageBoxButtons Buttons;
         public MessageBoxIcon Icon;
         public MessageBoxDefaultButton DefaultButton;
         public DialogResult Answer = DialogResult.OK;
@@ -175,7 +174,6 @@ namespace Application.Tests
             MessageBoxIcon icon = MessageBoxIcon.None, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1)
         {
             Messages.Add(text);
-            Buttons = buttons;
             Icon = icon;
             DefaultButton = defaultButton;
             return Answer;

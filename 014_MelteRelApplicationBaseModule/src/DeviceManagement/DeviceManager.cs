@@ -95,8 +95,7 @@ namespace MelteRel.ApplicationBase.Module.DeviceManagement
         {
             MessageInformation message = MessageTranslator.GetTranslatedMessage(text, buttons, icon, defaultButton);
             DialogResult result = MessageBox.Show(text, caption, message.Buttons, message.Icon, message.DefaultButton);
-            // Each answer is named as the dialog result with "RM" before it, for example RMNo.
-            return (DTMDialog.ResultMessageEnum)Enum.Parse(typeof(DTMDialog.ResultMessageEnum), "RM" + result);
+            return MessageTranslator.TranslateResult(result);
 
         }
 

@@ -24,6 +24,15 @@ namespace MelteRel.ApplicationBase.Module.FDT
             return new MessageInformation(message,translatedButtons,translatedMessageType,translatedDefaultButton);
         }
 
+        /// <summary>
+        /// The FDT answer for the button chosen: each is named as the dialog result with "RM"
+        /// before it, for example No gives RMNo.
+        /// </summary>
+        public static ResultMessageEnum TranslateResult(DialogResult result)
+        {
+            return (ResultMessageEnum)System.Enum.Parse(typeof(ResultMessageEnum), "RM" + result);
+        }
+
         private static MessageBoxButtons TranslateButtonsType(MessageButtonsEnum buttons)
         {
             // Unknown values fall back to OK instead of throwing.

@@ -264,8 +264,7 @@ namespace MelteRel.ApplicationBase.Common.Views
         {
             MessageInformation message = MessageTranslator.GetTranslatedMessage(text, buttons, icon, defaultButton);
             DialogResult result = MessageService.Show(text, caption, message.Buttons, message.Icon, message.DefaultButton);
-            // Each answer is named as the dialog result with "RM" before it, for example RMNo.
-            return (DTMDialog.ResultMessageEnum)Enum.Parse(typeof(DTMDialog.ResultMessageEnum), "RM" + result);
+            return MessageTranslator.TranslateResult(result);
         }
 
         /// <summary>
